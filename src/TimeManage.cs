@@ -42,12 +42,12 @@ public class TimeManage : MonoSingleton<TimeManage>
         long saved = data.adsEnergyTimeStamp;
         long stamp = saved;
         int number = energy.number;
-        if (number < max && stamp == 0)
-        {
-            stamp = Now();
-        }
         if (number < max)
         {
+            if (stamp == 0)
+            {
+                stamp = Now();
+            }
             int units = (int)((Now() - stamp) / ENERGY_SECOND);
             energy.number = Math.Min(max, number + units);
             stamp += units * ENERGY_SECOND;

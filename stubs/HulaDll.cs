@@ -28,7 +28,7 @@ namespace HulaDll
         public string fbInterstitials, fbInterstitials_Android, mobInterstitials, mobInterstitials_Android;
         public string fbVideos, fbVideos_Android, mobVideos, mobVideos_Android;
         public string mobBanners, mobBanner_Android, fbBanners, fbBanner_Android;
-        public bool interstitialsLoad, videoLoad, bannerLoad;
+        public bool interstitialsLoad, bannerLoad;
         internal AdDelegate page, video, banner;
 
         public abstract void InitAd();
@@ -63,7 +63,7 @@ namespace HulaDll
 
         void VideoCall(int code, string mgs, System.Action reload)
         {
-            if (code == 0) { videoLoad = true; Send(video, AdState.loaded, mgs); }
+            if (code == 0) Send(video, AdState.loaded, mgs);
             if (code == 1) LoadVideoFaied(code, mgs);
             if (code == 2) Send(video, AdState.successed, mgs);
             if (code == 3) { Send(video, AdState.closed, mgs); reload(); }
