@@ -130,6 +130,7 @@ public class MainUICtrl : UIManage {
         ChangeMoneyDis();
         //改变电量的显示
         ChangePowerDis();
+        ChangeLevelExpDis();
 
         //如果从主界面进入到礼包界面购买，则打开抽奖界面
         if (Singleton<BaseConfigs>.GetInstance().isRetrunMainOpenGift)

@@ -6,6 +6,7 @@
 //   <path> #<tag>                               its tag
 //   <path> : Component.field = value            an inspector field: a path for objects, "a b c" for arrays,
 //                                               "x,y,z" for vectors, a plain value otherwise
+//   <path> : Button.onClick = <path> SetActive true  a call set on a button in the inspector
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -82,6 +83,13 @@ namespace UnityEngine
             int dot = target.LastIndexOf('.');
             var comp = go.GetComponent(FindType(target.Substring(0, dot)));
             string member = target.Substring(dot + 1);
+            if (comp is UI.Button button && member == "onClick")
+            {
+                var call = value.Split(' ');
+                var to = (GameObject)Parse(root, typeof(GameObject), call[0]);
+                button.onClick.AddListener(() => to.SetActive(bool.Parse(call[2])));
+                return;
+            }
             var f = comp.GetType().GetField(member, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             if (f != null) { f.SetValue(comp, Parse(root, f.FieldType, value)); return; }
             var p = comp.GetType().GetProperty(member);
