@@ -758,6 +758,7 @@ namespace UnityEngine
                 var n = (Component)MemberwiseCopy(c);
                 n.go = go;
                 if (n is MonoBehaviour mb) { mb.awoken = mb.started = false; }
+                if (n is UI.Button button) button.onClick = new UI.Button.ButtonClickedEvent();
                 go.components.Add(n);
                 map[c] = n;
             }
