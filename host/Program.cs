@@ -9,7 +9,7 @@ using UnityEngine.UI;
 public static class Program
 {
     /// <summary>Frames run after each input, so that its animations and scene loads finish.</summary>
-    public const int StepFrames = 60;
+    public const int StepFrames = 150;
 
     public static void Main(string[] args)
     {
@@ -40,6 +40,7 @@ public static class Program
                 case "toggle": Toggle(arg); break;
                 case "key": Input.keysDown.Add((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); Frames(StepFrames); break;
                 case "swipe": Swipe(arg); break;
+                case "tap": Input.mouseDown[0] = Input.mouseUp[0] = true; Frames(StepFrames); break;
                 case "frames": Frames(int.Parse(arg)); break;
                 case "show": Show(arg); break;
                 case "quit": return false;
