@@ -118,7 +118,7 @@ public class LevelModelPanelCtrl : UIManage
             // count skip the unlock handling and just reopen the panel.
             if (Singleton<BaseConfigs>.GetInstance().currentLevel <= Singleton<BaseConfigs>.GetInstance().m_mapIndexKey.Count)
             {
-                if (Singleton<LoadSaveXML>.GetInstance().GetLevelStarData(Singleton<BaseConfigs>.GetInstance().currentLevel).isPass != 1)
+                if (Singleton<LoadSaveXML>.GetInstance().GetLevelStarData(Singleton<BaseConfigs>.GetInstance().m_mapIndexKey[Singleton<BaseConfigs>.GetInstance().currentLevel]).isPass != 1)
                 {
                     // Bonus slots need no unlock animation and open straight away.
                     if (pool_btn_level.transform.Find(Singleton<BaseConfigs>.GetInstance().currentLevel.ToString()).GetComponent<LevelBtnKey>().isRewardLevel)
