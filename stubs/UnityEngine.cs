@@ -214,15 +214,16 @@ namespace UnityEngine
             if (!was && now) Engine.Activate(go); else if (was && !now) Engine.Deactivate(go);
         }
 
+        /// <summary>The first object at this path; where children share a name, each is tried in turn.</summary>
         public Transform Find(string path)
         {
-            Transform t = this;
-            foreach (var part in path.Split('/'))
+            var parts = path.Split(new[] { '/' }, 2);
+            foreach (var c in children.Where(c => c.go.name == parts[0] && !c.go.destroyed))
             {
-                t = t.children.FirstOrDefault(c => c.go.name == part && !c.go.destroyed);
-                if (t == null) return null;
+                var t = parts.Length == 1 ? c : c.Find(parts[1]);
+                if (t != null) return t;
             }
-            return t;
+            return null;
         }
         public void Translate(Vector3 v) { localPosition += v; }
         public void Translate(Vector3 v, Space space) { position += v; }
