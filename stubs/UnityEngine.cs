@@ -966,11 +966,13 @@ namespace UnityEngine
         {
             var cols = AllObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider2D>()).Where(c => c.enabled).ToList();
             var now = new HashSet<(Collider2D, Collider2D)>();
-            for (int i = 0; i < cols.Count; i++)
-                for (int j = i + 1; j < cols.Count; j++)
+            var bodies = cols.Select((c, i) => (c, i)).Where(x => x.c.GetComponent<Rigidbody2D>() != null).ToList();
+            foreach (var (body, bi) in bodies)
+                for (int j = 0; j < cols.Count; j++)
                 {
-                    Collider2D a = cols[i], b = cols[j];
-                    if (a.go == b.go || (a.GetComponent<Rigidbody2D>() == null && b.GetComponent<Rigidbody2D>() == null)) continue;
+                    if (j == bi || (j < bi && cols[j].GetComponent<Rigidbody2D>() != null)) continue;
+                    Collider2D a = cols[Math.Min(bi, j)], b = cols[Math.Max(bi, j)];
+                    if (a.go == b.go) continue;
                     if (!Overlap(a, b)) continue;
                     now.Add((a, b));
                     if (touching.Contains((a, b))) continue;

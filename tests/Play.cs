@@ -21,6 +21,7 @@ public static class Play
                 if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
         iTween.tweens.Clear();
         SdksManager.events.Clear();
+        UnityEngine.Debug.lines.Clear();
         PurchaseManager.Instance.paid = false;
         Program.Start(saveFolder);
         return saveFolder;
@@ -38,6 +39,36 @@ public static class Play
     {
         foreach (string c in commands) Program.Command(c);
     }
+
+    public const string Levels = "Canvas/LevelModelPanel/LevelView/LevelScroll/Viewport/Content/";
+    public const string StartPanel = "Canvas/LevelModelPanel/LevelStartPanel/LevelModelView/";
+    public const string PowerUps = "Canvas/ShopPanel/BG/PowerUpsScroll/Viewport/Content/";
+
+    /// <summary>From LoadScene: opens the menu, starts the level in this slot and closes its first panels.</summary>
+    public static void Level(int slot)
+    {
+        if (Engine.sceneName == "LoadScene") Do("click Canvas/Btn_start");
+        Do("click " + Levels + slot, "click " + StartPanel + "Btn_startGame", "tap");
+        if (Active("Canvas/LevelGivePanel")) Do("click Canvas/LevelGivePanel/BG/Btn_exit");
+    }
+
+    /// <summary>Plays level 1 through (right, down, left) and goes home to the menu.</summary>
+    public static void WinLevel1()
+    {
+        Level(1);
+        Do("key D", "key S", "key A", "click Canvas/EndPanel/BG_success/Btn_home");
+    }
+
+    /// <summary>Replaces level 1's map with these rows (cells as in LevelMap.xml), then plays it.</summary>
+    public static void PlayMap(params string[] rows)
+    {
+        Singleton<ReadXml>.GetInstance().m_LevelMapDataInfo[1].itemList = rows.Select(r => r.Split(' ').Select(int.Parse).ToArray()).ToArray();
+        Level(1);
+    }
+
+    public static PlayerCtrl Player { get { return Singleton<BaseConfigs>.GetInstance().player_gameObject.GetComponent<PlayerCtrl>(); } }
+    public static int Item(int id) { return Saves.GetItemsPropData(id).number; }
+    public static bool Logged(string line) { return UnityEngine.Debug.lines.Contains(line); }
 
     public static string Text(string path) { return Program.Find(path).GetComponent<Text>().text; }
     public static bool Active(string path) { return Program.Find(path).activeInHierarchy; }
