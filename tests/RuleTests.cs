@@ -38,11 +38,13 @@ public class RuleTests
     [InlineData("1000 5000 5000 5013", "frames 1")]
     [InlineData("1000 5019 0", "frames 150")]
     [InlineData("1000 5000 500201", "key D")]
-    public void Obstacles_KillThePlayer(string row, string command)
+    [InlineData("1000 5000 5000|0 0 5000|5020 5000 5000", "key D,key S")]
+    public void Obstacles_KillThePlayer(string rows, string commands)
     {
         Play.Start();
-        Play.PlayMap(row);
-        Play.Do(command, "frames 150");
+        Play.PlayMap(rows.Split('|'));
+        Play.Do(commands.Split(','));
+        Play.Do("frames 150");
         Assert.True(Play.Active("Canvas/EndPanel/BG_fuHuo"));
     }
 
