@@ -159,10 +159,10 @@ public class JobTests
     {
         Play.Start();
         Play.Level(1);
-        Play.Do("key D");
+        Play.Do("swipe right");
         Assert.Equal(14, Play.Player.wide);
         Assert.Equal(3, Singleton<BaseConfigs>.GetInstance().currentPointNum);
-        Play.Do("key S", "key A");
+        Play.Do("swipe down", "key A");
         Assert.True(Play.Active("Canvas/EndPanel/BG_success"));
         Assert.Equal("Level - 1\nYou Win", Play.Text("Canvas/EndPanel/BG_success/Text_title"));
         Assert.Equal(1, Play.Saves.GetLevelStarData(1).starNum);
