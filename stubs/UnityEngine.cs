@@ -966,11 +966,11 @@ namespace UnityEngine
         {
             var cols = AllObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider2D>()).Where(c => c.enabled).ToList();
             var now = new HashSet<(Collider2D, Collider2D)>();
-            var bodies = cols.Select((c, i) => (c, i)).Where(x => x.c.GetComponent<Rigidbody2D>() != null).ToList();
-            foreach (var (body, bi) in bodies)
-                for (int j = 0; j < cols.Count; j++)
+            var isBody = cols.Select(c => c.GetComponent<Rigidbody2D>() != null).ToArray();
+            for (int bi = 0; bi < cols.Count; bi++)
+                for (int j = 0; isBody[bi] && j < cols.Count; j++)
                 {
-                    if (j == bi || (j < bi && cols[j].GetComponent<Rigidbody2D>() != null)) continue;
+                    if (j == bi || (j < bi && isBody[j])) continue;
                     Collider2D a = cols[Math.Min(bi, j)], b = cols[Math.Max(bi, j)];
                     if (a.go == b.go) continue;
                     if (!Overlap(a, b)) continue;

@@ -1,5 +1,4 @@
 // The rules that the jobs rest on: pickups, obstacles, revive by coins, power refill, coin purchases.
-using UnityEngine;
 using Xunit;
 
 public class RuleTests
