@@ -199,9 +199,9 @@ public class AdManager : IAdManager
 	/// </summary>
 	public void HideBanner()
 	{
-		// Audience Network goes first: if it has a banner object, that banner is disposed and the
-		// Google banner is left as it is.
-		bool ret = facebookAd.HideBanner() || googleAd.HideBanner();
+		// Both networks are asked, so whichever banner is on screen goes: the Audience Network
+		// banner object is disposed and the Google banner hidden.
+		bool ret = facebookAd.HideBanner() | googleAd.HideBanner();
 		Debug.Log("banner is hide:" + ret);
 	}
 

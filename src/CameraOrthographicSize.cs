@@ -85,7 +85,7 @@ public class CameraOrthographicSize : MonoBehaviour {
     public void InitState() {
         // Needs an object tagged Player, so it is called after MapCtrl has built the player.
         player = GameObject.FindGameObjectWithTag("Player");
-        transform.position = player.transform.position;
+        transform.position = new Vector3(player.transform.position.x, player.transform.position.y, -10);
     }
     void Update() {
         // Dragging runs only in zoomed-out mode; otherwise LateUpdate follows the player.
@@ -94,6 +94,9 @@ public class CameraOrthographicSize : MonoBehaviour {
         }
     }
     private void Control() {
+        // Each frame starts with no drag step, so the view moves only while a drag goes on.
+        xPos = 0;
+        yPos = 0;
         if (isPc) {
             if (Input.GetMouseButton(0)) {
                 xPos = Input.GetAxis("Mouse X") * moveSpeed * Time.deltaTime;
@@ -145,13 +148,13 @@ public class CameraOrthographicSize : MonoBehaviour {
     }
     //重置四周
     private void ResetAround() {
-        // Bounds use half the visible width, and the right and top bounds keep one extra cell. At
-        // scale 1.6 on a 1920-pixel-high screen, x_l_num is 10.8 * 1.6 * 0.5 = 8.64 and y_d_num is
-        // 1920 * 0.5 * 1.6 * 0.01 + 1 = 16.36.
+        // Bounds use half the visible width and height, and the right and top bounds keep one extra
+        // cell. At scale 1.6 on a 1080x1920 screen, x_l_num is 10.8 * 1.6 * 0.5 = 8.64 and y_d_num
+        // is 9.6 * 1.6 + 1 = 16.36.
         x_l_num = (devWidth * scaleOrthographicSize) * 0.5f;
         x_r_num = Singleton<BaseConfigs>.GetInstance().mapArray[0].Length - ((devWidth * scaleOrthographicSize) * 0.5f + 1);
-        y_u_num = Singleton<BaseConfigs>.GetInstance().mapArray.Length - (screenHeight * 0.5f * scaleOrthographicSize * 0.01f + 1);
-        y_d_num = screenHeight * 0.5f * scaleOrthographicSize * 0.01f + 1;
+        y_u_num = Singleton<BaseConfigs>.GetInstance().mapArray.Length - (m_orthographicSize * scaleOrthographicSize + 1);
+        y_d_num = m_orthographicSize * scaleOrthographicSize + 1;
     }
     //切换到 放大镜头 函数
     public void StartFDJCamera(System.Action _callBack = null) {
@@ -194,11 +197,11 @@ public class CameraOrthographicSize : MonoBehaviour {
             t += Time.deltaTime / 0.5f;
             scaleOrthographicSize = Mathf.Lerp(m_scaleOrthographicSize * 2, m_scaleOrthographicSize, t);
             thisCamera.orthographicSize = m_orthographicSize * scaleOrthographicSize;
-            transform.position = Vector3.Lerp(curPos, player.transform.position, t);
+            transform.position = Vector3.Lerp(curPos, new Vector3(player.transform.position.x, player.transform.position.y, -10), t);
             yield return null;
         }
         thisCamera.orthographicSize = m_scaleOrthographicSize * m_orthographicSize;
-        transform.position = player.transform.position;
+        transform.position = new Vector3(player.transform.position.x, player.transform.position.y, -10);
 
         // Clearing the flag last keeps LateUpdate from following the player until the return
         // animation has ended.

@@ -312,14 +312,13 @@ public class EndPanelCtrl : UIManage {
     //金币复活
     private void Btn_jinBiFuHuoClick()
     {
-        // Cleared before the gold check. In either branch the countdown stops on its next counting
-        // frame, and its automatic exit to the result view does not run.
-        isCanCd = false;
         AudioManage.GetInstance().PlaySound("Prefab/Sound/ClickBtn", string.Empty);
         // Costs 200 of item 2003. For example, with 350 the count drops to 150 and is saved before
-        // the revive animation starts. With 199 only the tip panel is shown, if one is registered.
+        // the revive animation starts, and the countdown stops on its next counting frame. With 199
+        // only the tip panel is shown, if one is registered, and the countdown goes on.
         if (LoadSaveXML.GetInstance().GetItemsPropData(2003).number >= 200)
         {
+            isCanCd = false;
             LoadSaveXML.GetInstance().GetItemsPropData(2003).number -= 200;
             LoadSaveXML.GetInstance().ItemsPropDataXml(LoadSaveXML.OperationXMLType.SAVE);
             FuHuo();

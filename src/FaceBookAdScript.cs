@@ -2,9 +2,8 @@
  * Wraps the Audience Network banner, interstitial and rewarded video ads. Each Load method builds
  * a fresh ad object from the matching id field and registers it on AdManager.instance.gameObject.
  * It also sets delegates that report to AdManager as codes 0 loaded, 1 failed, 2 video completed
- * and 3 closed. The Show methods play an ad only if its load was recorded. The interstitial and
- * the rewarded video share the isLoaded and didClose flags, so a load or show of one changes what
- * the other's Show method sees.
+ * and 3 closed. The Show methods play an ad only if its load was recorded, each in its own flag
+ * (isLoaded for the interstitial, isVideoLoaded for the video); the two share only didClose.
  */
 using AudienceNetwork;
 using UnityEngine;
@@ -18,10 +17,10 @@ public class FaceBookAdScript
 		AudienceNetwork.AdPosition.BOTTOM;
 	private ScreenOrientation currentScreenOrientation = ScreenOrientation.Portrait;
 	/// <summary>
-	/// Set true by a successful interstitial or video load and cleared by a successful show of
-	/// either.
+	/// Set true by a successful interstitial load and cleared by its successful show.
 	/// </summary>
 	bool isLoaded;
+	bool isVideoLoaded;
 	bool didClose;
 
 	public string InterstitialId;
@@ -124,6 +123,8 @@ public class FaceBookAdScript
 	// Interstitial
 	public void LoadInterstitial()
 	{
+		// A previous interstitial that is not yet disposed is disposed before a new one replaces it.
+		if (interstitialAd) interstitialAd.Dispose();
 		interstitialAd = new InterstitialAd(InterstitialId);
 		// The close delegate disposes this ad after it has been shown and closed.
 		interstitialAd.Register(AdManager.instance.gameObject);
@@ -152,11 +153,12 @@ public class FaceBookAdScript
 		interstitialAd.interstitialAdDidClose = (delegate ()
 		{
 			Debug.Log("Interstitial ad did close.");
-			AdManager.instance.FCallBack(3, "closed page ad -- channel:facebook");
 			// didClose lets the activity-destroyed delegate tell a normal close from the activity
-			// ending without one; that second case is only logged.
+			// ending without one; that second case is only logged. The closed ad is disposed before
+			// the close is reported, because that report loads the next one into interstitialAd.
 			didClose = true;
 			if (interstitialAd != null) interstitialAd.Dispose();
+			AdManager.instance.FCallBack(3, "closed page ad -- channel:facebook");
 		});
 		interstitialAd.interstitialAdActivityDestroyed = (delegate ()
 		{
@@ -211,6 +213,7 @@ public class FaceBookAdScript
 	// Video
 	public void LoadRewardedVideo()
 	{
+		if (rewardedVideoAd) rewardedVideoAd.Dispose();
 		rewardedVideoAd = new AudienceNetwork.RewardedVideoAd(VideoId);
 		rewardedVideoAd.Register(AdManager.instance.gameObject);
 
@@ -218,10 +221,10 @@ public class FaceBookAdScript
 		rewardedVideoAd.RewardedVideoAdDidLoad = (delegate ()
 		{
 			Debug.Log("RewardedVideo ad loaded.");
-			// A load that reports invalid becomes code 1, and isLoaded keeps its previous value.
+			// A load that reports invalid becomes code 1, and isVideoLoaded keeps its previous value.
 			if (rewardedVideoAd.IsValid())
 			{
-				isLoaded = true;
+				isVideoLoaded = true;
 				didClose = false;
 				Debug.Log("RewardedVideo ad IsValid.");
 				AdManager.instance.FVideoCallBack(0, "video loaded -- channel:facebook");
@@ -252,9 +255,9 @@ public class FaceBookAdScript
 		rewardedVideoAd.RewardedVideoAdDidClose = (delegate ()
 		{
 			Debug.Log("Rewarded video ad did close.");
-			AdManager.instance.FVideoCallBack(3, "video close  -- channel:facebook");
 			didClose = true;
 			if (rewardedVideoAd != null) rewardedVideoAd.Dispose();
+			AdManager.instance.FVideoCallBack(3, "video close  -- channel:facebook");
 		});
 		rewardedVideoAd.rewardedVideoAdActivityDestroyed = (delegate ()
 		{
@@ -278,12 +281,12 @@ public class FaceBookAdScript
 			Debug.Log("IsValid--" + rewardedVideoAd.IsValid());
 			// Needs both a recorded load and a current IsValid; a miss on either reports code 1
 			// "not yet" and returns false.
-			if (isLoaded)
+			if (isVideoLoaded)
 			{
 				if (rewardedVideoAd.IsValid())
 				{
 					rewardedVideoAd.Show();
-					isLoaded = false;
+					isVideoLoaded = false;
 					return true;
 				}
 				else

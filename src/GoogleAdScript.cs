@@ -37,8 +37,8 @@ public class GoogleAdScript
 	static string outputMessage = string.Empty;
 
 	/// <summary>
-	/// True only between a banner's load event and the next RequestBanner; ShowBanner and
-	/// HideBanner do nothing while it is false.
+	/// True only between a banner's load event and the next RequestBanner or DestroyBanner;
+	/// ShowBanner and HideBanner do nothing while it is false.
 	/// </summary>
 	bool IsBannerLoad = false;
 
@@ -180,6 +180,7 @@ public class GoogleAdScript
 		{
 			bannerView.Destroy();
 		}
+		IsBannerLoad = false;
 	}
 
 	public void RequestBanner(AdPosition adPosition)

@@ -47,8 +47,8 @@ public class LevelGivePanelCtrl : UIManage {
     }
 
     private void OnEnable() {
-        // Stops the shield countdown and other isPause-gated logic until ExitCallBack or the end
-        // of Btn_getClick clears it.
+        // Stops the shield countdown and other isPause-gated logic until ExitCallBack, the video
+        // callback or the free path of Btn_getClick clears it.
         BaseConfigs.GetInstance().isPause = true;
 
         // The background grows from 0.01 to full size over 0.3 s.
@@ -139,10 +139,12 @@ public class LevelGivePanelCtrl : UIManage {
 
                     // After 0.05 s, ChangePlayer reinitialises the player; the background shrink
                     // starts at once and ends in ExitCallBack. Driver trials never raise the saved
-                    // claim count.
+                    // claim count. Only this free path unpauses at once; the ad paths stay paused
+                    // until the video callback or ExitCallBack.
                     Invoke("ChangePlayer", 0.05f);
 
                     UIScaleToAnimation(bg, Vector3.one, new Vector3(0.01f, 0.01f, 0.01f), 0.3f, "ExitCallBack", gameObject);
+                    BaseConfigs.GetInstance().isPause = false;
                 } else {
                     //广告
                     BaseConfigs.GetInstance().videoCallback = () => {
@@ -208,10 +210,6 @@ public class LevelGivePanelCtrl : UIManage {
 
                 break;
         }
-
-        // Every path ends here, so isPause is false when the handler returns, whichever branch
-        // ran.
-        BaseConfigs.GetInstance().isPause = false;
     }
 
     /// <summary>

@@ -147,10 +147,12 @@ public class LevelModelPanelCtrl : UIManage
                     }
                     // For an already-passed slot, the newLevel button is unlocked directly,
                     // without animation: its overlay is removed, it is enabled and it gets the
-                    // variant-2 unlocked sprite.
-                    pool_btn_level.transform.Find(Singleton<LoadSaveXML>.GetInstance().playerConfigsData.newLevel.ToString() + "/notClick").gameObject.SetActive(false);
-                    pool_btn_level.transform.Find(Singleton<LoadSaveXML>.GetInstance().playerConfigsData.newLevel.ToString()).GetComponent<Button>().interactable = true;
-                    pool_btn_level.transform.Find(Singleton<LoadSaveXML>.GetInstance().playerConfigsData.newLevel.ToString() + "/Icon").GetComponent<Image>().sprite = Singleton<BaseConfigs>.GetInstance().ResLoadSprite("Image/UI/Btn/btn_level_" + 2 + "_canClick");
+                    // variant-2 unlocked sprite. Its slot is the level key plus the bonus slots
+                    // before it, one after every fifth key, as LoadLevelBtn lays them out.
+                    string newLevelSlot = (Singleton<LoadSaveXML>.GetInstance().playerConfigsData.newLevel + (Singleton<LoadSaveXML>.GetInstance().playerConfigsData.newLevel - 1) / 5).ToString();
+                    pool_btn_level.transform.Find(newLevelSlot + "/notClick").gameObject.SetActive(false);
+                    pool_btn_level.transform.Find(newLevelSlot).GetComponent<Button>().interactable = true;
+                    pool_btn_level.transform.Find(newLevelSlot + "/Icon").GetComponent<Image>().sprite = Singleton<BaseConfigs>.GetInstance().ResLoadSprite("Image/UI/Btn/btn_level_" + 2 + "_canClick");
 
                     this.Btn_levelClick(Singleton<BaseConfigs>.GetInstance().currentLevel);
                 }
@@ -322,7 +324,7 @@ public class LevelModelPanelCtrl : UIManage
                 }
 
                 GameObject oneObj = GameObject.Instantiate(Resources.Load(patn_btn_level)) as GameObject;
-                oneObj.transform.SetParent(pool_btn_level.transform, true);
+                oneObj.transform.SetParent(pool_btn_level.transform, false);
                 // The slot index becomes the name, which OnEnable and Btn_levelClick use with
                 // Find. The level key is kept on LevelBtnKey and shown as the label.
                 oneObj.name = levelLineIndex.ToString();
@@ -403,7 +405,7 @@ public class LevelModelPanelCtrl : UIManage
                 rewardLevelKey += 1;
                 Singleton<BaseConfigs>.GetInstance().m_mapIndexKey.Add(levelLineIndex, Singleton<LoadSaveXML>.GetInstance().GetRewardMapData(_curLSKey+1).rewardMapId);
                 GameObject rewardBtn = GameObject.Instantiate(Resources.Load(patn_btn_level)) as GameObject;
-                rewardBtn.transform.SetParent(pool_btn_level.transform, true);
+                rewardBtn.transform.SetParent(pool_btn_level.transform, false);
                 rewardBtn.name = levelLineIndex.ToString();
                 rewardBtn.GetComponent<LevelBtnKey>().key_num = Singleton<LoadSaveXML>.GetInstance().GetRewardMapData(_curLSKey+1).rewardMapId;
                 rewardBtn.GetComponent<LevelBtnKey>().isRewardLevel = true;
@@ -446,7 +448,7 @@ public class LevelModelPanelCtrl : UIManage
                     levelLine.GetComponentInChildren<Image>().enabled = false;
                 }
                 GameObject comingSoonBtn = GameObject.Instantiate(Resources.Load(patn_btn_level)) as GameObject;
-                comingSoonBtn.transform.SetParent(pool_btn_level.transform, true);
+                comingSoonBtn.transform.SetParent(pool_btn_level.transform, false);
                 comingSoonBtn.transform.Find("Icon").GetComponent<Image>().sprite = Singleton<BaseConfigs>.GetInstance().ResLoadSprite("Image/UI/Btn/btn_level_" + picRand + "_notClick");
                 comingSoonBtn.transform.Find("StarList").gameObject.SetActive(false);
                 comingSoonBtn.transform.Find("levelNumber").GetComponent<RectTransform>().sizeDelta = new Vector2(458, 96);
@@ -485,7 +487,7 @@ public class LevelModelPanelCtrl : UIManage
     private void CreatLevelLine()
     {
         levelLine = GameObject.Instantiate(Resources.Load(path_levelLine)) as GameObject;
-        levelLine.transform.SetParent(pool_btn_level.transform, true);
+        levelLine.transform.SetParent(pool_btn_level.transform, false);
         // Uses the current levelLineIndex, so the line's mirroring matches the slot it was created
         // for.
         levelLine.GetComponent<LevelLineCtrl>().InitState(levelLineIndex);

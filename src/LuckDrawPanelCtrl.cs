@@ -93,7 +93,7 @@ public class LuckDrawPanelCtrl : UIManage
         foreach (int key in ReadXml.GetInstance().m_luckDrawCofig.Keys)
         {
             GameObject gameObj = Instantiate(Resources.Load(loadItemPath)) as GameObject ;
-            gameObj.transform.SetParent(items.transform, true);
+            gameObj.transform.SetParent(items.transform, false);
             gameObj.transform.localPosition = Vector3.zero;
             gameObj.GetComponent<Image>().sprite = Resources.Load("Image/UI/"+ReadXml.GetInstance().m_luckDrawCofig[key].icon, typeof(Sprite)) as Sprite;
             // Sine for x and cosine for y put angle 0 at the top with angles running clockwise;
@@ -104,7 +104,7 @@ public class LuckDrawPanelCtrl : UIManage
             gameObj.transform.eulerAngles = new Vector3(0, 0, -includedAngle_change);
 
             GameObject gameObjText = Instantiate(Resources.Load(loadItemDisTextPath)) as GameObject;
-            gameObjText.transform.SetParent(itemsDisNumText.transform, true);
+            gameObjText.transform.SetParent(itemsDisNumText.transform, false);
             gameObjText.transform.localPosition = Vector3.zero;
             gameObjText.GetComponent<Text>().text = "X "+ ReadXml.GetInstance().m_luckDrawCofig[key].number;
             float xText = 200 * Mathf.Sin(includedAngle_change * Mathf.PI / 180);
@@ -130,8 +130,6 @@ public class LuckDrawPanelCtrl : UIManage
 
     private void Btn_startLuckDrawClick()
     {
-        // Stays disabled until Btn_exitClick re-enables it.
-        btn_startLuckDraw.interactable = false;
         StartRotate();
     }
 
@@ -156,6 +154,9 @@ public class LuckDrawPanelCtrl : UIManage
 
     private void StartRotate()
     {
+        // Every spin, the one started on enable too, disables the start button until
+        // Btn_exitClick re-enables it, so no second turn is added to a running one.
+        btn_startLuckDraw.interactable = false;
         _diZeng = 0;
         // The integer Range excludes its maximum, so the draw is 0–99. If the bounds sum to less
         // than 100 and the draw lands past the last one, no slot matches and _randomIndex keeps

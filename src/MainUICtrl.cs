@@ -254,8 +254,7 @@ public class MainUICtrl : UIManage {
     /// </summary>
     void ShowEnergyProgressTex()
     {
-        // Example: adsEnergySecond 125 gives min 2 and sen 5, so the text reads "2:5" with no zero
-        // padding.
+        // Example: adsEnergySecond 125 gives min 2 and sen 5, so the text reads "2:05".
         min = MonoSingleton<TimeManage>.GetInstance().adsEnergySecond / 60;
         sen = MonoSingleton<TimeManage>.GetInstance().adsEnergySecond - min * 60;
         //如果电量不再恢复，则取消倒计时并满进度条显示
@@ -266,7 +265,7 @@ public class MainUICtrl : UIManage {
             t_energyCountDown.text = "MAX";
             ima_energyProgress.fillAmount = 1;
         }else{
-            t_energyCountDown.text = min + ":" + sen;
+            t_energyCountDown.text = min + ":" + sen.ToString("00");
             // The bar fills as adsEnergySecond counts down from 600 to 0, e.g. 125 gives (600 -
             // 125) / 600 ≈ 0.79. The 600f divisor forces float division; with an int divisor the
             // result would truncate to 0.

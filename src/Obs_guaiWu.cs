@@ -109,10 +109,11 @@ public class Obs_guaiWu : MonoBehaviour
         {
             wideChangeIndex = -wideChangeIndex;
         }
-        // Before any move has been set up, the reverse direction is tried at once; after that, a
-        // turn costs a fresh one-second wait.
+        // Before any move has been set up, the reverse direction is tried once at once; after that,
+        // or when it is blocked too, a turn costs a fresh one-second wait.
         if(isFirstMove)
         {
+            isFirstMove = false;
             Operation();
         }
         else
@@ -129,7 +130,7 @@ public class Obs_guaiWu : MonoBehaviour
         moveHas.Add("position", _movePos);
         moveHas.Add("oncomplete", _callBackName);
         moveHas.Add("easetype", iTween.EaseType.linear);
-        // Cleared here because this runs only when a step is actually taken.
+        // Cleared here too, as this runs only when a step is actually taken.
         isFirstMove = false;
     }
 

@@ -71,11 +71,11 @@ public class Obs_huoPao : MonoBehaviour {
     {
         if(Singleton<BaseConfigs>.GetInstance().isPause || Singleton<BaseConfigs>.GetInstance().isPlayerDie)   //是否是人死亡时出现的炮口
         {
-            // After a skipped shot the timer restarts with a 1-second delay and then fires every 2
-            // seconds, so the 2.5-second period is not restored.
+            // After a skipped shot the timer restarts with a 1-second delay and then fires every
+            // 2.5 seconds again.
             CancelInvoke();
 
-            InvokeRepeating("InvoekeOperation", 1f, 2);
+            InvokeRepeating("InvoekeOperation", 1f, 2.5f);
         }
         else
         {

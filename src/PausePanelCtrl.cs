@@ -1,7 +1,7 @@
 /*
  * Drives the in-game pause overlay. Enabling it pauses every iTween animation, sets isPause,
- * builds the title and syncs the sound toggle from the saved player settings. Each toggle change
- * stores 1 or 0 in the player config and saves the XML straight away. The close and return-game
+ * builds the title and syncs the sound and vibration toggles from the saved player settings. Each
+ * toggle change stores 1 or 0 in the player config and saves the XML straight away. The close and return-game
  * buttons share one handler that hides the panel and resumes both animation and logic.
  * Return-to-menu closes the banner and loads MainScene.
  */
@@ -71,12 +71,20 @@ public class PausePanelCtrl : UIManage {
         {
             // Only the values 1 and 0 move the toggle, and any other stored value leaves it as it
             // was. Setting isOn to a different value fires onValueChanged, so this also re-saves
-            // the config and reinitialises audio. The vibration toggle is not synced here.
+            // the config and reinitialises audio. The vibration toggle is synced the same way.
             tog_soundEffect.isOn = true;
         }
         else if (Singleton<LoadSaveXML>.GetInstance().playerConfigsData.isPlaySound == 0)
         {
             tog_soundEffect.isOn = false;
+        }
+        if (Singleton<LoadSaveXML>.GetInstance().playerConfigsData.isPlayVibrates == 1)
+        {
+            tog_screenVibrates.isOn = true;
+        }
+        else if (Singleton<LoadSaveXML>.GetInstance().playerConfigsData.isPlayVibrates == 0)
+        {
+            tog_screenVibrates.isOn = false;
         }
     }
 

@@ -1464,6 +1464,8 @@ public class PlayerCtrl : MonoBehaviourBase
             Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = 5000;
         }
         highChangeIndex = 0; wideChangeIndex = 0;
+        // No input is taken during the glide; WaitForMoveFuHuo allows it again when it lands.
+        isCanMove = false;
         IsCanFuHuo();
         // If IsCanFuHuo accepts no entry, canReturnPosIndex keeps its previous value, 0 at first;
         // lastHW must hold at least one entry, or this index throws.

@@ -1,7 +1,7 @@
 /*
  * Pulls a pickup toward the player. Each LateUpdate the pickup measures its distance to the
  * player; once close enough it latches isFollow and eases toward the player every frame after
- * that. Nothing here clears isFollow. Any linked effect is dragged along with it.
+ * that. InitState clears isFollow for a fresh start. Any linked effect is dragged along with it.
  */
 using UnityEngine;
 
@@ -18,6 +18,7 @@ public class PropHaveMagnet : MonoBehaviour {
 	/// </summary>
 	public void InitState()
     {
+        isFollow = false;
         if (gameObject.GetComponent<Prop_jinBiStarAnimation>())
         {
             yZ = gameObject.GetComponent<Prop_jinBiStarAnimation>().linkedEffect;

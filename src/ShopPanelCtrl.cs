@@ -654,9 +654,8 @@ public class ShopPanelCtrl : UIManage
                             {
                                 // Keys 2002, 2003 and 2001 each have their own remaining-ads
                                 // counter, and the button goes grey when that counter is at 0 or
-                                // below. With ads left, these three keys are not restyled here and
-                                // keep their current state. Every other key is set to blue and
-                                // enabled.
+                                // below. With ads left, these three keys, like every other key,
+                                // are set to blue and enabled.
                                 switch (count)
                                 {
                                     case 2002:
@@ -665,6 +664,7 @@ public class ShopPanelCtrl : UIManage
                                             AllBtnCanClickChange(powerUpsBuyBtnList[i], "Btn_adsBuy", "btn_all_hui_medium", false);
                                             AdsCoinsBtnCanClickChange(powerUpsBuyBtnList[i], "Btn_adsBuy", "ads_hui", true);
                                         }
+                                        else goto default;
                                         break;
                                     case 2003:
                                         if (Singleton<LoadSaveXML>.GetInstance().playerConfigsData.adsCoinsTimes <= 0)
@@ -672,6 +672,7 @@ public class ShopPanelCtrl : UIManage
                                             AllBtnCanClickChange(powerUpsBuyBtnList[i], "Btn_adsBuy", "btn_all_hui_medium", false);
                                             AdsCoinsBtnCanClickChange(powerUpsBuyBtnList[i], "Btn_adsBuy", "ads_hui", true);
                                         }
+                                        else goto default;
                                         break;
                                     case 2001:
                                         if (Singleton<LoadSaveXML>.GetInstance().playerConfigsData.adsEnergyTimes <= 0)
@@ -679,6 +680,7 @@ public class ShopPanelCtrl : UIManage
                                             AllBtnCanClickChange(powerUpsBuyBtnList[i], "Btn_adsBuy", "btn_all_hui_medium", false);
                                             AdsCoinsBtnCanClickChange(powerUpsBuyBtnList[i], "Btn_adsBuy", "ads_hui", true);
                                         }
+                                        else goto default;
                                         break;
                                     default:
                                         AllBtnCanClickChange(powerUpsBuyBtnList[i], "Btn_adsBuy", "btn_all_blue_medium", true);
@@ -909,11 +911,11 @@ public class ShopPanelCtrl : UIManage
                     BuyPropChange(_key, _buyBtn, "max");
                     MonoSingleton<TimeManage>.GetInstance().InitEnergyState();
                 }
-            }
-            else
-            {
-                Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").gameObject.SetActive(true);
-                Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").GetComponent<TipPanelCtrl>().InitState(2003);
+                else
+                {
+                    Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").gameObject.SetActive(true);
+                    Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").GetComponent<TipPanelCtrl>().InitState(2003);
+                }
             }
         }
         else
@@ -934,11 +936,11 @@ public class ShopPanelCtrl : UIManage
                         Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(_key).number += Singleton<ReadXml>.GetInstance().m_powerUpsShop[_key].coins_number;
                         BuyPropChange(_key, _buyBtn, "" + Singleton<ReadXml>.GetInstance().m_powerUpsShop[_key].coins_number);
                     }
-                }
-                else
-                {
-                    Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").gameObject.SetActive(true);
-                    Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").GetComponent<TipPanelCtrl>().InitState(2003);
+                    else
+                    {
+                        Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").gameObject.SetActive(true);
+                        Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").GetComponent<TipPanelCtrl>().InitState(2003);
+                    }
                 }
             }
         }

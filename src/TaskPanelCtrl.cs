@@ -89,7 +89,7 @@ public class TaskPanelCtrl : MonoBehaviour
         if(!ReadXml.GetInstance().m_task.ContainsKey(BaseConfigs.GetInstance().currentMaxTaskIndex)) { return; }
 
         GameObject go = Instantiate(Resources.Load("Prefab/UI/TaskItem")) as GameObject;
-        go.transform.SetParent(taskItemPool.transform, true);
+        go.transform.SetParent(taskItemPool.transform, false);
         go.name = BaseConfigs.GetInstance().currentMaxTaskIndex.ToString();
         go.transform.Find("Text_display").GetComponent<Text>().text = ReadXml.GetInstance().m_task[BaseConfigs.GetInstance().currentMaxTaskIndex].displayInformation;
         go.transform.Find("Btn_get").GetComponentInChildren<Text>().text = "奖励：" + ReadXml.GetInstance().m_task[BaseConfigs.GetInstance().currentMaxTaskIndex].bonusValue.ToString();

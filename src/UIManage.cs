@@ -42,8 +42,9 @@ public class UIManage : MonoBehaviour
             float followObjRightPosX = followObj.GetComponent<RectTransform>().localPosition.x + followObj.GetComponent<RectTransform>().rect.width / 2;
             float textObjRightPosX = textObj.rectTransform.rect.width / 2;                 //文字的一半宽度
 
-            // The text's position is set to followObj's right edge at followObj's height.
-            textObj.transform.localPosition = new Vector3(followObjRightPosX, followObj.GetComponent<RectTransform>().localPosition.y, 0f);
+            // The text's centre is set half its width right of followObj's right edge, at
+            // followObj's height.
+            textObj.transform.localPosition = new Vector3(followObjRightPosX + textObjRightPosX, followObj.GetComponent<RectTransform>().localPosition.y, 0f);
         }
     }
 

@@ -60,18 +60,19 @@ public class YunAnimation : MonoBehaviour
         {
             case MoveType.LeftToRight:
                 moveVec = Vector3.right;                                           //左 => 右
-                // For images 600 wide (bg_w_Half 300), bg1 starts at x = -840, bg2 at 0 and bg3 at
-                // 840. All three are raised so their top edge sits at s_h_Half.
-                bg1.transform.localPosition = new Vector3(-(bg_w_Half + s_w_Half), (s_h_Half - bg_h_Half), 0);
+                // For images 600 wide (bg_w_Half 300), bg1 starts at x = -600, bg2 at 0 and bg3 at
+                // 600, one image width apart as the wrap places them. All three are raised so their
+                // top edge sits at s_h_Half.
+                bg1.transform.localPosition = new Vector3(-(bg_w_Half * 2), (s_h_Half - bg_h_Half), 0);
                 bg2.transform.localPosition = new Vector3(0, (s_h_Half - bg_h_Half), 0);
-                bg3.transform.localPosition = new Vector3((bg_w_Half + s_w_Half), (s_h_Half - bg_h_Half), 0);
+                bg3.transform.localPosition = new Vector3((bg_w_Half * 2), (s_h_Half - bg_h_Half), 0);
                 break;
             case MoveType.RightToLeft:
                 // Uses the same starting layout as LeftToRight; only moveVec differs.
                 moveVec = Vector3.left;                                            //右 => 左
-                bg1.transform.localPosition = new Vector3(-(bg_w_Half + s_w_Half), (s_h_Half - bg_h_Half), 0);
+                bg1.transform.localPosition = new Vector3(-(bg_w_Half * 2), (s_h_Half - bg_h_Half), 0);
                 bg2.transform.localPosition = new Vector3(0, (s_h_Half - bg_h_Half), 0);
-                bg3.transform.localPosition = new Vector3((bg_w_Half + s_w_Half), (s_h_Half - bg_h_Half), 0);
+                bg3.transform.localPosition = new Vector3((bg_w_Half * 2), (s_h_Half - bg_h_Half), 0);
                 break;
             case MoveType.UpToDown:
                 moveVec = Vector3.down;                                           //上 => 下
