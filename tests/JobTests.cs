@@ -24,6 +24,8 @@ public class JobTests
         Play.Start();
         Play.Do("click Canvas/Btn_start");
         Assert.Equal("100", Play.Text("Canvas/Image_jinBi/Text_JinBiNum"));
+        RectTransform coins = (RectTransform)Program.Find("Canvas/Image_jinBi/Text_JinBiNum").transform, icon = (RectTransform)Program.Find("Canvas/Image_jinBi/Image_jinBi").transform;
+        Assert.Equal(icon.localPosition.x + icon.rect.width / 2, coins.localPosition.x - coins.rect.width / 2);
         Assert.Equal("X10", Play.Text("Canvas/Image_power/power/Text_power_num"));
         Assert.Equal("1", Play.Text("Canvas/BG_playerLevel/Text_level"));
         Assert.False(Program.Find("Canvas/Btn_shop").GetComponent<UnityEngine.UI.Button>().interactable);
@@ -44,7 +46,15 @@ public class JobTests
         string role = "Canvas/ShopPanel/BG/RoleScroll/Viewport/Content/RoleShopItem(Clone)/";
         Play.Do("click Canvas/Btn_shop", "click " + role + "1002");
         Assert.Contains("enough gold coins", Play.Text("Canvas/TipPanel/BG/Tex_display"));
+        Play.Do("click Canvas/TipPanel/BG/Btn_exit", "click Canvas/ShopPanel/BG/Btn_power");
+        Assert.False(Program.Find(Play.PowerUps + "2001/BtnView/Viewport/Content/Btn_adsBuy").GetComponent<UnityEngine.UI.Button>().interactable);
+        Play.Do("click " + Play.PowerUps + "2002/BtnView/Viewport/Content/Btn_jinBiBuy");
+        Assert.True(Play.Active("Canvas/TipPanel"));
         Play.Do("click Canvas/TipPanel/BG/Btn_exit");
+        // Below max again, the power's video button is offered once more.
+        Play.Saves.GetItemsPropData(2001).number = 5;
+        Play.Do("click Canvas/Btn_option", "click Canvas/Btn_shop", "click Canvas/ShopPanel/BG/Btn_power");
+        Assert.True(Program.Find(Play.PowerUps + "2001/BtnView/Viewport/Content/Btn_adsBuy").GetComponent<UnityEngine.UI.Button>().interactable);
         for (int i = 0; i < 2; i++)
             Play.Do("click " + Play.PowerUps + "2003/BtnView/Viewport/Content/Btn_adsBuy", "tap");
         Assert.Equal(351, Play.Item(2003));
@@ -80,10 +90,13 @@ public class JobTests
     {
         Play.Start();
         Play.WinLevel1();
-        Play.Do("click Canvas/LevelModelPanel/Image_gift/Btn_openGift", "click Canvas/OpenBoxPanel/BG/Btn_open", "frames 600");
+        Play.Do("click Canvas/LevelModelPanel/Image_gift/Btn_openGift", "click Canvas/OpenBoxPanel/BG/Btn_open");
+        // The wheel spins by itself, so its start button can't add a second turn.
+        Assert.False(Program.Find("Canvas/LuckDrawPanel/Btn_startLuckDraw").GetComponent<UnityEngine.UI.Button>().interactable);
+        Play.Do("frames 600");
         Assert.False(Play.Active("Canvas/OpenBoxPanel"));
         var panel = Program.Find("Canvas/CongratulationsPanel").GetComponent<CongratulationsPanelCtrl>();
-        int prize = (int)typeof(CongratulationsPanelCtrl).GetField("rewardType", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(panel);
+        int prize = (int)Play.Field(panel, "rewardType");
         LuckDrawConfigData row = ReadXml.GetInstance().m_luckDrawCofig[prize];
         Assert.Equal(row.number.ToString(), Play.Text("Canvas/CongratulationsPanel/BG/bg1/Text_display"));
         int before = row.give_type == 1 ? Play.Item(row.give_id) : Play.Saves.GetRoleIsHaveData(row.give_id).chips;
@@ -103,7 +116,11 @@ public class JobTests
     {
         Play.Start();
         Play.WinLevel1();
-        Play.Do("click " + Play.Levels + "2", "click " + Play.StartPanel + "Btn_startGame", "tap", "click Canvas/LevelGivePanel/BG/Btn_get");
+        Play.Do("click " + Play.Levels + "2", "click " + Play.StartPanel + "Btn_startGame", "tap");
+        Program.Find("Canvas/LevelGivePanel/BG/Btn_get").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        Assert.True(Singleton<BaseConfigs>.GetInstance().isPause);
+        Play.Do("frames 150");
+        Assert.False(Singleton<BaseConfigs>.GetInstance().isPause);
         Assert.Equal(151 + 2000, Play.Item(2003));
         Assert.Equal("2000", Play.Text("Canvas/GetPanel/BG/Tex_num"));
         Assert.Equal(1, Play.Saves.GetLevelGiveData(2).times);
@@ -216,10 +233,12 @@ public class JobTests
         Play.Level(1);
         Play.Do("click Canvas/Btn_pause", "key D");
         Assert.Equal(10, Play.Player.wide);
+        Assert.True(Program.Find("Canvas/PausePanel/BG/Tog_screenVibrates").GetComponent<UnityEngine.UI.Toggle>().isOn);
         Play.Do("click Canvas/PausePanel/BG/Btn_returnGame", "frames 150", "key D");
         Assert.Equal(14, Play.Player.wide);
         Play.Do("click Canvas/Btn_pause", "click Canvas/PausePanel/BG/Btn_returnMain");
         Assert.Equal("MainScene", Engine.sceneName);
+        Assert.False(((GoogleMobileAds.Api.BannerView)Play.Field(Play.Field(AdManager.instance, "googleAd"), "bannerView")).visible);
     }
 
     [Fact]
@@ -250,6 +269,14 @@ public class JobTests
         SdksManager.instance.ShowVideo();
         Play.Do("frames 1");
         Assert.True(watched);
+        // A shown video leaves the interstitial's load; a shown interstitial is gone.
+        FaceBookAdScript facebook = new FaceBookAdScript();
+        facebook.LoadInterstitial();
+        facebook.LoadRewardedVideo();
+        Assert.True(facebook.ShowRewardedVideo());
+        Assert.True(facebook.ShowInterstitial());
+        facebook.LoadRewardedVideo();
+        Assert.False(facebook.ShowInterstitial());
         Play.WinLevel1();
         Assert.Equal(new[] { "LevelStart 1", "SetUserLevel 1", "LevelSuccess 1" }, SdksManager.events.Where(e => e.StartsWith("Level") || e.StartsWith("Set")));
     }

@@ -66,6 +66,9 @@ public static class Play
         Level(1);
     }
 
+    /// <summary>A private field of one of the game's objects.</summary>
+    public static object Field(object o, string name) { return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o); }
+
     public static PlayerCtrl Player { get { return Singleton<BaseConfigs>.GetInstance().player_gameObject.GetComponent<PlayerCtrl>(); } }
     public static int Item(int id) { return Saves.GetItemsPropData(id).number; }
     public static bool Logged(string line) { return UnityEngine.Debug.lines.Contains(line); }

@@ -1,4 +1,6 @@
-// The rules that the jobs rest on: pickups, obstacles, revive by coins, power refill, coin purchases.
+// The rules that the jobs rest on: pickups, obstacles, revive by coins, power refill, coin purchases,
+// a walled-in monster, the magnifier's view and the level map after a bonus stage.
+using UnityEngine;
 using Xunit;
 
 public class RuleTests
@@ -76,5 +78,56 @@ public class RuleTests
         Assert.Equal(10, Play.Item(2001));
         Assert.Equal(0, Play.Item(2003));
         Assert.Equal("MAX", Play.Text("Canvas/Image_power/Tex_powerProgress"));
+    }
+
+    [Fact]
+    public void Monster_WalledInOnBothSides_WaitsInPlace()
+    {
+        Play.Start();
+        Play.PlayMap("1000 5000 0 5013 0");
+        Play.Do("frames 150");
+        Assert.Equal(5013, Singleton<BaseConfigs>.GetInstance().mapArray[9][12]);
+    }
+
+    [Fact]
+    public void Magnifier_ViewMovesOnlyWhileDragged_AndStopsAtTheMapsEdge()
+    {
+        Screen.width = 720;
+        Screen.height = 1280;
+        try
+        {
+            Play.Start();
+            Play.PlayMap("1000" + string.Concat(System.Linq.Enumerable.Repeat(" 5000", 30)));
+            Play.Do("click Canvas/BG_daoJuLanfdj/Ima_fdj");
+            Transform camera = Program.Find("MainCamera").transform;
+            float x = camera.position.x;
+            foreach (TouchPhase phase in new[] { TouchPhase.Began, TouchPhase.Moved, TouchPhase.Stationary })
+            {
+                Input.touches = new[] { new Touch { phase = phase, deltaPosition = new Vector2(phase == TouchPhase.Moved ? -50 : 0, 0) } };
+                Play.Do(phase == TouchPhase.Stationary ? "frames 50" : "frames 1");
+            }
+            Assert.Equal(x + 1, camera.position.x, 3);
+            Assert.Equal(camera.GetComponent<Camera>().orthographicSize + 1, camera.position.y, 3);
+        }
+        finally
+        {
+            Screen.width = 1080;
+            Screen.height = 1920;
+            Input.touches = new Touch[0];
+        }
+    }
+
+    [Fact]
+    public void NextFromAPassedLevel_UnlocksTheNewestLevelPastABonusStage()
+    {
+        Play.Start();
+        Play.Do("click Canvas/Btn_start");
+        for (int level = 1; level <= 5; level++) Play.Saves.GetLevelStarData(level).isPass = 1;
+        Play.Saves.playerConfigsData.newLevel = 6;
+        Play.Saves.playerConfigsData.isNew = 1;
+        Play.Do("key Escape", "click Canvas/Btn_start");
+        Play.Level(1);
+        Play.Do("key D", "key S", "key A", "click Canvas/EndPanel/BG_success/Btn_nextLevel", "frames 150");
+        Assert.True(Program.Find(Play.Levels + "7").GetComponent<UnityEngine.UI.Button>().interactable);
     }
 }
