@@ -46,7 +46,6 @@ public class CameraOrthographicSize : MonoBehaviour {
     private float y_u_num;  //镜头取景框 y上边界
     private float y_d_num;  //镜头取景框 y下边界
 
-    private float screenHeight;
     private bool isPc;
 
     //放大镜头的滑动 变量
@@ -71,7 +70,6 @@ public class CameraOrthographicSize : MonoBehaviour {
         thisCamera.orthographicSize = orthographicSize;
 
         player = null;
-        screenHeight = Screen.height;
         // Mouse dragging is used only in the Windows editor; other platforms read touch 0, with
         // multitouch turned off.
         if (Application.platform == RuntimePlatform.WindowsEditor) {

@@ -149,7 +149,8 @@ public class LevelModelPanelCtrl : UIManage
                     // without animation: its overlay is removed, it is enabled and it gets the
                     // variant-2 unlocked sprite. Its slot is the level key plus the bonus slots
                     // before it, one after every fifth key, as LoadLevelBtn lays them out.
-                    string newLevelSlot = (Singleton<LoadSaveXML>.GetInstance().playerConfigsData.newLevel + (Singleton<LoadSaveXML>.GetInstance().playerConfigsData.newLevel - 1) / 5).ToString();
+                    int newLevel = Singleton<LoadSaveXML>.GetInstance().playerConfigsData.newLevel;
+                    string newLevelSlot = (newLevel + (newLevel - 1) / 5).ToString();
                     pool_btn_level.transform.Find(newLevelSlot + "/notClick").gameObject.SetActive(false);
                     pool_btn_level.transform.Find(newLevelSlot).GetComponent<Button>().interactable = true;
                     pool_btn_level.transform.Find(newLevelSlot + "/Icon").GetComponent<Image>().sprite = Singleton<BaseConfigs>.GetInstance().ResLoadSprite("Image/UI/Btn/btn_level_" + 2 + "_canClick");

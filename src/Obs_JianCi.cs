@@ -50,8 +50,8 @@ public class Obs_JianCi : MonoBehaviour
         yield return new WaitForSeconds(0.5f);
         int tempType = Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex];
         // Thrusts only into empty ground, the player's cell or type 5012; otherwise the spike goes
-        // back to the pool at once and the trap may fire that way again. Example: at row 4, column 3 pointing up, the target is x 3, y
-        // y_change_num - 4 + 0.746.
+        // back to the pool at once and the trap may fire that way again. Example: at row 4, column
+        // 3 pointing up, the target is x 3, y y_change_num - 4 + 0.746.
         if (tempType == 5000 || tempType == 1000 || tempType == 5012)
         {
             MoveConfigs(moveTime, new Vector3(wide + wideChangeIndex * 0.746f, Singleton<BaseConfigs>.GetInstance().y_change_num - high

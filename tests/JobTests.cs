@@ -193,11 +193,8 @@ public class JobTests
     public void BonusStage_DoubleRewardByVideo()
     {
         Play.Start();
-        Play.Do("click Canvas/Btn_start");
-        for (int level = 1; level <= 5; level++) Play.Saves.GetLevelStarData(level).isPass = 1;
-        Play.Saves.playerConfigsData.newLevel = 6;
-        Play.Saves.playerConfigsData.isNew = 1;
-        Play.Do("key Escape", "click Canvas/Btn_start", "click " + Play.Levels + "6");
+        Play.UpToLevel6();
+        Play.Do("click " + Play.Levels + "6");
         Assert.Equal("Bonus Stage - 1", Play.Text("Canvas/LevelModelPanel/LevelStartPanel/LevelRewardView/Text_title"));
         Play.Do("click Canvas/LevelModelPanel/LevelStartPanel/LevelRewardView/Btn_startGame", "key D", "key S", "key A");
         Assert.Equal("x7", Play.Text("Canvas/EndPanel/Re_success/Text_num"));

@@ -59,6 +59,16 @@ public static class Play
         Do("key D", "key S", "key A", "click Canvas/EndPanel/BG_success/Btn_home");
     }
 
+    /// <summary>From LoadScene: opens the menu with levels 1 to 5 passed and level 6 (slot 7) the newest.</summary>
+    public static void UpToLevel6()
+    {
+        Do("click Canvas/Btn_start");
+        for (int level = 1; level <= 5; level++) Saves.GetLevelStarData(level).isPass = 1;
+        Saves.playerConfigsData.newLevel = 6;
+        Saves.playerConfigsData.isNew = 1;
+        Do("key Escape", "click Canvas/Btn_start");
+    }
+
     /// <summary>Replaces level 1's map with these rows (cells as in LevelMap.xml), then plays it.</summary>
     public static void PlayMap(params string[] rows)
     {

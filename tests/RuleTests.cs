@@ -121,11 +121,7 @@ public class RuleTests
     public void NextFromAPassedLevel_UnlocksTheNewestLevelPastABonusStage()
     {
         Play.Start();
-        Play.Do("click Canvas/Btn_start");
-        for (int level = 1; level <= 5; level++) Play.Saves.GetLevelStarData(level).isPass = 1;
-        Play.Saves.playerConfigsData.newLevel = 6;
-        Play.Saves.playerConfigsData.isNew = 1;
-        Play.Do("key Escape", "click Canvas/Btn_start");
+        Play.UpToLevel6();
         Play.Level(1);
         Play.Do("key D", "key S", "key A", "click Canvas/EndPanel/BG_success/Btn_nextLevel", "frames 150");
         Assert.True(Program.Find(Play.Levels + "7").GetComponent<UnityEngine.UI.Button>().interactable);
