@@ -175,7 +175,7 @@ public class CongratulationsPanelCtrl : UIManage
                     // This event is reported only for doubled claims.
                     if (_multiple == 2)
                     {
-                        SdksManager.instance.UpdateUMengEvent("1020");
+                        SdksManager.instance.UpdateUMengEvent(BaseConfigs.YM_Level_SuccessShuangBeiCoins);
                     }
                     Singleton<BaseConfigs>.GetInstance().congratulations_getRewardCallBack(_multiple);
                         Singleton<BaseConfigs>.GetInstance().congratulations_getRewardCallBack = null;

@@ -231,7 +231,7 @@ public class EndPanelCtrl : UIManage {
     {
         // Re-armed for each revive offer so the new countdown can end on its own.
         isCanCd = true;
-        bg_fuHuo.transform.Find("Image_jinBi/Text_JinBiNum").GetComponent<Text>().text = LoadSaveXML.GetInstance().GetItemsPropData(2003).number.ToString();
+        bg_fuHuo.transform.Find("Image_jinBi/Text_JinBiNum").GetComponent<Text>().text = LoadSaveXML.GetInstance().GetItemsPropData(BaseConfigs.PROP_COINS).number.ToString();
         // Shows the current count of item 2003 beside the gold icon. This is the same count that
         // Btn_jinBiFuHuoClick checks against the 200 cost.
         TextMsgScaleChange(bg_fuHuo.transform.Find("Image_jinBi/Text_JinBiNum").GetComponent<Text>(), 158, bg_fuHuo.transform.Find("Image_jinBi/Image_jinBi").gameObject);
@@ -280,7 +280,7 @@ public class EndPanelCtrl : UIManage {
     /// </summary>
     private void FuHuoCallBack()
     {
-        SdksManager.instance.UpdateUMengEvent("1003");
+        SdksManager.instance.UpdateUMengEvent(BaseConfigs.YM_FuHuo);
         isCanCd = false;
         bg_fuHuo.SetActive(false);
         BaseConfigs.GetInstance().player_gameObject.GetComponent<PlayerCtrl>().FuHuoChange();
@@ -316,10 +316,10 @@ public class EndPanelCtrl : UIManage {
         // Costs 200 of item 2003. For example, with 350 the count drops to 150 and is saved before
         // the revive animation starts, and the countdown stops on its next counting frame. With 199
         // only the tip panel is shown, if one is registered, and the countdown goes on.
-        if (LoadSaveXML.GetInstance().GetItemsPropData(2003).number >= 200)
+        if (LoadSaveXML.GetInstance().GetItemsPropData(BaseConfigs.PROP_COINS).number >= 200)
         {
             isCanCd = false;
-            LoadSaveXML.GetInstance().GetItemsPropData(2003).number -= 200;
+            LoadSaveXML.GetInstance().GetItemsPropData(BaseConfigs.PROP_COINS).number -= 200;
             LoadSaveXML.GetInstance().ItemsPropDataXml(LoadSaveXML.OperationXMLType.SAVE);
             FuHuo();
         }
@@ -354,11 +354,11 @@ public class EndPanelCtrl : UIManage {
         // index.
         AudioManage.GetInstance().PlaySound("Prefab/Sound/DiePanel", string.Empty);
         TimeManage.GetInstance().InitEnergyState();
-        LoadSaveXML.GetInstance().GetItemsPropData(2001).number -= 1;
+        LoadSaveXML.GetInstance().GetItemsPropData(BaseConfigs.PROP_ENERGY).number -= 1;
         LoadSaveXML.GetInstance().ItemsPropDataXml(LoadSaveXML.OperationXMLType.SAVE);
         TimeManage.GetInstance().InitEnergyState();
         SdksManager.instance.LevelFailAnalytics(BaseConfigs.GetInstance().m_mapIndexKey[BaseConfigs.GetInstance().currentLevel]);
-        bg_jieSuan.transform.Find("Bg_power/Tex_num").GetComponent<Text>().text = "X" + LoadSaveXML.GetInstance().GetItemsPropData(2001).number;
+        bg_jieSuan.transform.Find("Bg_power/Tex_num").GetComponent<Text>().text = "X" + LoadSaveXML.GetInstance().GetItemsPropData(BaseConfigs.PROP_ENERGY).number;
         btn_luckDraw.gameObject.SetActive(true);
     }
 
@@ -388,7 +388,7 @@ public class EndPanelCtrl : UIManage {
         // ShowPage is called only when item 2004 is not owned (isHave == 0) and the current level
         // index is above 10. For example, level 11 without the item calls it, and level 10 does
         // not. The retry then goes through LevelStartPanel on the parent GameUICtrl.
-        if (LoadSaveXML.GetInstance().GetItemsPropData(2004).isHave == 0 && BaseConfigs.GetInstance().currentLevel > 10)
+        if (LoadSaveXML.GetInstance().GetItemsPropData(BaseConfigs.PROP_REMOVEADS).isHave == 0 && BaseConfigs.GetInstance().currentLevel > 10)
         {
             SdksManager.instance.ShowPage();
         }
@@ -482,7 +482,7 @@ public class EndPanelCtrl : UIManage {
 
             // Adds the level's coins with the skill bonus. Here the bonus is read from the role in
             // awakeRoleid, while the reward-level code reads it from playerConfigsData.role.
-            LoadSaveXML.GetInstance().GetItemsPropData(2003).number += BaseConfigs.GetInstance().currentJinBiNum + (int)(BaseConfigs.GetInstance().currentJinBiNum * (ReadXml.GetInstance().m_roleShop[BaseConfigs.GetInstance().awakeRoleid].skill_goldCoin_num * .01f));
+            LoadSaveXML.GetInstance().GetItemsPropData(BaseConfigs.PROP_COINS).number += BaseConfigs.GetInstance().currentJinBiNum + (int)(BaseConfigs.GetInstance().currentJinBiNum * (ReadXml.GetInstance().m_roleShop[BaseConfigs.GetInstance().awakeRoleid].skill_goldCoin_num * .01f));
 
             // Re-arms the next-level guard for this success screen.
             isCanClickNext = true;
@@ -610,7 +610,7 @@ public class EndPanelCtrl : UIManage {
                 }
                 else
                 {
-                    LoadSaveXML.GetInstance().GetItemsPropData(2003).number += _gNum;
+                    LoadSaveXML.GetInstance().GetItemsPropData(BaseConfigs.PROP_COINS).number += _gNum;
                     LoadSaveXML.GetInstance().ItemsPropDataXml(LoadSaveXML.OperationXMLType.SAVE);
 
                     LoadSaveXML.GetInstance().GetLevelStarData(BaseConfigs.GetInstance().m_mapIndexKey[BaseConfigs.GetInstance().currentLevel]).isGetReward = 1;
@@ -694,7 +694,7 @@ public class EndPanelCtrl : UIManage {
 
     private void ResetShowResuccAllCoins()
     {
-        tex_jinBiNum.text = LoadSaveXML.GetInstance().GetItemsPropData(2003).number.ToString();
+        tex_jinBiNum.text = LoadSaveXML.GetInstance().GetItemsPropData(BaseConfigs.PROP_COINS).number.ToString();
         // Refreshes the coin label in the reward view. It is called on entry and again after the
         // reward is added.
         TextMsgScaleChange(tex_jinBiNum, 158, ima_imageJinBi.gameObject);
@@ -723,7 +723,7 @@ public class EndPanelCtrl : UIManage {
 
     private void InvokeGetResucc()
     {
-        SdksManager.instance.UpdateUMengEvent("1001");
+        SdksManager.instance.UpdateUMengEvent(BaseConfigs.YM_JiangLi_ShuangBeiCoins);
         // Doubles the reward after a finished video and sends analytics event "1002"... rather,
         // event "1001".
         Get_resucc_Reward(2);
@@ -741,7 +741,7 @@ public class EndPanelCtrl : UIManage {
         btn_resucc_claim.gameObject.SetActive(false);
         AudioManage.GetInstance().PlaySound("Prefab/Sound/ClickBtn", string.Empty);
         int addNum = (BaseConfigs.GetInstance().currentJinBiNum + (int)(BaseConfigs.GetInstance().currentJinBiNum * (ReadXml.GetInstance().m_roleShop[LoadSaveXML.GetInstance().playerConfigsData.role].skill_goldCoin_num * .01f))) * _multiple;
-        LoadSaveXML.GetInstance().GetItemsPropData(2003).number += addNum;
+        LoadSaveXML.GetInstance().GetItemsPropData(BaseConfigs.PROP_COINS).number += addNum;
 
         LoadSaveXML.GetInstance().ItemsPropDataXml(LoadSaveXML.OperationXMLType.SAVE);
 
@@ -796,7 +796,7 @@ public class EndPanelCtrl : UIManage {
     /// </summary>
     private void InvokeAgain()
     {
-        SdksManager.instance.UpdateUMengEvent("1002");
+        SdksManager.instance.UpdateUMengEvent(BaseConfigs.YM_JiangLi_PlayAgain);
         AudioManage.GetInstance().PlaySound("Prefab/Sound/ClickBtn", string.Empty);
         BaseConfigs.GetInstance().isLevelModel = true;
         BaseConfigs.GetInstance().SCENE_PANELNAME_TO = "GameScene";

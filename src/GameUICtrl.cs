@@ -66,7 +66,7 @@ public class GameUICtrl : UIManage {
         t_huDunNum=transform.Find("BG_daoJuLan/Text_huDunNum").GetComponent<Text>();
         // Shows the saved count of item 2002, the record that UseHuDunIEn decrements and the
         // shield gift adds to.
-        t_huDunNum.text = LoadSaveXML.GetInstance().GetItemsPropData(2002).number.ToString();
+        t_huDunNum.text = LoadSaveXML.GetInstance().GetItemsPropData(BaseConfigs.PROP_SHIELD).number.ToString();
 
         bg_huDunProgress = transform.Find("List_daoJu/BG_shieldProgress").gameObject;
         huDunProgress = bg_huDunProgress.transform.Find("HuDunProgress").GetComponent<Image>();
@@ -127,7 +127,7 @@ public class GameUICtrl : UIManage {
         }
 
         // The bottom banner is shown only while item 2004's isHave is 0.
-        if (LoadSaveXML.GetInstance().GetItemsPropData(2004).isHave==0) {
+        if (LoadSaveXML.GetInstance().GetItemsPropData(BaseConfigs.PROP_REMOVEADS).isHave==0) {
             SdksManager.instance.ShowBanner(BannerPostion.BOTTOM);
         }
 
@@ -204,9 +204,9 @@ public class GameUICtrl : UIManage {
         huDunProgress.fillAmount = 1;
 
         // One shield is spent and saved before the countdown begins.
-        LoadSaveXML.GetInstance().GetItemsPropData(2002).number--;
+        LoadSaveXML.GetInstance().GetItemsPropData(BaseConfigs.PROP_SHIELD).number--;
         LoadSaveXML.GetInstance().ItemsPropDataXml(LoadSaveXML.OperationXMLType.SAVE);
-        t_huDunNum.text = LoadSaveXML.GetInstance().GetItemsPropData(2002).number.ToString();
+        t_huDunNum.text = LoadSaveXML.GetInstance().GetItemsPropData(BaseConfigs.PROP_SHIELD).number.ToString();
 
         while (BaseConfigs.GetInstance().isHuDun) {
             if (!BaseConfigs.GetInstance().isPause) {

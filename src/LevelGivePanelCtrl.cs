@@ -170,7 +170,7 @@ public class LevelGivePanelCtrl : UIManage {
                     // Adds the entry's coins_number to item 2003's count, then raises the claim
                     // count times by one, saving each at once; InvokeShowGet then shows the reward
                     // and closes the panel.
-                    LoadSaveXML.GetInstance().GetItemsPropData(2003).number += ReadXml.GetInstance().m_levelGive[m_levelGive_key].coins_number;
+                    LoadSaveXML.GetInstance().GetItemsPropData(BaseConfigs.PROP_COINS).number += ReadXml.GetInstance().m_levelGive[m_levelGive_key].coins_number;
                     LoadSaveXML.GetInstance().ItemsPropDataXml(LoadSaveXML.OperationXMLType.SAVE);
 
                     LoadSaveXML.GetInstance().GetLevelGiveData(m_levelGive_key).times++;
@@ -192,7 +192,7 @@ public class LevelGivePanelCtrl : UIManage {
                 BaseConfigs.GetInstance().videoCallback = () => {
                     // Adds shield_number to item 2002, the count UseHuDun spends, then records the
                     // claim as in the coin case.
-                    LoadSaveXML.GetInstance().GetItemsPropData(2002).number += ReadXml.GetInstance().m_levelGive[m_levelGive_key].shield_number;
+                    LoadSaveXML.GetInstance().GetItemsPropData(BaseConfigs.PROP_SHIELD).number += ReadXml.GetInstance().m_levelGive[m_levelGive_key].shield_number;
                     LoadSaveXML.GetInstance().ItemsPropDataXml(LoadSaveXML.OperationXMLType.SAVE);
 
                     LoadSaveXML.GetInstance().GetLevelGiveData(m_levelGive_key).times++;
@@ -246,19 +246,19 @@ public class LevelGivePanelCtrl : UIManage {
             // Only the listed entry ids send an analytics event after a reward; other ids send
             // none.
             case 15:
-                SdksManager.instance.UpdateUMengEvent("1010");
+                SdksManager.instance.UpdateUMengEvent(BaseConfigs.YM_LevelGive_Coins_5);
                 break;
             case 18:
-                SdksManager.instance.UpdateUMengEvent("1015");
+                SdksManager.instance.UpdateUMengEvent(BaseConfigs.YM_LevelGive_Shiled_12);
                 break;
             case 33:
-                SdksManager.instance.UpdateUMengEvent("1016");
+                SdksManager.instance.UpdateUMengEvent(BaseConfigs.YM_LevelGive_Shiled_16);
                 break;
             case 30:
-                SdksManager.instance.UpdateUMengEvent("1017");
+                SdksManager.instance.UpdateUMengEvent(BaseConfigs.YM_LevelGive_Coins_18);
                 break;
             case 23:
-                SdksManager.instance.UpdateUMengEvent("1013");
+                SdksManager.instance.UpdateUMengEvent(BaseConfigs.YM_LevelGive_Shiled_10);
                 break;
         }
 
@@ -281,22 +281,22 @@ public class LevelGivePanelCtrl : UIManage {
             // Only the listed entry ids send an event; the player is reinitialised for every
             // entry.
             case 7://Driver:cruiser:client
-                SdksManager.instance.UpdateUMengEvent("1009");
+                SdksManager.instance.UpdateUMengEvent(BaseConfigs.YM_LevelGive_Role_4);
                 break;
             case 2://Karts:1M:client
-                SdksManager.instance.UpdateUMengEvent("1008");
+                SdksManager.instance.UpdateUMengEvent(BaseConfigs.YM_LevelGive_Role_2);
                 break;
             case 12://Karts:7M:client
-                SdksManager.instance.UpdateUMengEvent("1014");
+                SdksManager.instance.UpdateUMengEvent(BaseConfigs.YM_LevelGive_Role_11);
                 break;
             case 10://Driver:2M:client
-                SdksManager.instance.UpdateUMengEvent("1011");
+                SdksManager.instance.UpdateUMengEvent(BaseConfigs.YM_LevelGive_Role_6);
                 break;
             case 20://Driver:Karts:6M:client
-                SdksManager.instance.UpdateUMengEvent("1012");
+                SdksManager.instance.UpdateUMengEvent(BaseConfigs.YM_LevelGive_Role_8);
                 break;
             case 26://PvP-wiefly:client  PvP-Gogo:client
-                SdksManager.instance.UpdateUMengEvent("1019");
+                SdksManager.instance.UpdateUMengEvent(BaseConfigs.YM_LevelGive_Role_20);
                 break;
         }
 

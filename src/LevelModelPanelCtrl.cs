@@ -126,7 +126,7 @@ public class LevelModelPanelCtrl : UIManage
                         // The page call runs only past slot 12 and while item 2004 reports isHave
                         // 0. The same test comes before each panel opening in this method and in
                         // the coroutine.
-                        if (Singleton<BaseConfigs>.GetInstance().currentLevel > 12 && Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(2004).isHave == 0)
+                        if (Singleton<BaseConfigs>.GetInstance().currentLevel > 12 && Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(BaseConfigs.PROP_REMOVEADS).isHave == 0)
                         {
                             SdksManager.instance.ShowPage(string.Empty);
                         }
@@ -141,7 +141,7 @@ public class LevelModelPanelCtrl : UIManage
                 }
                 else
                 {
-                    if (Singleton<BaseConfigs>.GetInstance().currentLevel > 12 && Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(2004).isHave == 0)
+                    if (Singleton<BaseConfigs>.GetInstance().currentLevel > 12 && Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(BaseConfigs.PROP_REMOVEADS).isHave == 0)
                     {
                         SdksManager.instance.ShowPage(string.Empty);
                     }
@@ -160,7 +160,7 @@ public class LevelModelPanelCtrl : UIManage
             }
             else
             {
-                if (Singleton<BaseConfigs>.GetInstance().currentLevel > 12 && Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(2004).isHave == 0)
+                if (Singleton<BaseConfigs>.GetInstance().currentLevel > 12 && Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(BaseConfigs.PROP_REMOVEADS).isHave == 0)
                 {
                     SdksManager.instance.ShowPage(string.Empty);
                 }
@@ -204,7 +204,7 @@ public class LevelModelPanelCtrl : UIManage
         _btnLevel.GetComponent<Button>().interactable = true;
         ima_mask.SetActive(false);
 
-        if (Singleton<BaseConfigs>.GetInstance().currentLevel > 12 && Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(2004).isHave == 0)
+        if (Singleton<BaseConfigs>.GetInstance().currentLevel > 12 && Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(BaseConfigs.PROP_REMOVEADS).isHave == 0)
         {
             SdksManager.instance.ShowPage(string.Empty);
         }

@@ -122,7 +122,7 @@ public class LevelStartPanelCtrl : UIManage
         }
         // Either condition disables the button: holding the maximum number of item 2002, or an
         // adsShieldTimes value of 0 or less.
-        if (LoadSaveXML.GetInstance().GetItemsPropData(2002).number >= ReadXml.GetInstance().m_powerUpsShop[2002].max_number || LoadSaveXML.GetInstance().playerConfigsData.adsShieldTimes <= 0)
+        if (LoadSaveXML.GetInstance().GetItemsPropData(BaseConfigs.PROP_SHIELD).number >= ReadXml.GetInstance().m_powerUpsShop[BaseConfigs.PROP_SHIELD].max_number || LoadSaveXML.GetInstance().playerConfigsData.adsShieldTimes <= 0)
         {
             btn_adsHuDun.GetComponent<Image>().sprite = BaseConfigs.GetInstance().ResLoadSprite("Image/UI/btn_all_hui_medium");
             btn_adsHuDun.transform.Find("Ima_ads").GetComponent<Image>().sprite = BaseConfigs.GetInstance().ResLoadSprite("Image/UI/ads_hui");
@@ -151,10 +151,10 @@ public class LevelStartPanelCtrl : UIManage
         BaseConfigs.GetInstance().videoCallback = () =>
         {
             Debug.Log("Show Ads For Shield");
-            SdksManager.instance.UpdateUMengEvent("1005");
+            SdksManager.instance.UpdateUMengEvent(BaseConfigs.YM_LevelStart_BuyShield);
             // Adds one item 2002, uses up one ad-shield, saves both XML files, then goes straight
             // into the level-start path.
-            LoadSaveXML.GetInstance().GetItemsPropData(2002).number += 1;
+            LoadSaveXML.GetInstance().GetItemsPropData(BaseConfigs.PROP_SHIELD).number += 1;
             LoadSaveXML.GetInstance().playerConfigsData.adsShieldTimes -= 1;//播放一次广告护盾次数减一
             LoadSaveXML.GetInstance().PlayerConfigsXml(LoadSaveXML.OperationXMLType.SAVE);
             LoadSaveXML.GetInstance().ItemsPropDataXml(LoadSaveXML.OperationXMLType.SAVE);
@@ -187,7 +187,7 @@ public class LevelStartPanelCtrl : UIManage
         SdksManager.instance.CloseBanner();
         // Play needs at least one item 2001, and this method does not deduct one. It stores
         // GameScene as the destination name and then loads ProgressScene.
-        if (LoadSaveXML.GetInstance().GetItemsPropData(2001).number > 0)
+        if (LoadSaveXML.GetInstance().GetItemsPropData(BaseConfigs.PROP_ENERGY).number > 0)
         {
             BaseConfigs.GetInstance().SCENE_PANELNAME_TO = "GameScene";
             SceneManager.LoadScene("ProgressScene");
@@ -199,7 +199,7 @@ public class LevelStartPanelCtrl : UIManage
             if (BaseConfigs.GetInstance().isMainScene)
             {
                 BaseConfigs.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").gameObject.SetActive(true);
-                BaseConfigs.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").GetComponent<TipPanelCtrl>().InitState(2001);
+                BaseConfigs.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").GetComponent<TipPanelCtrl>().InitState(BaseConfigs.PROP_ENERGY);
             }
             else
             {
@@ -219,7 +219,7 @@ public class LevelStartPanelCtrl : UIManage
         BaseConfigs.GetInstance().isLevelModel = true;
 
         SdksManager.instance.CloseBanner();
-        if (LoadSaveXML.GetInstance().GetItemsPropData(2001).number > 0)
+        if (LoadSaveXML.GetInstance().GetItemsPropData(BaseConfigs.PROP_ENERGY).number > 0)
         {
             BaseConfigs.GetInstance().SCENE_PANELNAME_TO = "GameScene";
             SceneManager.LoadScene("ProgressScene");
@@ -229,7 +229,7 @@ public class LevelStartPanelCtrl : UIManage
             if (BaseConfigs.GetInstance().isMainScene)
             {
                 BaseConfigs.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").gameObject.SetActive(true);
-                BaseConfigs.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").GetComponent<TipPanelCtrl>().InitState(2001);
+                BaseConfigs.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").GetComponent<TipPanelCtrl>().InitState(BaseConfigs.PROP_ENERGY);
             }
             else
             {

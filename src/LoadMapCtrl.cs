@@ -80,32 +80,32 @@ public class LoadMapCtrl : MonoBehaviour {
 				switch(Singleton<BaseConfigs>.GetInstance().mapArray[i][j])
 				{
 				// Id 1000 spawns the player prefab.
-				case 1000:
+				case BaseConfigs.MAPTYPE_PLAYER:
 					Singleton<BaseConfigs>.GetInstance().mapObjects[i][j] = CreatItem(i,j,"Player/LoadPlayer");
 					break;
 				// Id 5000 cells get no object, and the second pass skips them.
-				case 5000:	
+				case BaseConfigs.MAPTYPE_NONE:	
 					Singleton<BaseConfigs>.GetInstance().mapObjects[i][j] = null;
 					break;
                 // These ids, 1001, 1002 and the default case all load the prefab named after the
                 // id under SceneObj.
-                case 500201:
+                case BaseConfigs.MAPTYPE_DIANWANG_L:
                     Singleton<BaseConfigs>.GetInstance().mapObjects[i][j] = CreatItem(i, j, "SceneObj/" + Singleton<BaseConfigs>.GetInstance().mapArray[i][j].ToString());
                     break;
-                case 500202:
+                case BaseConfigs.MAPTYPE_DIANWANG_R:
                     Singleton<BaseConfigs>.GetInstance().mapObjects[i][j] = CreatItem(i, j, "SceneObj/" + Singleton<BaseConfigs>.GetInstance().mapArray[i][j].ToString());
                     break;
-                case 500203:
+                case BaseConfigs.MAPTYPE_DIANWANG_U:
                     Singleton<BaseConfigs>.GetInstance().mapObjects[i][j] = CreatItem(i, j, "SceneObj/" + Singleton<BaseConfigs>.GetInstance().mapArray[i][j].ToString());
                     break;
-                case 500204:
+                case BaseConfigs.MAPTYPE_DIANWANG_D:
                     Singleton<BaseConfigs>.GetInstance().mapObjects[i][j] = CreatItem(i, j, "SceneObj/" + Singleton<BaseConfigs>.GetInstance().mapArray[i][j].ToString());
                     break;
                 // Id 0 cells become 5001 tiles, and the id is rewritten so the second pass and the
                 // decoration checks treat them like any other 5001 cell.
                 case 0:
                     Singleton<BaseConfigs>.GetInstance().mapObjects[i][j] = CreatItem(i, j, "SceneObj/5001" );
-                    Singleton<BaseConfigs>.GetInstance().mapArray[i][j] = 5001;
+                    Singleton<BaseConfigs>.GetInstance().mapArray[i][j] = BaseConfigs.MAPTYPE_WALL;
 				    break;
                 case 1001:
                     Singleton<BaseConfigs>.GetInstance().mapObjects[i][j] = CreatItem(i, j, "SceneObj/" + Singleton<BaseConfigs>.GetInstance().mapArray[i][j].ToString());
@@ -138,11 +138,11 @@ public class LoadMapCtrl : MonoBehaviour {
                 int mapID = Singleton<BaseConfigs>.GetInstance().mapArray[i][j];
                 switch (mapID)
                 {
-                    case 1000:
+                    case BaseConfigs.MAPTYPE_PLAYER:
                         p_eff_index++;
-                        Singleton<BaseConfigs>.GetInstance().mapObjects[i][j].GetComponent<LoadPlayerCtrl>().InitState(i, j, 1000,p_eff_index);
+                        Singleton<BaseConfigs>.GetInstance().mapObjects[i][j].GetComponent<LoadPlayerCtrl>().InitState(i, j, BaseConfigs.MAPTYPE_PLAYER,p_eff_index);
                         break;
-                    case 5001:
+                    case BaseConfigs.MAPTYPE_WALL:
                         //初始化不能出现装饰地图块的正方形条件
                         if (Singleton<BaseConfigs>.GetInstance().mapObjects[i][j].GetComponent<Obs_wall>().isCanCreatM){
                             // A 5001 tile that may still carry a decoration gets one with a
@@ -162,7 +162,7 @@ public class LoadMapCtrl : MonoBehaviour {
                                         //当前大于等于0取反为true并安全检测条件
                                         if ((i + around6X6[u] >= 0 && i + around6X6[u] < Singleton<BaseConfigs>.GetInstance().mapArray.Length) && (j + around6X6[v] >= 0 && j + around6X6[v] < Singleton<BaseConfigs>.GetInstance().mapArray[i].Length))
                                         {
-                                            if (Singleton<BaseConfigs>.GetInstance().mapArray[i + around6X6[u]][j + around6X6[v]] == 500201 || Singleton<BaseConfigs>.GetInstance().mapArray[i + around6X6[u]][j + around6X6[v]] == 500202 || Singleton<BaseConfigs>.GetInstance().mapArray[i + around6X6[u]][j + around6X6[v]] == 500203 || Singleton<BaseConfigs>.GetInstance().mapArray[i + around6X6[u]][j + around6X6[v]] == 500204 || Singleton<BaseConfigs>.GetInstance().mapArray[i + around6X6[u]][j + around6X6[v]] == 5001)
+                                            if (Singleton<BaseConfigs>.GetInstance().mapArray[i + around6X6[u]][j + around6X6[v]] == BaseConfigs.MAPTYPE_DIANWANG_L || Singleton<BaseConfigs>.GetInstance().mapArray[i + around6X6[u]][j + around6X6[v]] == BaseConfigs.MAPTYPE_DIANWANG_R || Singleton<BaseConfigs>.GetInstance().mapArray[i + around6X6[u]][j + around6X6[v]] == BaseConfigs.MAPTYPE_DIANWANG_U || Singleton<BaseConfigs>.GetInstance().mapArray[i + around6X6[u]][j + around6X6[v]] == BaseConfigs.MAPTYPE_DIANWANG_D || Singleton<BaseConfigs>.GetInstance().mapArray[i + around6X6[u]][j + around6X6[v]] == BaseConfigs.MAPTYPE_WALL)
                                             {
                                                 if (Singleton<BaseConfigs>.GetInstance().mapObjects[i + around6X6[u]][j + around6X6[v]].GetComponent<Obs_wall>().isCanCreatM)
                                                 {
@@ -197,7 +197,7 @@ public class LoadMapCtrl : MonoBehaviour {
                                             //当前大于等于0取反为true并安全检测条件
                                             if ((i + around6X6[u] >= 0 && i + around6X6[u] < Singleton<BaseConfigs>.GetInstance().mapArray.Length) && (j + around6X6[v] >= 0 && j + around6X6[v] < Singleton<BaseConfigs>.GetInstance().mapArray[i].Length))
                                             {
-                                                if (Singleton<BaseConfigs>.GetInstance().mapArray[i + around6X6[u]][j + around6X6[v]] == 500201 || Singleton<BaseConfigs>.GetInstance().mapArray[i + around6X6[u]][j + around6X6[v]] == 500202 || Singleton<BaseConfigs>.GetInstance().mapArray[i + around6X6[u]][j + around6X6[v]] == 500203 || Singleton<BaseConfigs>.GetInstance().mapArray[i + around6X6[u]][j + around6X6[v]] == 500204 || Singleton<BaseConfigs>.GetInstance().mapArray[i + around6X6[u]][j + around6X6[v]] == 5001)
+                                                if (Singleton<BaseConfigs>.GetInstance().mapArray[i + around6X6[u]][j + around6X6[v]] == BaseConfigs.MAPTYPE_DIANWANG_L || Singleton<BaseConfigs>.GetInstance().mapArray[i + around6X6[u]][j + around6X6[v]] == BaseConfigs.MAPTYPE_DIANWANG_R || Singleton<BaseConfigs>.GetInstance().mapArray[i + around6X6[u]][j + around6X6[v]] == BaseConfigs.MAPTYPE_DIANWANG_U || Singleton<BaseConfigs>.GetInstance().mapArray[i + around6X6[u]][j + around6X6[v]] == BaseConfigs.MAPTYPE_DIANWANG_D || Singleton<BaseConfigs>.GetInstance().mapArray[i + around6X6[u]][j + around6X6[v]] == BaseConfigs.MAPTYPE_WALL)
                                                 {
                                                     Singleton<BaseConfigs>.GetInstance().mapObjects[i + around6X6[u]][j + around6X6[v]].GetComponent<Obs_wall>().isCanCreatM = false;
                                                 }else {

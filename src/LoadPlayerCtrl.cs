@@ -329,7 +329,7 @@ public class LoadPlayerCtrl : MonoBehaviour
         // mapArray[4][5].
         int _mapC = Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex];
         // A 5001 cell blocks the step: the run ends and the timer may pick a new direction.
-        if (_mapC == 5001)
+        if (_mapC == BaseConfigs.MAPTYPE_WALL)
         {
             moveSpeed = pt_moveSpeed;
             isCanMove = true;
@@ -416,7 +416,7 @@ public class LoadPlayerCtrl : MonoBehaviour
     /// </summary>
     private void ResetAfterMovePos()
     {
-        if (Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex] == 5000) {
+        if (Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex] == BaseConfigs.MAPTYPE_NONE) {
             return;
         }
         this.transform.position = _targetPos;

@@ -797,13 +797,13 @@ public class LoadSaveXML : Singleton<LoadSaveXML>
             XmlElement number = doc.CreateElement("number");
             switch (temp)
             {
-                case 2001:
+                case BaseConfigs.PROP_ENERGY:
                     number.InnerText = "10";
                     break;
-                case 2002:
+                case BaseConfigs.PROP_SHIELD:
                     number.InnerText = "1";
                     break;
-                case 2003:
+                case BaseConfigs.PROP_COINS:
                     number.InnerText = "100";
                     break;
                 default:
@@ -814,7 +814,7 @@ public class LoadSaveXML : Singleton<LoadSaveXML>
 
             XmlElement isOnceBuy = doc.CreateElement("isOnceBuy");
             //2004默认标记为单次购买
-            if (temp == 2004)
+            if (temp == BaseConfigs.PROP_REMOVEADS)
             {
                 isOnceBuy.InnerText = "1";
             }

@@ -146,7 +146,7 @@ public class MainUICtrl : UIManage {
             Singleton<BaseConfigs>.GetInstance().isRetrunMainBuyPower = false;
             GetPanel("TipPanel").gameObject.SetActive(true);
             // InitState receives 2001, the same item id whose count ChangePowerDis shows.
-            GetPanel("TipPanel").GetComponent<TipPanelCtrl>().InitState(2001);
+            GetPanel("TipPanel").GetComponent<TipPanelCtrl>().InitState(BaseConfigs.PROP_ENERGY);
         }
 
         //如果在结束界面进入不了某一个关卡时，则进入到这里
@@ -155,7 +155,7 @@ public class MainUICtrl : UIManage {
             Singleton<BaseConfigs>.GetInstance().isShowPage = false;
             // ShowPage is skipped once item 2004 has isHave 1, the flag the restore callback in
             // Start sets.
-            if(Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(2004).isHave == 0)
+            if(Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(BaseConfigs.PROP_REMOVEADS).isHave == 0)
             SdksManager.instance.ShowPage();
         }
 
@@ -186,12 +186,12 @@ public class MainUICtrl : UIManage {
             {
                 if (state == PurchaseState.successed)
                 {
-                    if(int.Parse(id) == 2004){
-                        Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(2004).isHave = 1;
+                    if(int.Parse(id) == BaseConfigs.PROP_REMOVEADS){
+                        Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(BaseConfigs.PROP_REMOVEADS).isHave = 1;
                         // Each successful callback for 2004 marks the item owned and adds one to
                         // its count, then saves the item data. A repeated callback therefore adds
                         // one more.
-                        Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(2004).number += 1;
+                        Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(BaseConfigs.PROP_REMOVEADS).number += 1;
                         Singleton<LoadSaveXML>.GetInstance().ItemsPropDataXml(LoadSaveXML.OperationXMLType.SAVE);
                     }
                 }
@@ -236,7 +236,7 @@ public class MainUICtrl : UIManage {
     {
         // Shows item 2003's count. OpenBoxPanelCtrl calls this after deducting 200 of it for a
         // gift, so the header stays current.
-        t_jinBiNum.text = Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(2003).number.ToString();
+        t_jinBiNum.text = Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(BaseConfigs.PROP_COINS).number.ToString();
         TextMsgScaleChange(t_jinBiNum, 158, transform.Find("Image_jinBi/Image_jinBi").gameObject);
     }
 
@@ -246,7 +246,7 @@ public class MainUICtrl : UIManage {
     public void ChangePowerDis()
     {
         // Prefixes the item 2001 count with "X", so a count of 3 shows as "X3".
-        t_power.text = "X" + Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(2001).number.ToString();
+        t_power.text = "X" + Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(BaseConfigs.PROP_ENERGY).number.ToString();
     }
 
     /// <summary>

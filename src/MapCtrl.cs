@@ -145,89 +145,89 @@ public class MapCtrl : MonoBehaviour {
                     // and may decorate them.
                     case 0: //墙体
                         Singleton<BaseConfigs>.GetInstance().mapObjects[x][y] = CreatItem(x, y, "SceneObj/5001");
-                        Singleton<BaseConfigs>.GetInstance().mapArray[x][y] = 5001;  //加沙粒随机墙后 检测
+                        Singleton<BaseConfigs>.GetInstance().mapArray[x][y] = BaseConfigs.MAPTYPE_WALL;  //加沙粒随机墙后 检测
                         break;
                     // Empty cell: no object is created, and mapObjects holds null for it.
-                    case 5000:
+                    case BaseConfigs.MAPTYPE_NONE:
                         Singleton<BaseConfigs>.GetInstance().mapObjects[x][y] = null;
                         break;
-                    case 5001: //墙体不可破坏
+                    case BaseConfigs.MAPTYPE_WALL: //墙体不可破坏
                         Singleton<BaseConfigs>.GetInstance().mapObjects[x][y] = CreatItem(x, y, "SceneObj/5001");
                         break;
                     // The four 5002 wall codes share one prefab; the code stays in mapArray and is
                     // handed to Obs_wall.InitState in the second pass.
-                    case 500201://墙体九块
-                    case 500202:
-                    case 500203:
-                    case 500204:
+                    case BaseConfigs.MAPTYPE_DIANWANG_L://墙体九块
+                    case BaseConfigs.MAPTYPE_DIANWANG_R:
+                    case BaseConfigs.MAPTYPE_DIANWANG_U:
+                    case BaseConfigs.MAPTYPE_DIANWANG_D:
                         Singleton<BaseConfigs>.GetInstance().mapObjects[x][y] = CreatItem(x, y, "SceneObj/5002");
                         break;
                     // The goal creates two objects, but only the first is recorded in mapObjects;
                     // the goal overlay is just parented to the map.
-                    case 99999: //终点
+                    case BaseConfigs.MAPTYPE_ENDPOINT: //终点
                         Singleton<BaseConfigs>.GetInstance().mapObjects[x][y] = CreatItem(x, y, "SceneObj/99999");
                         CreatItem(x, y, "SceneObj/99999_goal");
                         break;
-                    case 4001: //金币九块
+                    case BaseConfigs.MAPTYPE_POINT: //金币九块
                         Singleton<BaseConfigs>.GetInstance().mapObjects[x][y] = CreatItem(x, y, "SceneObj/4001");
                         break;
-                    case 1000: //主角
+                    case BaseConfigs.MAPTYPE_PLAYER: //主角
                         Singleton<BaseConfigs>.GetInstance().mapObjects[x][y] = CreatItem(x, y, "Player/1111");
                         break;
-                    case 4002://狗
+                    case BaseConfigs.MAPTYPE_STAR://狗
                         Singleton<BaseConfigs>.GetInstance().mapObjects[x][y] = CreatItem(x, y, "SceneObj/4002");
                         break;
                     // All five codes share one prefab, and Obs_JianCiQiang is later initialised
                     // without the code.
-                    case 5003:// 尖刺墙
-                    case 5004:
-                    case 5005:
-                    case 5006:
-                    case 5007:
+                    case BaseConfigs.MAPTYPE_JIANCIWALL_LEFT:// 尖刺墙
+                    case BaseConfigs.MAPTYPE_JIANCIWALL_RIGHT:
+                    case BaseConfigs.MAPTYPE_JIANCIWALL_UP:
+                    case BaseConfigs.MAPTYPE_JIANCIWALL_DOWN:
+                    case BaseConfigs.MAPTYPE_JIANCIKUAI:
                         Singleton<BaseConfigs>.GetInstance().mapObjects[x][y] = CreatItem(x, y, "SceneObj/5003");
                         break;
                     // Each of these codes has its own prefab named after the code, so 5009 loads
                     // Prefab/SceneObj/5009.
-                    case 5008:// 火炮墙
-                    case 5009:
-                    case 5010:
-                    case 5011:
+                    case BaseConfigs.MAPTYPE_PENHUO_LEFT:// 火炮墙
+                    case BaseConfigs.MAPTYPE_PENHUO_RIGHT:
+                    case BaseConfigs.MAPTYPE_PENHUO_UP:
+                    case BaseConfigs.MAPTYPE_PENHUO_DOWN:
                         Singleton<BaseConfigs>.GetInstance().mapObjects[x][y] = CreatItem(x, y, "SceneObj/" + Singleton<BaseConfigs>.GetInstance().mapArray[x][y].ToString());
                         break;
-                    case 6001://小兵
+                    case BaseConfigs.MAPTYPE_GIFT://小兵
                         Debug.Log("???");
                         Singleton<BaseConfigs>.GetInstance().mapObjects[x][y] = CreatItem(x, y, "SceneObj/" + Singleton<BaseConfigs>.GetInstance().mapArray[x][y].ToString());
                         break;
-                    case 5013:  // 怪物
-                    case 5014:
+                    case BaseConfigs.MAPTYPE_GUAIWU_LR:  // 怪物
+                    case BaseConfigs.MAPTYPE_GUAIWU_UD:
                         Singleton<BaseConfigs>.GetInstance().mapObjects[x][y] = CreatItem(x, y, "SceneObj/5013");
                         break;
-                    case 5023:// 移动墙
-                    case 5024:
+                    case BaseConfigs.MAPTYPE_YIDONGWALL_LR:// 移动墙
+                    case BaseConfigs.MAPTYPE_YIDONGWALL_UD:
                         Singleton<BaseConfigs>.GetInstance().mapObjects[x][y] = CreatItem(x, y, "SceneObj/5023");
                         break;
                     // The twenty portal codes share one prefab; InitStateMapObjects later names
                     // each object after its code and passes the code to Obs_chuanSongMen.
-                    case 53010101:
-                    case 53010102:
-                    case 53010103:
-                    case 53010104:
-                    case 53010105:
-                    case 53010106:
-                    case 53010107:
-                    case 53010108:
-                    case 53010109:
-                    case 53010110:
-                    case 53010111:
-                    case 53010112:
-                    case 53010113:
-                    case 53010114:
-                    case 53010115:
-                    case 53010116:
-                    case 53010117:
-                    case 53010118:
-                    case 53010119:
-                    case 53010120:
+                    case BaseConfigs.MAPTYPE_CHUANSONGMEN_01:
+                    case BaseConfigs.MAPTYPE_CHUANSONGMEN_02:
+                    case BaseConfigs.MAPTYPE_CHUANSONGMEN_03:
+                    case BaseConfigs.MAPTYPE_CHUANSONGMEN_04:
+                    case BaseConfigs.MAPTYPE_CHUANSONGMEN_05:
+                    case BaseConfigs.MAPTYPE_CHUANSONGMEN_06:
+                    case BaseConfigs.MAPTYPE_CHUANSONGMEN_07:
+                    case BaseConfigs.MAPTYPE_CHUANSONGMEN_08:
+                    case BaseConfigs.MAPTYPE_CHUANSONGMEN_09:
+                    case BaseConfigs.MAPTYPE_CHUANSONGMEN_10:
+                    case BaseConfigs.MAPTYPE_CHUANSONGMEN_11:
+                    case BaseConfigs.MAPTYPE_CHUANSONGMEN_12:
+                    case BaseConfigs.MAPTYPE_CHUANSONGMEN_13:
+                    case BaseConfigs.MAPTYPE_CHUANSONGMEN_14:
+                    case BaseConfigs.MAPTYPE_CHUANSONGMEN_15:
+                    case BaseConfigs.MAPTYPE_CHUANSONGMEN_16:
+                    case BaseConfigs.MAPTYPE_CHUANSONGMEN_17:
+                    case BaseConfigs.MAPTYPE_CHUANSONGMEN_18:
+                    case BaseConfigs.MAPTYPE_CHUANSONGMEN_19:
+                    case BaseConfigs.MAPTYPE_CHUANSONGMEN_20:
                         Singleton<BaseConfigs>.GetInstance().mapObjects[x][y] = CreatItem(x, y, "SceneObj/5301");
                         break;
                     // Any other code loads a prefab named after itself, so each code that reaches
@@ -251,15 +251,15 @@ public class MapCtrl : MonoBehaviour {
             for (int y = 0; y < Singleton<BaseConfigs>.GetInstance().mapArray[x].Length; y++) { //列
                 // Portal codes are handled twice: this call initialises the portal, and the switch
                 // case below names it and adds it to obs_chuanSongMens.
-                if (Singleton<BaseConfigs>.GetInstance().mapArray[x][y] == 53010101 || Singleton<BaseConfigs>.GetInstance().mapArray[x][y] == 53010102 || Singleton<BaseConfigs>.GetInstance().mapArray[x][y] == 53010103 || Singleton<BaseConfigs>.GetInstance().mapArray[x][y] == 53010104 || Singleton<BaseConfigs>.GetInstance().mapArray[x][y] == 53010105 || Singleton<BaseConfigs>.GetInstance().mapArray[x][y] == 53010106 || Singleton<BaseConfigs>.GetInstance().mapArray[x][y] == 53010107 || Singleton<BaseConfigs>.GetInstance().mapArray[x][y] == 53010108 || Singleton<BaseConfigs>.GetInstance().mapArray[x][y] == 53010109 || Singleton<BaseConfigs>.GetInstance().mapArray[x][y] == 53010110 || Singleton<BaseConfigs>.GetInstance().mapArray[x][y] == 53010111 || Singleton<BaseConfigs>.GetInstance().mapArray[x][y] == 53010112 || Singleton<BaseConfigs>.GetInstance().mapArray[x][y] == 53010113 || Singleton<BaseConfigs>.GetInstance().mapArray[x][y] == 53010114 || Singleton<BaseConfigs>.GetInstance().mapArray[x][y] == 53010115 || Singleton<BaseConfigs>.GetInstance().mapArray[x][y] == 53010116 || Singleton<BaseConfigs>.GetInstance().mapArray[x][y] == 53010117 || Singleton<BaseConfigs>.GetInstance().mapArray[x][y] == 53010118 || Singleton<BaseConfigs>.GetInstance().mapArray[x][y] == 53010119 || Singleton<BaseConfigs>.GetInstance().mapArray[x][y] == 53010120) {
+                if (Singleton<BaseConfigs>.GetInstance().mapArray[x][y] == BaseConfigs.MAPTYPE_CHUANSONGMEN_01 || Singleton<BaseConfigs>.GetInstance().mapArray[x][y] == BaseConfigs.MAPTYPE_CHUANSONGMEN_02 || Singleton<BaseConfigs>.GetInstance().mapArray[x][y] == BaseConfigs.MAPTYPE_CHUANSONGMEN_03 || Singleton<BaseConfigs>.GetInstance().mapArray[x][y] == BaseConfigs.MAPTYPE_CHUANSONGMEN_04 || Singleton<BaseConfigs>.GetInstance().mapArray[x][y] == BaseConfigs.MAPTYPE_CHUANSONGMEN_05 || Singleton<BaseConfigs>.GetInstance().mapArray[x][y] == BaseConfigs.MAPTYPE_CHUANSONGMEN_06 || Singleton<BaseConfigs>.GetInstance().mapArray[x][y] == BaseConfigs.MAPTYPE_CHUANSONGMEN_07 || Singleton<BaseConfigs>.GetInstance().mapArray[x][y] == BaseConfigs.MAPTYPE_CHUANSONGMEN_08 || Singleton<BaseConfigs>.GetInstance().mapArray[x][y] == BaseConfigs.MAPTYPE_CHUANSONGMEN_09 || Singleton<BaseConfigs>.GetInstance().mapArray[x][y] == BaseConfigs.MAPTYPE_CHUANSONGMEN_10 || Singleton<BaseConfigs>.GetInstance().mapArray[x][y] == BaseConfigs.MAPTYPE_CHUANSONGMEN_11 || Singleton<BaseConfigs>.GetInstance().mapArray[x][y] == BaseConfigs.MAPTYPE_CHUANSONGMEN_12 || Singleton<BaseConfigs>.GetInstance().mapArray[x][y] == BaseConfigs.MAPTYPE_CHUANSONGMEN_13 || Singleton<BaseConfigs>.GetInstance().mapArray[x][y] == BaseConfigs.MAPTYPE_CHUANSONGMEN_14 || Singleton<BaseConfigs>.GetInstance().mapArray[x][y] == BaseConfigs.MAPTYPE_CHUANSONGMEN_15 || Singleton<BaseConfigs>.GetInstance().mapArray[x][y] == BaseConfigs.MAPTYPE_CHUANSONGMEN_16 || Singleton<BaseConfigs>.GetInstance().mapArray[x][y] == BaseConfigs.MAPTYPE_CHUANSONGMEN_17 || Singleton<BaseConfigs>.GetInstance().mapArray[x][y] == BaseConfigs.MAPTYPE_CHUANSONGMEN_18 || Singleton<BaseConfigs>.GetInstance().mapArray[x][y] == BaseConfigs.MAPTYPE_CHUANSONGMEN_19 || Singleton<BaseConfigs>.GetInstance().mapArray[x][y] == BaseConfigs.MAPTYPE_CHUANSONGMEN_20) {
                     Singleton<BaseConfigs>.GetInstance().mapObjects[x][y].GetComponent<Obs_chuanSongMen>().InitState(x, y, Singleton<BaseConfigs>.GetInstance().mapArray[x][y]);
                 }
                 switch (Singleton<BaseConfigs>.GetInstance().mapArray[x][y]) { //各种物体
-                    case 5001:   //墙体不可破坏
-                    case 500201://墙
-                    case 500202:
-                    case 500203:
-                    case 500204:
+                    case BaseConfigs.MAPTYPE_WALL:   //墙体不可破坏
+                    case BaseConfigs.MAPTYPE_DIANWANG_L://墙
+                    case BaseConfigs.MAPTYPE_DIANWANG_R:
+                    case BaseConfigs.MAPTYPE_DIANWANG_U:
+                    case BaseConfigs.MAPTYPE_DIANWANG_D:
                         // A wall may show a random ZhuangShi sprite only if it and every in-grid
                         // cell of its 5x5 block are walls whose isCanCreatM is still true.
                         if (Singleton<BaseConfigs>.GetInstance().mapObjects[x][y].GetComponent<Obs_wall>().isCanCreatM) { //可以创建砌墙
@@ -274,7 +274,7 @@ public class MapCtrl : MonoBehaviour {
                                         // against the wall, so walls on the grid edge can still
                                         // qualify.
                                         if (x + around6X6[i] >= 0 && x + around6X6[i] < Singleton<BaseConfigs>.GetInstance().mapArray.Length && y + around6X6[j] >= 0 && y + around6X6[j] < Singleton<BaseConfigs>.GetInstance().mapArray[x].Length) {
-                                            if (Singleton<BaseConfigs>.GetInstance().mapArray[x + around6X6[i]][y + around6X6[j]] == 500201 || Singleton<BaseConfigs>.GetInstance().mapArray[x + around6X6[i]][y + around6X6[j]] == 500202 || Singleton<BaseConfigs>.GetInstance().mapArray[x + around6X6[i]][y + around6X6[j]] == 500203 || Singleton<BaseConfigs>.GetInstance().mapArray[x + around6X6[i]][y + around6X6[j]] == 500204|| Singleton<BaseConfigs>.GetInstance().mapArray[x + around6X6[i]][y + around6X6[j]] == 5001)  //周围是 可以创建砌墙体
+                                            if (Singleton<BaseConfigs>.GetInstance().mapArray[x + around6X6[i]][y + around6X6[j]] == BaseConfigs.MAPTYPE_DIANWANG_L || Singleton<BaseConfigs>.GetInstance().mapArray[x + around6X6[i]][y + around6X6[j]] == BaseConfigs.MAPTYPE_DIANWANG_R || Singleton<BaseConfigs>.GetInstance().mapArray[x + around6X6[i]][y + around6X6[j]] == BaseConfigs.MAPTYPE_DIANWANG_U || Singleton<BaseConfigs>.GetInstance().mapArray[x + around6X6[i]][y + around6X6[j]] == BaseConfigs.MAPTYPE_DIANWANG_D|| Singleton<BaseConfigs>.GetInstance().mapArray[x + around6X6[i]][y + around6X6[j]] == BaseConfigs.MAPTYPE_WALL)  //周围是 可以创建砌墙体
                                             {
                                                 // A neighbour already cleared by an earlier
                                                 // decoration refuses this one, so two decorated
@@ -307,7 +307,7 @@ public class MapCtrl : MonoBehaviour {
                                     for (int i = 0; i < around6X6.Length; i++) {
                                         for (int j = 0; j < around6X6.Length; j++) {
                                             if (x + around6X6[i] >= 0 && x + around6X6[i] < Singleton<BaseConfigs>.GetInstance().mapArray.Length && y + around6X6[j] >= 0 && y + around6X6[j] < Singleton<BaseConfigs>.GetInstance().mapArray[x].Length) {
-                                                if (Singleton<BaseConfigs>.GetInstance().mapArray[x + around6X6[i]][y + around6X6[j]] == 500201 || Singleton<BaseConfigs>.GetInstance().mapArray[x + around6X6[i]][y + around6X6[j]] == 500202 || Singleton<BaseConfigs>.GetInstance().mapArray[x + around6X6[i]][y + around6X6[j]] == 500203 || Singleton<BaseConfigs>.GetInstance().mapArray[x + around6X6[i]][y + around6X6[j]] == 500204|| Singleton<BaseConfigs>.GetInstance().mapArray[x + around6X6[i]][y + around6X6[j]] == 5001) {
+                                                if (Singleton<BaseConfigs>.GetInstance().mapArray[x + around6X6[i]][y + around6X6[j]] == BaseConfigs.MAPTYPE_DIANWANG_L || Singleton<BaseConfigs>.GetInstance().mapArray[x + around6X6[i]][y + around6X6[j]] == BaseConfigs.MAPTYPE_DIANWANG_R || Singleton<BaseConfigs>.GetInstance().mapArray[x + around6X6[i]][y + around6X6[j]] == BaseConfigs.MAPTYPE_DIANWANG_U || Singleton<BaseConfigs>.GetInstance().mapArray[x + around6X6[i]][y + around6X6[j]] == BaseConfigs.MAPTYPE_DIANWANG_D|| Singleton<BaseConfigs>.GetInstance().mapArray[x + around6X6[i]][y + around6X6[j]] == BaseConfigs.MAPTYPE_WALL) {
                                                     Singleton<BaseConfigs>.GetInstance().mapObjects[x + around6X6[i]][y + around6X6[j]].GetComponent<Obs_wall>().isCanCreatM = false;
                                                 }
                                             }
@@ -329,29 +329,29 @@ public class MapCtrl : MonoBehaviour {
                         // Runs for every wall, decorated or not, with its current code.
                         Singleton<BaseConfigs>.GetInstance().mapObjects[x][y].GetComponent<Obs_wall>().InitState(x, y, Singleton<BaseConfigs>.GetInstance().mapArray[x][y]);
                         break;
-                    case 5003:   // 尖刺墙
-                    case 5004:
-                    case 5005:
-                    case 5006:
-                    case 5007:
+                    case BaseConfigs.MAPTYPE_JIANCIWALL_LEFT:   // 尖刺墙
+                    case BaseConfigs.MAPTYPE_JIANCIWALL_RIGHT:
+                    case BaseConfigs.MAPTYPE_JIANCIWALL_UP:
+                    case BaseConfigs.MAPTYPE_JIANCIWALL_DOWN:
+                    case BaseConfigs.MAPTYPE_JIANCIKUAI:
                         // Spike walls receive this map object rather than their code.
                         Singleton<BaseConfigs>.GetInstance().mapObjects[x][y].GetComponent<Obs_JianCiQiang>().InitState(x, y, this.gameObject);
                         break;
-                    case 5008:    // 火炮
-                    case 5009:
-                    case 5010:
-                    case 5011:
+                    case BaseConfigs.MAPTYPE_PENHUO_LEFT:    // 火炮
+                    case BaseConfigs.MAPTYPE_PENHUO_RIGHT:
+                    case BaseConfigs.MAPTYPE_PENHUO_UP:
+                    case BaseConfigs.MAPTYPE_PENHUO_DOWN:
                         Singleton<BaseConfigs>.GetInstance().mapObjects[x][y].GetComponent<Obs_huoPao>().InitState(x, y, Singleton<BaseConfigs>.GetInstance().mapArray[x][y], this.gameObject);
                         break;
-                    case 5013:    // 怪物
-                    case 5014:
+                    case BaseConfigs.MAPTYPE_GUAIWU_LR:    // 怪物
+                    case BaseConfigs.MAPTYPE_GUAIWU_UD:
                         Singleton<BaseConfigs>.GetInstance().mapObjects[x][y].GetComponent<Obs_guaiWu>().InitState(x, y, Singleton<BaseConfigs>.GetInstance().mapArray[x][y]);
                         break;
-                    case 4001: //金币九块
+                    case BaseConfigs.MAPTYPE_POINT: //金币九块
                         // The cell is marked empty in mapArray while its object stays in
                         // mapObjects, so grid checks treat a coin cell as walkable;
                         // levelAllPointNum counts the coins in the level.
-                        Singleton<BaseConfigs>.GetInstance().mapArray[x][y] = 5000;
+                        Singleton<BaseConfigs>.GetInstance().mapArray[x][y] = BaseConfigs.MAPTYPE_NONE;
                         Singleton<BaseConfigs>.GetInstance().levelAllPointNum++;
 
                         // A second object from 4001_yz is created on the same cell and handed to
@@ -360,58 +360,58 @@ public class MapCtrl : MonoBehaviour {
                         Singleton<BaseConfigs>.GetInstance().mapObjects[x][y].GetComponent<Prop_jinBiStarAnimation>().InitState(CreatItem(x, y, "SceneObj/4001_yz"));
                         Singleton<BaseConfigs>.GetInstance().mapObjects[x][y].GetComponent<PropHaveMagnet>().InitState();
                         break;
-                    case 4002:
+                    case BaseConfigs.MAPTYPE_STAR:
                     // These cells are likewise marked empty and get the same helper object, but
                     // they are not counted in levelAllPointNum.
-                    case 6001: //小兵
-                        Singleton<BaseConfigs>.GetInstance().mapArray[x][y] = 5000;
+                    case BaseConfigs.MAPTYPE_GIFT: //小兵
+                        Singleton<BaseConfigs>.GetInstance().mapArray[x][y] = BaseConfigs.MAPTYPE_NONE;
 
                         Singleton<BaseConfigs>.GetInstance().mapObjects[x][y].GetComponent<Prop_jinBiStarAnimation>().InitState(CreatItem(x, y, "SceneObj/4001_yz"));
                         Singleton<BaseConfigs>.GetInstance().mapObjects[x][y].GetComponent<PropHaveMagnet>().InitState();
                         break;
                     // Marked empty and given only the magnet setup, without a helper object.
-                    case 4003:
-                        Singleton<BaseConfigs>.GetInstance().mapArray[x][y] = 5000;
+                    case BaseConfigs.MAPTYPE_JINBI:
+                        Singleton<BaseConfigs>.GetInstance().mapArray[x][y] = BaseConfigs.MAPTYPE_NONE;
 
                         Singleton<BaseConfigs>.GetInstance().mapObjects[x][y].GetComponent<PropHaveMagnet>().InitState();
                         break;
-                    case 5019: //变大
+                    case BaseConfigs.MAPTYPE_BIANDA: //变大
                         Singleton<BaseConfigs>.GetInstance().mapObjects[x][y].GetComponent<Obs_bianDa>().InitState(x, y, Singleton<BaseConfigs>.GetInstance().mapArray[x][y]);
                         break;
-                    case 5020: //跟随
+                    case BaseConfigs.MAPTYPE_GENSUI: //跟随
                         // Followers are collected in obs_genSuis as well as initialised.
                         Singleton<BaseConfigs>.GetInstance().obs_genSuis.Add(Singleton<BaseConfigs>.GetInstance().mapObjects[x][y]);
                         Singleton<BaseConfigs>.GetInstance().mapObjects[x][y].GetComponent<Obs_follow>().InitState(x, y, Singleton<BaseConfigs>.GetInstance().mapArray[x][y]);
                         break;
-                    case 5023://移动墙
-                    case 5024:
+                    case BaseConfigs.MAPTYPE_YIDONGWALL_LR://移动墙
+                    case BaseConfigs.MAPTYPE_YIDONGWALL_UD:
                         Singleton<BaseConfigs>.GetInstance().mapObjects[x][y].GetComponent<Obs_yiDongWall>().InitState(x, y, Singleton<BaseConfigs>.GetInstance().mapArray[x][y]);
                         break;
-                    case 1000:
+                    case BaseConfigs.MAPTYPE_PLAYER:
                         // The player is initialised with code 1000, and its cell keeps that code
                         // in mapArray.
-                        Singleton<BaseConfigs>.GetInstance().mapObjects[x][y].GetComponent<PlayerCtrl>().InitState(x, y, 1000);
+                        Singleton<BaseConfigs>.GetInstance().mapObjects[x][y].GetComponent<PlayerCtrl>().InitState(x, y, BaseConfigs.MAPTYPE_PLAYER);
                         break;
-                    case 53010101:
-                    case 53010102:
-                    case 53010103:
-                    case 53010104:
-                    case 53010105:
-                    case 53010106:
-                    case 53010107:
-                    case 53010108:
-                    case 53010109:
-                    case 53010110:
-                    case 53010111:
-                    case 53010112:
-                    case 53010113:
-                    case 53010114:
-                    case 53010115:
-                    case 53010116:
-                    case 53010117:
-                    case 53010118:
-                    case 53010119:
-                    case 53010120:
+                    case BaseConfigs.MAPTYPE_CHUANSONGMEN_01:
+                    case BaseConfigs.MAPTYPE_CHUANSONGMEN_02:
+                    case BaseConfigs.MAPTYPE_CHUANSONGMEN_03:
+                    case BaseConfigs.MAPTYPE_CHUANSONGMEN_04:
+                    case BaseConfigs.MAPTYPE_CHUANSONGMEN_05:
+                    case BaseConfigs.MAPTYPE_CHUANSONGMEN_06:
+                    case BaseConfigs.MAPTYPE_CHUANSONGMEN_07:
+                    case BaseConfigs.MAPTYPE_CHUANSONGMEN_08:
+                    case BaseConfigs.MAPTYPE_CHUANSONGMEN_09:
+                    case BaseConfigs.MAPTYPE_CHUANSONGMEN_10:
+                    case BaseConfigs.MAPTYPE_CHUANSONGMEN_11:
+                    case BaseConfigs.MAPTYPE_CHUANSONGMEN_12:
+                    case BaseConfigs.MAPTYPE_CHUANSONGMEN_13:
+                    case BaseConfigs.MAPTYPE_CHUANSONGMEN_14:
+                    case BaseConfigs.MAPTYPE_CHUANSONGMEN_15:
+                    case BaseConfigs.MAPTYPE_CHUANSONGMEN_16:
+                    case BaseConfigs.MAPTYPE_CHUANSONGMEN_17:
+                    case BaseConfigs.MAPTYPE_CHUANSONGMEN_18:
+                    case BaseConfigs.MAPTYPE_CHUANSONGMEN_19:
+                    case BaseConfigs.MAPTYPE_CHUANSONGMEN_20:
                         // Each portal object is named after its code string, such as 53010105, and
                         // collected in obs_chuanSongMens.
                         Singleton<BaseConfigs>.GetInstance().mapObjects[x][y].name = Singleton<BaseConfigs>.GetInstance().mapArray[x][y].ToString();
@@ -437,7 +437,7 @@ public class MapCtrl : MonoBehaviour {
         // use that name to pick the parent. World x is the column and world y is y_change_num
         // minus the row, so in a 28-row grid cell [9][10] lands at (10, 19).
         GameObject item = GameObject.Instantiate(Resources.Load("Prefab/" + _prefabPath)) as GameObject;
-        if (item.name == "4001(Clone)") {
+        if (item.name == BaseConfigs.PHYSICSTYPE_POINT) {
             // Coins go under the Points child and their helper objects under YZ. SetParent keeps
             // the world position, and the position is then set explicitly.
             item.transform.SetParent(transform.Find("Points"), true);  //设置父级

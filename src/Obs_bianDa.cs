@@ -112,11 +112,11 @@ public class Obs_bianDa : MonoBehaviour {
                 // player's cell (1000) are claimed, and all other tiles are left alone.
                 switch (Singleton<BaseConfigs>.GetInstance().mapArray[high + high_wideChangeIndexList[i]][wide + high_wideChangeIndexList[j]])
                 {
-                    case 5000:
+                    case BaseConfigs.MAPTYPE_NONE:
                         Singleton<BaseConfigs>.GetInstance().mapArray[high + high_wideChangeIndexList[i]][wide + high_wideChangeIndexList[j]] = mapType;
                         Singleton<BaseConfigs>.GetInstance().mapObjects[high + high_wideChangeIndexList[i]][wide + high_wideChangeIndexList[j]] = this.gameObject;
                         break;
-                    case 1000:
+                    case BaseConfigs.MAPTYPE_PLAYER:
                         Singleton<BaseConfigs>.GetInstance().mapArray[high + high_wideChangeIndexList[i]][wide + high_wideChangeIndexList[j]] = mapType;
                         Singleton<BaseConfigs>.GetInstance().mapObjects[high + high_wideChangeIndexList[i]][wide + high_wideChangeIndexList[j]] = this.gameObject;
                         // Claiming the player's cell also asks PlayerCtrl to check for death.
@@ -157,14 +157,14 @@ public class Obs_bianDa : MonoBehaviour {
         {
             for (int j = 0; j < high_wideChangeIndexList.Length; j++)
             {
-                if (Singleton<BaseConfigs>.GetInstance().mapArray[high + high_wideChangeIndexList[i]][wide + high_wideChangeIndexList[j]] == 5019) {
+                if (Singleton<BaseConfigs>.GetInstance().mapArray[high + high_wideChangeIndexList[i]][wide + high_wideChangeIndexList[j]] == BaseConfigs.MAPTYPE_BIANDA) {
                     // The centre cell is skipped so the obstacle keeps its own cell; every other
                     // cell holding 5019 is released to empty with no object.
                     if (i == 1 && j == 1) {
                     }
                     else 
                     {
-                        Singleton<BaseConfigs>.GetInstance().mapArray[high + high_wideChangeIndexList[i]][wide + high_wideChangeIndexList[j]] = 5000;
+                        Singleton<BaseConfigs>.GetInstance().mapArray[high + high_wideChangeIndexList[i]][wide + high_wideChangeIndexList[j]] = BaseConfigs.MAPTYPE_NONE;
                         Singleton<BaseConfigs>.GetInstance().mapObjects[high + high_wideChangeIndexList[i]][wide + high_wideChangeIndexList[j]] = null;
                     }
                 }

@@ -84,7 +84,7 @@ public class Obs_follow : MonoBehaviour
                 // Any cell that is not empty ground (5000) or the player (1000) rejects the whole
                 // line and empties the list.
                 int tempType = Singleton<BaseConfigs>.GetInstance().mapArray[high + i * signFun][wide];
-                if (tempType == 5000 || tempType == 1000)
+                if (tempType == BaseConfigs.MAPTYPE_NONE || tempType == BaseConfigs.MAPTYPE_PLAYER)
                 {
                     isCanFollow = true;
                     moveIndexList.Add(new int[2] { high + i * signFun, wide });
@@ -105,7 +105,7 @@ public class Obs_follow : MonoBehaviour
             for (int i = 1; i < Mathf.Abs(tempValue + signFun); i++)
             {
                 int tempType = Singleton<BaseConfigs>.GetInstance().mapArray[high][wide + i * signFun];
-                if (tempType == 5000 || tempType == 1000)
+                if (tempType == BaseConfigs.MAPTYPE_NONE || tempType == BaseConfigs.MAPTYPE_PLAYER)
                 {
                     isCanFollow = true;
                     moveIndexList.Add(new int[2] { high, wide + i * signFun });
@@ -147,7 +147,7 @@ public class Obs_follow : MonoBehaviour
 
         switch (tempType)
         {
-            case 5000:  //空地
+            case BaseConfigs.MAPTYPE_NONE:  //空地
                 // World x is the column and world y is y_change_num minus the row, so higher rows
                 // sit lower on screen; the tween's completion calls Operation for the next step.
                 MoveConfigs(moveTime, new Vector3(moveIndexList[followIndex][1], Singleton<BaseConfigs>.GetInstance().y_change_num
@@ -155,25 +155,25 @@ public class Obs_follow : MonoBehaviour
                 iTween.MoveTo(this.gameObject, moveHas);
                 // The map is updated when the tween starts, so the block holds its new cell during
                 // the 0.2-second move.
-                Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = 5000;
+                Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = BaseConfigs.MAPTYPE_NONE;
                 Singleton<BaseConfigs>.GetInstance().mapObjects[high][wide] = null;
                 high = moveIndexList[followIndex][0];
                 wide = moveIndexList[followIndex][1];
                 Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = mapType;
                 Singleton<BaseConfigs>.GetInstance().mapObjects[high][wide] = gameObject;
                 break;
-            case 5001:  //终点
+            case BaseConfigs.MAPTYPE_WALL:  //终点
                 MoveConfigs(moveTime, new Vector3(moveIndexList[followIndex][1], Singleton<BaseConfigs>.GetInstance().y_change_num
                     - moveIndexList[followIndex][0]), "DestroyThis");
                 iTween.MoveTo(this.gameObject, moveHas);
-                Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = 5000;   //将移动的墙原先所占的位置变为空地
+                Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = BaseConfigs.MAPTYPE_NONE;   //将移动的墙原先所占的位置变为空地
                 Singleton<BaseConfigs>.GetInstance().mapObjects[high][wide] = null;
                 // The goal cell is not written with mapType; the block is destroyed when this move
                 // completes.
                 high = moveIndexList[followIndex][0];
                 wide = moveIndexList[followIndex][1];
                 break;
-            case 1000:  //玩家
+            case BaseConfigs.MAPTYPE_PLAYER:  //玩家
                 //檢測死亡                
                 Singleton<BaseConfigs>.GetInstance().player_gameObject.GetComponent<PlayerCtrl>().DetectionDie();
 
@@ -182,7 +182,7 @@ public class Obs_follow : MonoBehaviour
                 MoveConfigs(moveTime, new Vector3(moveIndexList[followIndex][1], Singleton<BaseConfigs>.GetInstance().y_change_num
                     - moveIndexList[followIndex][0]), "Operation");
                 iTween.MoveTo(this.gameObject, moveHas);
-                Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = 5000;
+                Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = BaseConfigs.MAPTYPE_NONE;
                 Singleton<BaseConfigs>.GetInstance().mapObjects[high][wide] = null;
                 high = moveIndexList[followIndex][0];
                 wide = moveIndexList[followIndex][1];

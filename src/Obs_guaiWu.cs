@@ -35,7 +35,7 @@ public class Obs_guaiWu : MonoBehaviour
 
         // A mapType of 5013 steps along columns (+1 column to start); any other type steps along
         // rows (+1 row to start).
-        if (mapType == 5013)
+        if (mapType == BaseConfigs.MAPTYPE_GUAIWU_LR)
         {
             highChangeIndex = 0;
             wideChangeIndex = 1;
@@ -66,10 +66,10 @@ public class Obs_guaiWu : MonoBehaviour
         int tempType = Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex];
         switch(tempType)
         {
-            case 5000:  //空地
+            case BaseConfigs.MAPTYPE_NONE:  //空地
                 MoveChange();
                 break;
-            case 1000:  //玩家
+            case BaseConfigs.MAPTYPE_PLAYER:  //玩家
                 //檢測死亡                
                 Singleton<BaseConfigs>.GetInstance().player_gameObject.GetComponent<PlayerCtrl>().DetectionDie();
 
@@ -89,7 +89,7 @@ public class Obs_guaiWu : MonoBehaviour
         // The map changes as the tween starts, so the monster owns the target cell for the whole
         // 0.2-second move. Example: from row 3, column 4, a step of +1 column moves to x 5, y
         // y_change_num - 3.
-        Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = 5000;
+        Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = BaseConfigs.MAPTYPE_NONE;
         Singleton<BaseConfigs>.GetInstance().mapObjects[high][wide] = null;
         high += highChangeIndex;
         wide += wideChangeIndex;

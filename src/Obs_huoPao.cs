@@ -38,25 +38,25 @@ public class Obs_huoPao : MonoBehaviour {
         //炮筒移动长度配置
         switch (mapType)
         {
-            case 5008:
+            case BaseConfigs.MAPTYPE_PENHUO_LEFT:
                 highChangeIndex = 0;
                 wideChangeIndex = -1;
                 firstChange = new Vector3(moveLength, 0, 0);
                 nextChange = new Vector3(-moveLength, 0, 0);
                 break;
-            case 5009:
+            case BaseConfigs.MAPTYPE_PENHUO_RIGHT:
                 highChangeIndex = 0;
                 wideChangeIndex = 1;
                 firstChange = new Vector3(-moveLength, 0, 0);
                 nextChange = new Vector3(moveLength, 0, 0);
                 break;
-            case 5010:
+            case BaseConfigs.MAPTYPE_PENHUO_UP:
                 highChangeIndex = -1;
                 wideChangeIndex = 0;
                 firstChange = new Vector3(moveLength, 0, 0);
                 nextChange = new Vector3(-moveLength, 0, 0);
                 break;
-            case 5011:
+            case BaseConfigs.MAPTYPE_PENHUO_DOWN:
                 highChangeIndex = 1;
                 wideChangeIndex = 0;
                 firstChange = new Vector3(moveLength, 0, 0);
@@ -126,7 +126,7 @@ public class Obs_huoPao : MonoBehaviour {
         // cannon's position, under the map object root. It then hands the bullet the cannon's
         // cell, direction and type; itemBullet is overwritten by each shot.
         itemBullet = MonoSingleton<Pool>.GetInstance().Creat(Resources.Load("Prefab/SceneObj/" + 5022) as GameObject, transform.position, mapObjectsGameObj.transform);
-        itemBullet.GetComponent<Obs_huoPaoBullet>().InitState(high, wide, highChangeIndex, wideChangeIndex, 5022, mapType);
+        itemBullet.GetComponent<Obs_huoPaoBullet>().InitState(high, wide, highChangeIndex, wideChangeIndex, BaseConfigs.MAPTYPE_PENHUO_BULLET, mapType);
     }
 
     private void OnDisable()

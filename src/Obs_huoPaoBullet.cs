@@ -37,16 +37,16 @@ public class Obs_huoPaoBullet : MonoBehaviour {
         //子弹方向配置
         switch(parentMapType)
         {
-            case 5008:   
+            case BaseConfigs.MAPTYPE_PENHUO_LEFT:   
                 transform.Find("5022_item").eulerAngles = new Vector3(0f, 0f, 180f);
                 break;
-            case 5009:
+            case BaseConfigs.MAPTYPE_PENHUO_RIGHT:
                 transform.Find("5022_item").eulerAngles = new Vector3(0f, 0f, 0);
                 break;
-            case 5010:
+            case BaseConfigs.MAPTYPE_PENHUO_UP:
                 transform.Find("5022_item").eulerAngles = new Vector3(0f, 0f, 90f);
                 break;
-            case 5011:
+            case BaseConfigs.MAPTYPE_PENHUO_DOWN:
                 transform.Find("5022_item").eulerAngles = new Vector3(0f, 0f, -90f);
                 break;
         }
@@ -61,7 +61,7 @@ public class Obs_huoPaoBullet : MonoBehaviour {
         int tempType = Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex];
         switch (tempType)
         {
-            case 5000:  //空地
+            case BaseConfigs.MAPTYPE_NONE:  //空地
                 // StartCoroutine runs MoveTo up to its first yield right away, so MoveTo reads its
                 // start and target from the current cell; high and wide must be advanced only
                 // after this call.
@@ -69,7 +69,7 @@ public class Obs_huoPaoBullet : MonoBehaviour {
                 //发射炮口处如果不是炮台 将炮口位置变为空地
                 if (Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] != parentMapType)
                 {
-                    Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = 5000;
+                    Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = BaseConfigs.MAPTYPE_NONE;
                     Singleton<BaseConfigs>.GetInstance().mapObjects[high][wide] = null;
                 }
                 // The new cell is marked before the bullet arrives, so the bullet occupies it for
@@ -79,7 +79,7 @@ public class Obs_huoPaoBullet : MonoBehaviour {
                 Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = mapType;
                 Singleton<BaseConfigs>.GetInstance().mapObjects[high][wide] = gameObject;
                 break;
-            case 1000:  //玩家
+            case BaseConfigs.MAPTYPE_PLAYER:  //玩家
                 //檢測死亡
                 Singleton<BaseConfigs>.GetInstance().player_gameObject.GetComponent<PlayerCtrl>().DetectionDie();
 
@@ -88,7 +88,7 @@ public class Obs_huoPaoBullet : MonoBehaviour {
                 //发射炮口处如果不是炮台 将炮口位置变为空地
                 if (Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] != parentMapType)
                 {
-                    Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = 5000;
+                    Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = BaseConfigs.MAPTYPE_NONE;
                     Singleton<BaseConfigs>.GetInstance().mapObjects[high][wide] = null;
                 }
                 high += highChangeIndex;
@@ -101,7 +101,7 @@ public class Obs_huoPaoBullet : MonoBehaviour {
                 // shows an explosion and hands the object back to the pool, which ends the chain.
                 if (Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] != parentMapType)
                 {
-                    Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = 5000;
+                    Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = BaseConfigs.MAPTYPE_NONE;
                     Singleton<BaseConfigs>.GetInstance().mapObjects[high][wide] = null;
                 }
                 MonoSingleton<EffectManage>.GetInstance().CreatEffect("TallExplosionFire", transform.position);   //爆炸

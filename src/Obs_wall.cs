@@ -218,10 +218,10 @@ public class Obs_wall : MonoBehaviour {
         {
             // Spike children appear only on map types 500201–500204, and only on sides whose
             // showAround flag is true.
-            case 500201:
-            case 500202:
-            case 500203:
-            case 500204:
+            case BaseConfigs.MAPTYPE_DIANWANG_L:
+            case BaseConfigs.MAPTYPE_DIANWANG_R:
+            case BaseConfigs.MAPTYPE_DIANWANG_U:
+            case BaseConfigs.MAPTYPE_DIANWANG_D:
                 if(showAroundL == true)
                 {
                     transform.Find("Ci_L").gameObject.SetActive(true);
@@ -344,11 +344,11 @@ public class Obs_wall : MonoBehaviour {
             // i.e. the two walls meet around an open cell.
             switch(Singleton<BaseConfigs>.GetInstance().mapArray[high + _highCh][wide + _wideCh])
             {
-                case 500201:
-                case 500202:
-                case 500203:
-                case 500204:
-                case 5001:
+                case BaseConfigs.MAPTYPE_DIANWANG_L:
+                case BaseConfigs.MAPTYPE_DIANWANG_R:
+                case BaseConfigs.MAPTYPE_DIANWANG_U:
+                case BaseConfigs.MAPTYPE_DIANWANG_D:
+                case BaseConfigs.MAPTYPE_WALL:
                     break;
                 default:
                     gameObject.transform.Find(_itemName).gameObject.SetActive(true);
@@ -365,11 +365,11 @@ public class Obs_wall : MonoBehaviour {
         {
             switch(Singleton<BaseConfigs>.GetInstance().mapArray[high][wide + _indexChange])
             {
-                case 500201:
-                case 500202:
-                case 500203:
-                case 500204:
-                case 5001:
+                case BaseConfigs.MAPTYPE_DIANWANG_L:
+                case BaseConfigs.MAPTYPE_DIANWANG_R:
+                case BaseConfigs.MAPTYPE_DIANWANG_U:
+                case BaseConfigs.MAPTYPE_DIANWANG_D:
+                case BaseConfigs.MAPTYPE_WALL:
                     if (_indexChange == -1)
                     {
                         showAroundL = false;
@@ -399,11 +399,11 @@ public class Obs_wall : MonoBehaviour {
         {
             switch(Singleton<BaseConfigs>.GetInstance().mapArray[high + _indexChange][wide])
             {
-                case 500201:
-                case 500202:
-                case 500203:
-                case 500204:
-                case 5001:
+                case BaseConfigs.MAPTYPE_DIANWANG_L:
+                case BaseConfigs.MAPTYPE_DIANWANG_R:
+                case BaseConfigs.MAPTYPE_DIANWANG_U:
+                case BaseConfigs.MAPTYPE_DIANWANG_D:
+                case BaseConfigs.MAPTYPE_WALL:
                     if (_indexChange == -1)
                     {
                         showAroundU = false;
@@ -436,11 +436,11 @@ public class Obs_wall : MonoBehaviour {
         {
             switch(Singleton<BaseConfigs>.GetInstance().mapArray[high + _indexChange][wide])
             {
-                case 500201:
-                case 500202:
-                case 500203:
-                case 500204:
-                case 5001:
+                case BaseConfigs.MAPTYPE_DIANWANG_L:
+                case BaseConfigs.MAPTYPE_DIANWANG_R:
+                case BaseConfigs.MAPTYPE_DIANWANG_U:
+                case BaseConfigs.MAPTYPE_DIANWANG_D:
+                case BaseConfigs.MAPTYPE_WALL:
                     if (_indexChange == -1)
                     {
                         haveWallU = true;
@@ -467,11 +467,11 @@ public class Obs_wall : MonoBehaviour {
         {
             switch(Singleton<BaseConfigs>.GetInstance().mapArray[high][wide + _indexChange])
             {
-                case 500201:
-                case 500202:
-                case 500203:
-                case 500204:
-                case 5001:
+                case BaseConfigs.MAPTYPE_DIANWANG_L:
+                case BaseConfigs.MAPTYPE_DIANWANG_R:
+                case BaseConfigs.MAPTYPE_DIANWANG_U:
+                case BaseConfigs.MAPTYPE_DIANWANG_D:
+                case BaseConfigs.MAPTYPE_WALL:
                     if (_indexChange == -1)
                     {
                         haveWallL = true;

@@ -59,11 +59,11 @@ public class Obs_yiDongWall : MonoBehaviour {
 
         switch(mapType)
         {
-            case 5023:
+            case BaseConfigs.MAPTYPE_YIDONGWALL_LR:
                 highChangeIndex = 0;
                 wideChangeIndex = 1;
                 break;
-            case 5024:
+            case BaseConfigs.MAPTYPE_YIDONGWALL_UD:
                 highChangeIndex = 1;
                 wideChangeIndex = 0;
                 break;
@@ -99,7 +99,7 @@ public class Obs_yiDongWall : MonoBehaviour {
             //player的坐标和墙的坐标差值恒定不变
             switch(mapType)
             {
-                case 5023:
+                case BaseConfigs.MAPTYPE_YIDONGWALL_LR:
                     if(isHighEqual)
                     {
                         if(isPlayerPosBig)
@@ -116,7 +116,7 @@ public class Obs_yiDongWall : MonoBehaviour {
                     }
 
                     break;
-                case 5024:
+                case BaseConfigs.MAPTYPE_YIDONGWALL_UD:
 
                     if (isHighEqual)
                     {
@@ -201,7 +201,7 @@ public class Obs_yiDongWall : MonoBehaviour {
         // reverse.
         switch(Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex])
         {
-            case 5000:
+            case BaseConfigs.MAPTYPE_NONE:
                 // The target is x = wide and y = y_change_num - high of the next cell; for
                 // example, y_change_num 10 and next row 3 gives y 7. oncomplete re-enters
                 // Operation, so the wall keeps stepping every 0.1 s until blocked.
@@ -211,7 +211,7 @@ public class Obs_yiDongWall : MonoBehaviour {
                 // The grid changes when the tween starts, not when it ends. The old cell is freed,
                 // the coordinates advance and the player's cell follows. The wall's own entries
                 // are written last, so they remain if both land on the same cell.
-                Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = 5000;
+                Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = BaseConfigs.MAPTYPE_NONE;
                 Singleton<BaseConfigs>.GetInstance().mapObjects[high][wide] = null;
                 high += highChangeIndex;
                 wide += wideChangeIndex;
@@ -227,19 +227,19 @@ public class Obs_yiDongWall : MonoBehaviour {
                 Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = mapType;
                 Singleton<BaseConfigs>.GetInstance().mapObjects[high][wide] = this.gameObject;
                 break;
-            case 1000:
+            case BaseConfigs.MAPTYPE_PLAYER:
                 // The player blocks the step unless this wall carries them and the cell two steps
                 // ahead is 5000. In that case the wall moves with the player, updating the grid in
                 // the same order as above.
                 if(isWithPlayer)
                 {
                     //判断玩家与障碍物的位置，做相应的位移
-                    if(Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex + highChangeIndex][wide + wideChangeIndex + wideChangeIndex] == 5000)
+                    if(Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex + highChangeIndex][wide + wideChangeIndex + wideChangeIndex] == BaseConfigs.MAPTYPE_NONE)
                     {
                         MoveConfigs(moveTime, new Vector3(wide + wideChangeIndex, Singleton<BaseConfigs>.GetInstance().y_change_num - high - highChangeIndex,0), "Operation");
                         iTween.MoveTo(this.gameObject, moveHas);
 
-                        Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = 5000;
+                        Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = BaseConfigs.MAPTYPE_NONE;
                         Singleton<BaseConfigs>.GetInstance().mapObjects[high][wide] = null;
 
                         high += highChangeIndex;
@@ -279,18 +279,18 @@ public class Obs_yiDongWall : MonoBehaviour {
         // but before it writes its new cell.
         switch(Singleton<BaseConfigs>.GetInstance().mapArray[Singleton<BaseConfigs>.GetInstance().player_gameObject.GetComponent<PlayerCtrl>().high + highChangeIndex][Singleton<BaseConfigs>.GetInstance().player_gameObject.GetComponent<PlayerCtrl>().wide + wideChangeIndex])
         {
-            case 5023:
-            case 5024:
+            case BaseConfigs.MAPTYPE_YIDONGWALL_LR:
+            case BaseConfigs.MAPTYPE_YIDONGWALL_UD:
                 // If that moving-wall cell is this wall's new position, the player steps in: the
                 // old player cell becomes 5000, the coordinates advance and the new cell gets
                 // 1000. Otherwise the player is detached here and handed to the wall object in
                 // that cell through followGameObject and its PulseOn.
                 if (Singleton<BaseConfigs>.GetInstance().player_gameObject.GetComponent<PlayerCtrl>().high + highChangeIndex == high && Singleton<BaseConfigs>.GetInstance().player_gameObject.GetComponent<PlayerCtrl>().wide + wideChangeIndex == wide)
                 {
-                    Singleton<BaseConfigs>.GetInstance().mapArray[Singleton<BaseConfigs>.GetInstance().player_gameObject.GetComponent<PlayerCtrl>().high][Singleton<BaseConfigs>.GetInstance().player_gameObject.GetComponent<PlayerCtrl>().wide] = 5000;
+                    Singleton<BaseConfigs>.GetInstance().mapArray[Singleton<BaseConfigs>.GetInstance().player_gameObject.GetComponent<PlayerCtrl>().high][Singleton<BaseConfigs>.GetInstance().player_gameObject.GetComponent<PlayerCtrl>().wide] = BaseConfigs.MAPTYPE_NONE;
                     Singleton<BaseConfigs>.GetInstance().player_gameObject.GetComponent<PlayerCtrl>().wide += wideChangeIndex;
                     Singleton<BaseConfigs>.GetInstance().player_gameObject.GetComponent<PlayerCtrl>().high += highChangeIndex;
-                    Singleton<BaseConfigs>.GetInstance().mapArray[Singleton<BaseConfigs>.GetInstance().player_gameObject.GetComponent<PlayerCtrl>().high][Singleton<BaseConfigs>.GetInstance().player_gameObject.GetComponent<PlayerCtrl>().wide] = 1000;
+                    Singleton<BaseConfigs>.GetInstance().mapArray[Singleton<BaseConfigs>.GetInstance().player_gameObject.GetComponent<PlayerCtrl>().high][Singleton<BaseConfigs>.GetInstance().player_gameObject.GetComponent<PlayerCtrl>().wide] = BaseConfigs.MAPTYPE_PLAYER;
                 }
                 else
                 {
@@ -302,11 +302,11 @@ public class Obs_yiDongWall : MonoBehaviour {
                 break;
             // A 5000 cell ahead lets the player advance with the wall, moving their 1000 entry one
             // cell.
-            case 5000:
-                Singleton<BaseConfigs>.GetInstance().mapArray[Singleton<BaseConfigs>.GetInstance().player_gameObject.GetComponent<PlayerCtrl>().high][Singleton<BaseConfigs>.GetInstance().player_gameObject.GetComponent<PlayerCtrl>().wide] = 5000;
+            case BaseConfigs.MAPTYPE_NONE:
+                Singleton<BaseConfigs>.GetInstance().mapArray[Singleton<BaseConfigs>.GetInstance().player_gameObject.GetComponent<PlayerCtrl>().high][Singleton<BaseConfigs>.GetInstance().player_gameObject.GetComponent<PlayerCtrl>().wide] = BaseConfigs.MAPTYPE_NONE;
                 Singleton<BaseConfigs>.GetInstance().player_gameObject.GetComponent<PlayerCtrl>().wide += wideChangeIndex;
                 Singleton<BaseConfigs>.GetInstance().player_gameObject.GetComponent<PlayerCtrl>().high += highChangeIndex;
-                Singleton<BaseConfigs>.GetInstance().mapArray[Singleton<BaseConfigs>.GetInstance().player_gameObject.GetComponent<PlayerCtrl>().high][Singleton<BaseConfigs>.GetInstance().player_gameObject.GetComponent<PlayerCtrl>().wide] = 1000;
+                Singleton<BaseConfigs>.GetInstance().mapArray[Singleton<BaseConfigs>.GetInstance().player_gameObject.GetComponent<PlayerCtrl>().high][Singleton<BaseConfigs>.GetInstance().player_gameObject.GetComponent<PlayerCtrl>().wide] = BaseConfigs.MAPTYPE_PLAYER;
                 break;
             default:
                 // Any other cell ahead detaches the player, and the wall continues without them.

@@ -208,11 +208,11 @@ public class OpenBoxPanelCtrl : UIManage
         else if (Singleton<LoadSaveXML>.GetInstance().playerConfigsData.coinsGiftTimes > 0)
         {
             // The check is at least 200, so exactly 200 is enough and leaves 0.
-            if (Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(2003).number >= 200)
+            if (Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(BaseConfigs.PROP_COINS).number >= 200)
             {
                 //减金币数、资料等等操作
                 Singleton<LoadSaveXML>.GetInstance().playerConfigsData.coinsGiftTimes -= 1;
-                Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(2003).number -= 200;
+                Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(BaseConfigs.PROP_COINS).number -= 200;
                 MonoSingleton<TimeManage>.GetInstance().ResetGiftTime();
                 Singleton<LoadSaveXML>.GetInstance().PlayerConfigsXml(LoadSaveXML.OperationXMLType.SAVE);
                 // Both the player config and the item data changed, so both are saved. The main
@@ -228,7 +228,7 @@ public class OpenBoxPanelCtrl : UIManage
                 // With too few coins the popup stays open, and TipPanel is shown with 2003, the
                 // item whose count fell short.
                 Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").gameObject.SetActive(true);
-                Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").GetComponent<TipPanelCtrl>().InitState(2003);
+                Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").GetComponent<TipPanelCtrl>().InitState(BaseConfigs.PROP_COINS);
             }
         }
     }
@@ -237,7 +237,7 @@ public class OpenBoxPanelCtrl : UIManage
     {
         // Only the video path reaches here, and it reports event "1006" through SdksManager before
         // opening the draw panel.
-        SdksManager.instance.UpdateUMengEvent("1006");
+        SdksManager.instance.UpdateUMengEvent(BaseConfigs.YM_Main_OpenGift);
         Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("LuckDrawPanel").SetActive(true);
         gameObject.SetActive(false);
     }

@@ -60,7 +60,7 @@ public class OpenLevelGiftPanelCtrl : UIManage {
     /// </summary>
     private void CreateDrawPanel()
     {
-        SdksManager.instance.UpdateUMengEvent("1004");
+        SdksManager.instance.UpdateUMengEvent(BaseConfigs.YM_LevelGift_Open);
         Singleton<BaseConfigs>.GetInstance().isPause = false;
         // Each sibling lookup fails with a null reference if the parent lacks that child.
         transform.parent.Find("BG_giftDown").gameObject.SetActive(false);

@@ -306,7 +306,7 @@ public class PlayerCtrl : MonoBehaviourBase
         // _gameUICtrl.UseHuDun a callback that hides the effect.
         if (!Singleton<BaseConfigs>.GetInstance().isHuDun)
         {
-            if (Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(2002).number > 0)
+            if (Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(BaseConfigs.PROP_SHIELD).number > 0)
             {
                 MonoSingleton<AudioManage>.GetInstance().PlaySound("Prefab/Sound/ClickBtn");
                 MonoSingleton<AudioManage>.GetInstance().PlaySound("Prefab/Sound/UseShield");
@@ -758,7 +758,7 @@ public class PlayerCtrl : MonoBehaviourBase
         transform.position = new Vector3(wide, Singleton<BaseConfigs>.GetInstance().y_change_num - this.high, 0);//复原
         // The neighbour is indexed without a bounds check, so every cell the player can stand on
         // needs its neighbours inside the arrays.
-        if (Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex] == 5000)//如果是个拐角触发
+        if (Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex] == BaseConfigs.MAPTYPE_NONE)//如果是个拐角触发
         {
             MoveRotateAni();
         }
@@ -799,7 +799,7 @@ public class PlayerCtrl : MonoBehaviourBase
         // In every stopping case the player stays on its own cell.
         switch (Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex])
         {
-            case 5000://移动块的标记  圆角可加速
+            case BaseConfigs.MAPTYPE_NONE://移动块的标记  圆角可加速
                 // Adds 3 per passable cell while the speed is below 20, on top of the 50 per
                 // second that Move adds each frame; at 20 or more, only Move's gain applies.
                 if (moveSpeed < 20)
@@ -813,17 +813,17 @@ public class PlayerCtrl : MonoBehaviourBase
                 UpdateMapHW();
                 StartCoroutine(Move());
                 break;
-            case 5001://停止块标记
+            case BaseConfigs.MAPTYPE_WALL://停止块标记
                 // 5001 ends the slide before that cell, and the player stays where it is.
                 moveSpeed = pt_moveSpeed;
                 isCanMove = true;
                 isMoveing = false;
                 break;
-            case 5003://当为尖刺墙
-            case 5004:
-            case 5005:
-            case 5006:
-            case 5007:
+            case BaseConfigs.MAPTYPE_JIANCIWALL_LEFT://当为尖刺墙
+            case BaseConfigs.MAPTYPE_JIANCIWALL_RIGHT:
+            case BaseConfigs.MAPTYPE_JIANCIWALL_UP:
+            case BaseConfigs.MAPTYPE_JIANCIWALL_DOWN:
+            case BaseConfigs.MAPTYPE_JIANCIKUAI:
                 moveSpeed = pt_moveSpeed;
                 isCanMove = true;
                 isMoveing = false;
@@ -832,14 +832,14 @@ public class PlayerCtrl : MonoBehaviourBase
                 Singleton<BaseConfigs>.GetInstance().mapObjects[high + highChangeIndex][wide + wideChangeIndex].
                             GetComponent<Obs_JianCiQiang>().Operation(-highChangeIndex, -wideChangeIndex);
                 break;
-            case 5013://撞上即死亡的块
-            case 5014:
-            case 5020:
-            case 5022:
-            case 500201:
-            case 500202:
-            case 500203:
-            case 500204:
+            case BaseConfigs.MAPTYPE_GUAIWU_LR://撞上即死亡的块
+            case BaseConfigs.MAPTYPE_GUAIWU_UD:
+            case BaseConfigs.MAPTYPE_GENSUI:
+            case BaseConfigs.MAPTYPE_PENHUO_BULLET:
+            case BaseConfigs.MAPTYPE_DIANWANG_L:
+            case BaseConfigs.MAPTYPE_DIANWANG_R:
+            case BaseConfigs.MAPTYPE_DIANWANG_U:
+            case BaseConfigs.MAPTYPE_DIANWANG_D:
                 moveSpeed = pt_moveSpeed;
                 isCanMove = true;
                 isMoveing = false;
@@ -847,7 +847,7 @@ public class PlayerCtrl : MonoBehaviourBase
                 // panel.
                 DetectionDie();
                 break;
-            case 5012://当失重
+            case BaseConfigs.MAPTYPE_JIASU://当失重
                 isCanMove = false;
                 isMoveing = true;
                 UpdateMapHW();
@@ -858,16 +858,16 @@ public class PlayerCtrl : MonoBehaviourBase
                 if (Singleton<BaseConfigs>.GetInstance().isFollowing)
                 {
                     Singleton<BaseConfigs>.GetInstance().isFollowing = false;
-                    Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = 5001;
+                    Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = BaseConfigs.MAPTYPE_WALL;
                     Singleton<BaseConfigs>.GetInstance().mapObjects[high][wide].transform.Find("5012_01").GetComponent<SpriteRenderer>().sprite =
                         Resources.Load("Image/SceneObj/5001_Z_1", typeof(Sprite)) as Sprite;
                     Singleton<BaseConfigs>.GetInstance().mapObjects[high][wide].transform.Find("5012_01").localScale = new Vector3(1.3f, 1.3f, 1.3f);
                 }
                 break;
-            case 5015://坠落块
-            case 5016:
-            case 5017:
-            case 5018:
+            case BaseConfigs.MAPTYPE_TANSHE_LD://坠落块
+            case BaseConfigs.MAPTYPE_TANSHE_RD:
+            case BaseConfigs.MAPTYPE_TANSHE_LU:
+            case BaseConfigs.MAPTYPE_TANSHE_RU:
                 isCanMove = false;
                 isMoveing = true;
                 MonoSingleton<AudioManage>.GetInstance().PlaySound("Prefab/Sound/Hit5015");
@@ -877,7 +877,7 @@ public class PlayerCtrl : MonoBehaviourBase
                 // restarts from the first frame; the arrival check in Move turns the player.
                 Singleton<BaseConfigs>.GetInstance().mapObjects[high][wide].GetComponentInChildren<Animator>().Play("5015",0,0);
                 break;
-            case 5019://当为地震块
+            case BaseConfigs.MAPTYPE_BIANDA://当为地震块
                 // Kills only while the block's isAttack is set; otherwise it stops the slide like
                 // a wall.
                 if (Singleton<BaseConfigs>.GetInstance().mapObjects[high + highChangeIndex][wide + wideChangeIndex].GetComponent<Obs_bianDa>().isAttack)
@@ -892,8 +892,8 @@ public class PlayerCtrl : MonoBehaviourBase
                     isMoveing = false;
                 }
                 break;
-            case 5023://跟踪石墩和移动石墙
-            case 5024:
+            case BaseConfigs.MAPTYPE_YIDONGWALL_LR://跟踪石墩和移动石墙
+            case BaseConfigs.MAPTYPE_YIDONGWALL_UD:
                 // Remembers the block so that the next ChangeMoveConfigs can call PulseOff on it.
                 followGameObject = Singleton<BaseConfigs>.GetInstance().mapObjects[high + highChangeIndex][wide + wideChangeIndex];
                 Singleton<BaseConfigs>.GetInstance().mapObjects[high + highChangeIndex][wide + wideChangeIndex].GetComponent<Obs_yiDongWall>().PulseOn();
@@ -901,7 +901,7 @@ public class PlayerCtrl : MonoBehaviourBase
                 isCanMove = true;
                 isMoveing = false;
                 break;
-            case 99999://如果为空值代表是则游戏通关
+            case BaseConfigs.MAPTYPE_ENDPOINT://如果为空值代表是则游戏通关
                 // Steps into the goal cell, then marks success and isPlayerDie; the flag makes
                 // Move's loop stop after its next frame and blocks Update, Operation and the
                 // sprite timer.
@@ -915,26 +915,26 @@ public class PlayerCtrl : MonoBehaviourBase
                 // Only the twenty portal codes 53010101 to 53010120 step in, setting isChuanSong
                 // for Move; any other code that is not listed, including the 1000 left by a
                 // revival, stops the slide.
-                if (Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex] == 53010101 ||
-                    Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex] == 53010102 ||
-                    Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex] == 53010103 ||
-                    Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex] == 53010104 ||
-                    Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex] == 53010105 ||
-                    Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex] == 53010106 ||
-                    Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex] == 53010107 ||
-                    Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex] == 53010108 ||
-                    Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex] == 53010109 ||
-                    Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex] == 53010110 ||
-                    Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex] == 53010111 ||
-                    Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex] == 53010112 ||
-                    Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex] == 53010113 ||
-                    Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex] == 53010114 ||
-                    Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex] == 53010115 ||
-                    Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex] == 53010116 ||
-                    Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex] == 53010117 ||
-                    Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex] == 53010118 ||
-                    Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex] == 53010119 ||
-                    Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex] == 53010120)
+                if (Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex] == BaseConfigs.MAPTYPE_CHUANSONGMEN_01 ||
+                    Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex] == BaseConfigs.MAPTYPE_CHUANSONGMEN_02 ||
+                    Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex] == BaseConfigs.MAPTYPE_CHUANSONGMEN_03 ||
+                    Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex] == BaseConfigs.MAPTYPE_CHUANSONGMEN_04 ||
+                    Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex] == BaseConfigs.MAPTYPE_CHUANSONGMEN_05 ||
+                    Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex] == BaseConfigs.MAPTYPE_CHUANSONGMEN_06 ||
+                    Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex] == BaseConfigs.MAPTYPE_CHUANSONGMEN_07 ||
+                    Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex] == BaseConfigs.MAPTYPE_CHUANSONGMEN_08 ||
+                    Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex] == BaseConfigs.MAPTYPE_CHUANSONGMEN_09 ||
+                    Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex] == BaseConfigs.MAPTYPE_CHUANSONGMEN_10 ||
+                    Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex] == BaseConfigs.MAPTYPE_CHUANSONGMEN_11 ||
+                    Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex] == BaseConfigs.MAPTYPE_CHUANSONGMEN_12 ||
+                    Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex] == BaseConfigs.MAPTYPE_CHUANSONGMEN_13 ||
+                    Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex] == BaseConfigs.MAPTYPE_CHUANSONGMEN_14 ||
+                    Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex] == BaseConfigs.MAPTYPE_CHUANSONGMEN_15 ||
+                    Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex] == BaseConfigs.MAPTYPE_CHUANSONGMEN_16 ||
+                    Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex] == BaseConfigs.MAPTYPE_CHUANSONGMEN_17 ||
+                    Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex] == BaseConfigs.MAPTYPE_CHUANSONGMEN_18 ||
+                    Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex] == BaseConfigs.MAPTYPE_CHUANSONGMEN_19 ||
+                    Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex] == BaseConfigs.MAPTYPE_CHUANSONGMEN_20)
                 {
                     isChuanSong = true;
                     isCanMove = false;
@@ -963,7 +963,7 @@ public class PlayerCtrl : MonoBehaviourBase
             // reference, unless DetectionCanChangeMapArray protects its code; protected cells keep
             // working on later passes.
             CreatTuoWei();
-            Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = 5000;//改编地图灯数据
+            Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = BaseConfigs.MAPTYPE_NONE;//改编地图灯数据
             Singleton<BaseConfigs>.GetInstance().mapObjects[high][wide] = null;
         }
 
@@ -1037,11 +1037,11 @@ public class PlayerCtrl : MonoBehaviourBase
     {
         switch (Singleton<BaseConfigs>.GetInstance().mapArray[high + _high][wide + _wide])
         {
-            case 5003:
-            case 5004:
-            case 5005:
-            case 5006:
-            case 5007:
+            case BaseConfigs.MAPTYPE_JIANCIWALL_LEFT:
+            case BaseConfigs.MAPTYPE_JIANCIWALL_RIGHT:
+            case BaseConfigs.MAPTYPE_JIANCIWALL_UP:
+            case BaseConfigs.MAPTYPE_JIANCIWALL_DOWN:
+            case BaseConfigs.MAPTYPE_JIANCIKUAI:
                 Singleton<BaseConfigs>.GetInstance().mapObjects[high + _high][wide + _wide].GetComponent<Obs_JianCiQiang>().Operation(-_high, -_wide);
                 break;
         }
@@ -1058,35 +1058,35 @@ public class PlayerCtrl : MonoBehaviourBase
         // code, including 5000, 1000 and mapType, may be rewritten.
         switch (Singleton<BaseConfigs>.GetInstance().mapArray[high][wide])
         {
-            case 53010101:
-            case 53010102:
-            case 53010103:
-            case 53010104:
-            case 53010105:
-            case 53010106:
-            case 53010107:
-            case 53010108:
-            case 53010109:
-            case 53010110:
-            case 53010111:
-            case 53010112:
-            case 53010113:
-            case 53010114:
-            case 53010115:
-            case 53010116:
-            case 53010117:
-            case 53010118:
-            case 53010119:
-            case 53010120:
-            case 5012:
-            case 5015:
-            case 5016:
-            case 5017:
-            case 5018:
-            case 5023:
-            case 5024:
-            case 5001:
-            case 99999:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_01:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_02:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_03:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_04:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_05:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_06:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_07:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_08:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_09:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_10:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_11:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_12:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_13:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_14:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_15:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_16:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_17:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_18:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_19:
+            case BaseConfigs.MAPTYPE_CHUANSONGMEN_20:
+            case BaseConfigs.MAPTYPE_JIASU:
+            case BaseConfigs.MAPTYPE_TANSHE_LD:
+            case BaseConfigs.MAPTYPE_TANSHE_RD:
+            case BaseConfigs.MAPTYPE_TANSHE_LU:
+            case BaseConfigs.MAPTYPE_TANSHE_RU:
+            case BaseConfigs.MAPTYPE_YIDONGWALL_LR:
+            case BaseConfigs.MAPTYPE_YIDONGWALL_UD:
+            case BaseConfigs.MAPTYPE_WALL:
+            case BaseConfigs.MAPTYPE_ENDPOINT:
                 return false;
         }
         return true;
@@ -1104,7 +1104,7 @@ public class PlayerCtrl : MonoBehaviourBase
         // upward left. Any other approach keeps the current offset.
         switch (Singleton<BaseConfigs>.GetInstance().mapArray[high][wide])
         {
-            case 5015:
+            case BaseConfigs.MAPTYPE_TANSHE_LD:
                 if (wideChangeIndex == -1)
                 {
                     TanSheChange(-1, 0, MoveType.UP);
@@ -1114,7 +1114,7 @@ public class PlayerCtrl : MonoBehaviourBase
                     TanSheChange(0, 1, MoveType.RIGHT);
                 }
                 break;
-            case 5016:
+            case BaseConfigs.MAPTYPE_TANSHE_RD:
                 if (wideChangeIndex == 1)
                 {
                     TanSheChange(-1, 0, MoveType.UP);
@@ -1124,7 +1124,7 @@ public class PlayerCtrl : MonoBehaviourBase
                     TanSheChange(0, -1, MoveType.LEFT);
                 }
                 break;
-            case 5017:
+            case BaseConfigs.MAPTYPE_TANSHE_LU:
                 if (wideChangeIndex == -1)
                 {
                     TanSheChange(1, 0, MoveType.DOWN);
@@ -1134,7 +1134,7 @@ public class PlayerCtrl : MonoBehaviourBase
                     TanSheChange(0, 1, MoveType.RIGHT);
                 }
                 break;
-            case 5018:
+            case BaseConfigs.MAPTYPE_TANSHE_RU:
                 if (wideChangeIndex == 1)
                 {
                     TanSheChange(1, 0, MoveType.DOWN);
@@ -1144,7 +1144,7 @@ public class PlayerCtrl : MonoBehaviourBase
                     TanSheChange(0, -1, MoveType.LEFT);
                 }
                 break;
-            case 5012:
+            case BaseConfigs.MAPTYPE_JIASU:
                 // A 5012 cell only raises the speed for the steps that follow; the direction is
                 // unchanged.
                 moveSpeed = tanShe_moveSpeed;
@@ -1322,7 +1322,7 @@ public class PlayerCtrl : MonoBehaviourBase
         // If the next cell in the same direction is 5000, the slide will go on, so the overshoot
         // is kept and the smoke keeps playing; otherwise the player snaps to the cell and all four
         // emitters stop.
-        if (Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex] == 5000)
+        if (Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex] == BaseConfigs.MAPTYPE_NONE)
         {
         }
         else
@@ -1343,30 +1343,30 @@ public class PlayerCtrl : MonoBehaviourBase
         // DetectionDie and stays in place.
         switch (other.gameObject.name)
         {
-            case "4001(Clone)":
+            case BaseConfigs.PHYSICSTYPE_POINT:
                 MonoSingleton<AudioManage>.GetInstance().PlaySound("Prefab/Sound/Sound_money", "AudioSourceList");
                 MonoSingleton<EffectManage>.GetInstance().CreatEffect("MagicNovaYellow_point", other.transform.position);
                 Singleton<BaseConfigs>.GetInstance().currentPointNum += 1;
                 Destroy(other.gameObject);
                 break;
-            case "4002(Clone)":
+            case BaseConfigs.PHYSICSTYPE_STAR:
                 MonoSingleton<AudioManage>.GetInstance().PlaySound("Prefab/Sound/EatStar", "AudioSourceList");
                 MonoSingleton<EffectManage>.GetInstance().CreatEffect("MagicNovaYellow", other.transform.position);
                 Singleton<BaseConfigs>.GetInstance().currentStarNum++;
                 _gameUICtrl.SetStar(Singleton<BaseConfigs>.GetInstance().currentStarNum);
                 Destroy(other.gameObject);
                 break;
-            case "4003(Clone)":
+            case BaseConfigs.PHYSICSTYPE_JINBI:
                 MonoSingleton<AudioManage>.GetInstance().PlaySound("Prefab/Sound/Sound_money", "AudioSourceList");
                 MonoSingleton<EffectManage>.GetInstance().CreatEffect("MagicNovaYellow", other.transform.position);
                 Singleton<BaseConfigs>.GetInstance().currentJinBiNum++;
                 _gameUICtrl.SetText_jinBiNum(Singleton<BaseConfigs>.GetInstance().currentJinBiNum.ToString());
                 Destroy(other.gameObject);
                 break;
-            case "5021(Clone)"://如果是火球攻击块则角色死亡
+            case BaseConfigs.PHYSICSTYPE_JIANCI://如果是火球攻击块则角色死亡
                 DetectionDie();
                 break;
-            case "6001(Clone)"://碰到礼物
+            case BaseConfigs.PHYSICSTYPE_GIFT://碰到礼物
                 MonoSingleton<AudioManage>.GetInstance().PlaySound("Prefab/Sound/EatStar", "AudioSourceList");
                 MonoSingleton<EffectManage>.GetInstance().CreatEffect("MagicNovaYellow", other.transform.position);
                 _gameUICtrl.ShowBtnGift();
@@ -1459,9 +1459,9 @@ public class PlayerCtrl : MonoBehaviourBase
         // revival is turned back to 5000 before the player leaves it, and setting p_t to 1 ends
         // any Move loop still running on its next check.
         Singleton<BaseConfigs>.GetInstance().isPlayerDie = false;
-        if (Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] == 1000)
+        if (Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] == BaseConfigs.MAPTYPE_PLAYER)
         {
-            Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = 5000;
+            Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = BaseConfigs.MAPTYPE_NONE;
         }
         highChangeIndex = 0; wideChangeIndex = 0;
         // No input is taken during the glide; WaitForMoveFuHuo allows it again when it lands.
@@ -1494,7 +1494,7 @@ public class PlayerCtrl : MonoBehaviourBase
         // to 5000, and UpdateMapHW makes it 5000 when the player steps off.
         if (DetectionCanChangeMapArray())
         {
-            Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = 1000;
+            Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = BaseConfigs.MAPTYPE_PLAYER;
         }
         transform.Find("CuteDeath").gameObject.SetActive(true);
         transform.Find("CuteDeath").GetComponentInChildren<ParticleSystem>().Play();
@@ -1537,7 +1537,7 @@ public class PlayerCtrl : MonoBehaviourBase
         // or rejected by whatever isCanReturnPos already held.
         for (int i = lastHW.Count - 1; i > -1; i--)
         {
-            if (Singleton<BaseConfigs>.GetInstance().mapArray[lastHW[i][0]][lastHW[i][1]] == 5000)
+            if (Singleton<BaseConfigs>.GetInstance().mapArray[lastHW[i][0]][lastHW[i][1]] == BaseConfigs.MAPTYPE_NONE)
             {
                 for (int ii = 0; ii < fuHuoHWAround.Length; ii++)
                 {
@@ -1545,10 +1545,10 @@ public class PlayerCtrl : MonoBehaviourBase
                     {
                         switch (Singleton<BaseConfigs>.GetInstance().mapArray[lastHW[i][0] + fuHuoHWAround[ii]][lastHW[i][1] + fuHuoHWAround[iii]])
                         {
-                            case 5000:
+                            case BaseConfigs.MAPTYPE_NONE:
                                 isCanReturnPos = true;
                                 break;
-                            case 5001:
+                            case BaseConfigs.MAPTYPE_WALL:
                                 isCanReturnPos = true;
                                 break;
                             default:

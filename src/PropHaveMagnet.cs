@@ -30,7 +30,7 @@ public class PropHaveMagnet : MonoBehaviour {
         }
 
         // Only pooled coin clones match this name. isCoins is never set back to false here.
-        if (gameObject.name == "4003(Clone)")
+        if (gameObject.name == BaseConfigs.PHYSICSTYPE_JINBI)
         {
             isCoins = true;
         }

@@ -472,9 +472,9 @@ public class ShopPanelCtrl : UIManage
                     // Type 1 pays from item 2003's count, which is the same count ChangeMoneyDis
                     // is refreshed after. For example, a balance of 800 and a consume of 500
                     // leaves 300.
-                    if (Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(2003).number >= Singleton<ReadXml>.GetInstance().m_roleShop[_key].unlock_consume)
+                    if (Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(BaseConfigs.PROP_COINS).number >= Singleton<ReadXml>.GetInstance().m_roleShop[_key].unlock_consume)
                     {
-                        Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(2003).number -= Singleton<ReadXml>.GetInstance().m_roleShop[_key].unlock_consume;
+                        Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(BaseConfigs.PROP_COINS).number -= Singleton<ReadXml>.GetInstance().m_roleShop[_key].unlock_consume;
                         BuyChange(_key, _btnBuy);
                         Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().ChangeMoneyDis();
 
@@ -485,7 +485,7 @@ public class ShopPanelCtrl : UIManage
                         // UI's TipPanel, initialised with 2003.
                         Btn_powerClick();
                         Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").gameObject.SetActive(true);
-                        Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").GetComponent<TipPanelCtrl>().InitState(2003);
+                        Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").GetComponent<TipPanelCtrl>().InitState(BaseConfigs.PROP_COINS);
                     }
                     break;
                 case 2:
@@ -503,7 +503,7 @@ public class ShopPanelCtrl : UIManage
                         // then TipPanel with 2003.
                         Btn_powerClick();
                         Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").gameObject.SetActive(true);
-                        Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").GetComponent<TipPanelCtrl>().InitState(2003);
+                        Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").GetComponent<TipPanelCtrl>().InitState(BaseConfigs.PROP_COINS);
                     }
                     break;
             }
@@ -658,7 +658,7 @@ public class ShopPanelCtrl : UIManage
                                 // are set to blue and enabled.
                                 switch (count)
                                 {
-                                    case 2002:
+                                    case BaseConfigs.PROP_SHIELD:
                                         if (Singleton<LoadSaveXML>.GetInstance().playerConfigsData.adsShieldTimes <= 0)
                                         {
                                             AllBtnCanClickChange(powerUpsBuyBtnList[i], "Btn_adsBuy", "btn_all_hui_medium", false);
@@ -666,7 +666,7 @@ public class ShopPanelCtrl : UIManage
                                         }
                                         else goto default;
                                         break;
-                                    case 2003:
+                                    case BaseConfigs.PROP_COINS:
                                         if (Singleton<LoadSaveXML>.GetInstance().playerConfigsData.adsCoinsTimes <= 0)
                                         {
                                             AllBtnCanClickChange(powerUpsBuyBtnList[i], "Btn_adsBuy", "btn_all_hui_medium", false);
@@ -674,7 +674,7 @@ public class ShopPanelCtrl : UIManage
                                         }
                                         else goto default;
                                         break;
-                                    case 2001:
+                                    case BaseConfigs.PROP_ENERGY:
                                         if (Singleton<LoadSaveXML>.GetInstance().playerConfigsData.adsEnergyTimes <= 0)
                                         {
                                             AllBtnCanClickChange(powerUpsBuyBtnList[i], "Btn_adsBuy", "btn_all_hui_medium", false);
@@ -780,13 +780,13 @@ public class ShopPanelCtrl : UIManage
                 // TimeManage's energy state.
                 switch (key)
                 {
-                    case 2002:
+                    case BaseConfigs.PROP_SHIELD:
                         Singleton<LoadSaveXML>.GetInstance().playerConfigsData.adsShieldTimes--;
                         break;
-                    case 2003:
+                    case BaseConfigs.PROP_COINS:
                         Singleton<LoadSaveXML>.GetInstance().playerConfigsData.adsCoinsTimes--;
                         break;
-                    case 2001:
+                    case BaseConfigs.PROP_ENERGY:
                         Singleton<LoadSaveXML>.GetInstance().playerConfigsData.adsEnergyTimes--;
                         MonoSingleton<TimeManage>.GetInstance().InitEnergyState();
                         break;
@@ -852,10 +852,10 @@ public class ShopPanelCtrl : UIManage
             {
                 if (state == PurchaseState.successed)
                 {
-                    if(int.Parse(id) == 2004)
+                    if(int.Parse(id) == BaseConfigs.PROP_REMOVEADS)
                     {
-                        Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(2004).isHave = 1;
-                        Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(2004).number++;
+                        Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(BaseConfigs.PROP_REMOVEADS).isHave = 1;
+                        Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(BaseConfigs.PROP_REMOVEADS).number++;
                         BuyPropChange(_key, _buyBtn, string.Empty);
                     }                    
                 }
@@ -898,15 +898,15 @@ public class ShopPanelCtrl : UIManage
         // Key 2001 is bought to full. With max 5, a count of 2, a coins_price of 100 and a balance
         // of 300, the balance becomes 200 and the count becomes 5. Energy state is then
         // reinitialised.
-        if(_key == 2001)
+        if(_key == BaseConfigs.PROP_ENERGY)
         {
             if (Singleton<ReadXml>.GetInstance().m_powerUpsShop[_key].max_number > Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(_key).number)
             {
-                if (Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(2003).number >= Singleton<ReadXml>.GetInstance().m_powerUpsShop[_key].coins_price)
+                if (Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(BaseConfigs.PROP_COINS).number >= Singleton<ReadXml>.GetInstance().m_powerUpsShop[_key].coins_price)
                 {
                     // Sends an analytics event with a fixed identifier before paying.
-                    SdksManager.instance.UpdateUMengEvent("1007");
-                    Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(2003).number -= Singleton<ReadXml>.GetInstance().m_powerUpsShop[_key].coins_price;
+                    SdksManager.instance.UpdateUMengEvent(BaseConfigs.YM_Shop_Coins_BuyEnergy);
+                    Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(BaseConfigs.PROP_COINS).number -= Singleton<ReadXml>.GetInstance().m_powerUpsShop[_key].coins_price;
                     Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(_key).number = Singleton<ReadXml>.GetInstance().m_powerUpsShop[_key].max_number;
                     BuyPropChange(_key, _buyBtn, "max");
                     MonoSingleton<TimeManage>.GetInstance().InitEnergyState();
@@ -914,7 +914,7 @@ public class ShopPanelCtrl : UIManage
                 else
                 {
                     Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").gameObject.SetActive(true);
-                    Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").GetComponent<TipPanelCtrl>().InitState(2003);
+                    Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").GetComponent<TipPanelCtrl>().InitState(BaseConfigs.PROP_COINS);
                 }
             }
         }
@@ -930,16 +930,16 @@ public class ShopPanelCtrl : UIManage
                 // price of 100 and a count of 1 plus a coins_number of 2 give 200 and 3.
                 if (Singleton<ReadXml>.GetInstance().m_powerUpsShop[_key].max_number > Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(_key).number)
                 {
-                    if (Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(2003).number >= Singleton<ReadXml>.GetInstance().m_powerUpsShop[_key].coins_price)
+                    if (Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(BaseConfigs.PROP_COINS).number >= Singleton<ReadXml>.GetInstance().m_powerUpsShop[_key].coins_price)
                     {
-                        Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(2003).number -= Singleton<ReadXml>.GetInstance().m_powerUpsShop[_key].coins_price;
+                        Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(BaseConfigs.PROP_COINS).number -= Singleton<ReadXml>.GetInstance().m_powerUpsShop[_key].coins_price;
                         Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(_key).number += Singleton<ReadXml>.GetInstance().m_powerUpsShop[_key].coins_number;
                         BuyPropChange(_key, _buyBtn, "" + Singleton<ReadXml>.GetInstance().m_powerUpsShop[_key].coins_number);
                     }
                     else
                     {
                         Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").gameObject.SetActive(true);
-                        Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").GetComponent<TipPanelCtrl>().InitState(2003);
+                        Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").GetComponent<TipPanelCtrl>().InitState(BaseConfigs.PROP_COINS);
                     }
                 }
             }
@@ -965,26 +965,26 @@ public class ShopPanelCtrl : UIManage
         }
         switch (_key)
         {
-            case 2002:
+            case BaseConfigs.PROP_SHIELD:
                 if (Singleton<LoadSaveXML>.GetInstance().playerConfigsData.adsShieldTimes <= 0)
                 {
                     EnableUpdateUpsPropBtn();
                 }
                 break;
-            case 2003:
+            case BaseConfigs.PROP_COINS:
                 if (Singleton<LoadSaveXML>.GetInstance().playerConfigsData.adsCoinsTimes <= 0)
                 {
                     EnableUpdateUpsPropBtn();
                 }
                 break;
-            case 2001:
+            case BaseConfigs.PROP_ENERGY:
                 if (Singleton<LoadSaveXML>.GetInstance().playerConfigsData.adsEnergyTimes <= 0)
                 {
                     EnableUpdateUpsPropBtn();
                 }
                 break;
-            case 2004:
-                if(Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(2004).isHave == 1)
+            case BaseConfigs.PROP_REMOVEADS:
+                if(Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(BaseConfigs.PROP_REMOVEADS).isHave == 1)
                 {
                     EnableUpdateUpsPropBtn();
                 }

@@ -37,8 +37,8 @@ public class TimeManage : MonoSingleton<TimeManage>
     public void InitEnergyState()
     {
         PlayerConfigsData data = Singleton<LoadSaveXML>.GetInstance().playerConfigsData;
-        ItemPropData energy = Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(2001);
-        int max = Singleton<ReadXml>.GetInstance().m_powerUpsShop[2001].max_number;
+        ItemPropData energy = Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(BaseConfigs.PROP_ENERGY);
+        int max = Singleton<ReadXml>.GetInstance().m_powerUpsShop[BaseConfigs.PROP_ENERGY].max_number;
         long saved = data.adsEnergyTimeStamp;
         long stamp = saved;
         int number = energy.number;

@@ -35,10 +35,10 @@ public class TipPanelCtrl : UIManage
         // in place.
         switch (_type)
         {
-            case 2001:
+            case BaseConfigs.PROP_ENERGY:
                 tex_display.text = "You don't have\nenough Energy!\n\nwould you like more?";
                 break;
-            case 2003:
+            case BaseConfigs.PROP_COINS:
                 tex_display.text = "You don't have\nenough gold coins!\n\nwould you like more?";
                 break;
 
