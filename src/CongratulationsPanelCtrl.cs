@@ -62,7 +62,7 @@ public class CongratulationsPanelCtrl : UIManage
         bg1.SetActive(false);
         btn_adGet.gameObject.SetActive(false);
         btn_get.gameObject.SetActive(false);
-        MonoSingleton<AudioManage>.GetInstance().PlaySound("Prefab/Sound/Congratulation");
+        MonoSingleton<AudioManage>.GetInstance().PlaySound(AudioManage.SOUND_CONGRATULATION);
         UIIEScaleTo(bg2, new Vector3(2f, 2f, 2f), Vector3.one, 0.2f, () =>
         {
             bg1.SetActive(true);
@@ -107,7 +107,7 @@ public class CongratulationsPanelCtrl : UIManage
     /// </summary>
     private void Btn_adGetClick()
     {
-        MonoSingleton<AudioManage>.GetInstance().PlaySound("Prefab/Sound/ClickBtn");
+        MonoSingleton<AudioManage>.GetInstance().PlaySound(AudioManage.SOUND_CLICKBTN);
         if (!isCanClickBtn) return;
         Singleton<BaseConfigs>.GetInstance().videoCallback = () =>
          {
@@ -128,7 +128,7 @@ public class CongratulationsPanelCtrl : UIManage
     }
     private void Btn_getClick()
     {
-        MonoSingleton<AudioManage>.GetInstance().PlaySound("Prefab/Sound/ClickBtn");
+        MonoSingleton<AudioManage>.GetInstance().PlaySound(AudioManage.SOUND_CLICKBTN);
         if (!isCanClickBtn) return;
         isCanClickBtn = false;
                  AnimationExit(() =>
@@ -187,15 +187,15 @@ public class CongratulationsPanelCtrl : UIManage
                     {
                         Singleton<BaseConfigs>.GetInstance().GetPanel_callBack = () =>
                         {
-                            transform.parent.Find("EndPanel").GetComponent<EndPanelCtrl>().InitShowSuccess();
+                            transform.parent.Find(BaseConfigs.UI_PANELNAME_ENDPANEL).GetComponent<EndPanelCtrl>().InitShowSuccess();
                             Singleton<BaseConfigs>.GetInstance().GetPanel_callBack = null;
                         };
                     }
-                    transform.parent.Find("GetPanel").gameObject.SetActive(true);
+                    transform.parent.Find(BaseConfigs.UI_PANELNAME_GET).gameObject.SetActive(true);
                     // The shown number is the popup text times the multiple, so "30" becomes "60"
                     // when doubled, and "-1" doubled becomes "-2", which GetPanel also leaves
                     // blank.
-                    transform.parent.Find("GetPanel").GetComponent<GetPanelCtrl>().InitState(m_iconPath, (int.Parse(t_display.text) * _multiple).ToString());
+                    transform.parent.Find(BaseConfigs.UI_PANELNAME_GET).GetComponent<GetPanelCtrl>().InitState(m_iconPath, (int.Parse(t_display.text) * _multiple).ToString());
                 }
         }
         else
@@ -219,12 +219,12 @@ public class CongratulationsPanelCtrl : UIManage
                     Debug.Log("InitShowSuccess");
                     Singleton<BaseConfigs>.GetInstance().GetPanel_callBack = () =>
                     {
-                        transform.parent.Find("EndPanel").GetComponent<EndPanelCtrl>().InitShowSuccess();
+                        transform.parent.Find(BaseConfigs.UI_PANELNAME_ENDPANEL).GetComponent<EndPanelCtrl>().InitShowSuccess();
                         Singleton<BaseConfigs>.GetInstance().GetPanel_callBack = null;
                     };
                 }
-                    transform.parent.Find("GetPanel").gameObject.SetActive(true);
-                    transform.parent.Find("GetPanel").GetComponent<GetPanelCtrl>().InitState(m_iconPath, (int.Parse(t_display.text) * _multiple).ToString());
+                    transform.parent.Find(BaseConfigs.UI_PANELNAME_GET).gameObject.SetActive(true);
+                    transform.parent.Find(BaseConfigs.UI_PANELNAME_GET).GetComponent<GetPanelCtrl>().InitState(m_iconPath, (int.Parse(t_display.text) * _multiple).ToString());
                 }
         }
         }

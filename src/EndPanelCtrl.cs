@@ -295,7 +295,7 @@ public class EndPanelCtrl : UIManage {
     //激励视频复活
     private void Btn_adsFuHuoClick()
     {
-        AudioManage.GetInstance().PlaySound("Prefab/Sound/ClickBtn", string.Empty);
+        AudioManage.GetInstance().PlaySound(AudioManage.SOUND_CLICKBTN, string.Empty);
         BaseConfigs.GetInstance().isCanFuHuoCd = false;
         BaseConfigs.GetInstance().videoCallback = new BaseConfigs.VideoDelegate(() =>
         {
@@ -312,7 +312,7 @@ public class EndPanelCtrl : UIManage {
     //金币复活
     private void Btn_jinBiFuHuoClick()
     {
-        AudioManage.GetInstance().PlaySound("Prefab/Sound/ClickBtn", string.Empty);
+        AudioManage.GetInstance().PlaySound(AudioManage.SOUND_CLICKBTN, string.Empty);
         // Costs 200 of item 2003. For example, with 350 the count drops to 150 and is saved before
         // the revive animation starts, and the countdown stops on its next counting frame. With 199
         // only the tip panel is shown, if one is registered, and the countdown goes on.
@@ -338,7 +338,7 @@ public class EndPanelCtrl : UIManage {
     {
         // Reached from the exit button and also from the countdown when it runs out, so the click
         // sound plays in both cases. It leads to InitJieSuan, which spends one unit of item 2001.
-        AudioManage.GetInstance().PlaySound("Prefab/Sound/ClickBtn", string.Empty);
+        AudioManage.GetInstance().PlaySound(AudioManage.SOUND_CLICKBTN, string.Empty);
         isCanCd = false;
         bg_fuHuo.SetActive(false);
         UIScaleToAnimation(bg_jieSuan, new Vector3(.01f, .01f, .01f), new Vector3(1f, 1f, 1f), .3f);
@@ -352,7 +352,7 @@ public class EndPanelCtrl : UIManage {
         // InitEnergyState before and after the change. For example, a count of 5 becomes 4 and the
         // label shows "X4". The fail analytics use the level's map key, not the raw currentLevel
         // index.
-        AudioManage.GetInstance().PlaySound("Prefab/Sound/DiePanel", string.Empty);
+        AudioManage.GetInstance().PlaySound(AudioManage.SOUND_DIEPANEL, string.Empty);
         TimeManage.GetInstance().InitEnergyState();
         LoadSaveXML.GetInstance().GetItemsPropData(BaseConfigs.PROP_ENERGY).number -= 1;
         LoadSaveXML.GetInstance().ItemsPropDataXml(LoadSaveXML.OperationXMLType.SAVE);
@@ -365,12 +365,12 @@ public class EndPanelCtrl : UIManage {
     //结算-幸运抽取
     private void Btn_luckDrawClick()
     {
-        AudioManage.GetInstance().PlaySound("Prefab/Sound/ClickBtn", string.Empty);
+        AudioManage.GetInstance().PlaySound(AudioManage.SOUND_CLICKBTN, string.Empty);
         BaseConfigs.GetInstance().videoCallback = new BaseConfigs.VideoDelegate(() =>
         {
             SdksManager.instance.CloseBanner();
             BaseConfigs.GetInstance().isRetrunMainOpenGift = true;
-            SceneManager.LoadScene("MainScene");
+            SceneManager.LoadScene(BaseConfigs.SCENE_PANELNAME_MAIN);
         });
         SdksManager.instance.ShowVideo();
 
@@ -384,7 +384,7 @@ public class EndPanelCtrl : UIManage {
     //结算-再来一局
     private void Btn_againGameClick()
     {
-        AudioManage.GetInstance().PlaySound("Prefab/Sound/ClickBtn", string.Empty);
+        AudioManage.GetInstance().PlaySound(AudioManage.SOUND_CLICKBTN, string.Empty);
         // ShowPage is called only when item 2004 is not owned (isHave == 0) and the current level
         // index is above 10. For example, level 11 without the item calls it, and level 10 does
         // not. The retry then goes through LevelStartPanel on the parent GameUICtrl.
@@ -392,14 +392,14 @@ public class EndPanelCtrl : UIManage {
         {
             SdksManager.instance.ShowPage();
         }
-        transform.parent.GetComponent<GameUICtrl>().ShowPanel("LevelStartPanel");
+        transform.parent.GetComponent<GameUICtrl>().ShowPanel(BaseConfigs.UI_PANELNAME_LEVELSTART);
     }
 
     private void Btn_exitJieSuan()
     {
-        AudioManage.GetInstance().PlaySound("Prefab/Sound/ClickBtn", string.Empty);
+        AudioManage.GetInstance().PlaySound(AudioManage.SOUND_CLICKBTN, string.Empty);
         SdksManager.instance.CloseBanner();
-        SceneManager.LoadScene("MainScene");
+        SceneManager.LoadScene(BaseConfigs.SCENE_PANELNAME_MAIN);
     }
 
     //初始化成功界面
@@ -496,7 +496,7 @@ public class EndPanelCtrl : UIManage {
             ShowEndStar();
             SdksManager.instance.LevelSuccessAnalytics(BaseConfigs.GetInstance().m_mapIndexKey[BaseConfigs.GetInstance().currentLevel]);
         }
-        AudioManage.GetInstance().PlaySound("Prefab/Sound/Success", string.Empty);
+        AudioManage.GetInstance().PlaySound(AudioManage.SOUND_SUCCESS, string.Empty);
     }
 
     /// <summary>
@@ -521,15 +521,15 @@ public class EndPanelCtrl : UIManage {
             });
             if (stari == 0)
             {
-                AudioManage.GetInstance().PlaySound("Prefab/Sound/UIGetStar_1", string.Empty);
+                AudioManage.GetInstance().PlaySound(AudioManage.SOUND_GETSTAR1, string.Empty);
             }
             else if (stari == 1)
             {
-                AudioManage.GetInstance().PlaySound("Prefab/Sound/UIGetStar_2", string.Empty);
+                AudioManage.GetInstance().PlaySound(AudioManage.SOUND_GETSTAR2, string.Empty);
             }
             else if (stari == 2)
             {
-                AudioManage.GetInstance().PlaySound("Prefab/Sound/UIGetStar_3", string.Empty);
+                AudioManage.GetInstance().PlaySound(AudioManage.SOUND_GETSTAR3, string.Empty);
             }
             stari++;
         }
@@ -605,8 +605,8 @@ public class EndPanelCtrl : UIManage {
 
                         BaseConfigs.GetInstance().congratulations_getRewardCallBack = null;
                     });
-                    transform.parent.Find("CongratulationsPanel").gameObject.SetActive(true);
-                    transform.parent.Find("CongratulationsPanel").GetComponent<CongratulationsPanelCtrl>().InitState("UI/jinBi", _gNum.ToString());
+                    transform.parent.Find(BaseConfigs.UI_PANELNAME_CONGRATULATIONS).gameObject.SetActive(true);
+                    transform.parent.Find(BaseConfigs.UI_PANELNAME_CONGRATULATIONS).GetComponent<CongratulationsPanelCtrl>().InitState("UI/jinBi", _gNum.ToString());
                 }
                 else
                 {
@@ -656,13 +656,13 @@ public class EndPanelCtrl : UIManage {
 
     private void Btn_succ_againClick()
     {
-        AudioManage.GetInstance().PlaySound("Prefab/Sound/ClickBtn", string.Empty);
-        transform.parent.GetComponent<GameUICtrl>().ShowPanel("LevelStartPanel");
+        AudioManage.GetInstance().PlaySound(AudioManage.SOUND_CLICKBTN, string.Empty);
+        transform.parent.GetComponent<GameUICtrl>().ShowPanel(BaseConfigs.UI_PANELNAME_LEVELSTART);
     }
 
     private void Btn_nextLevelClick()
     {
-        AudioManage.GetInstance().PlaySound("Prefab/Sound/ClickBtn", string.Empty);
+        AudioManage.GetInstance().PlaySound(AudioManage.SOUND_CLICKBTN, string.Empty);
         // The click sound plays before the guard. isCanClickNext blocks repeat clicks until
         // InitSuccessView re-arms it.
         if (!isCanClickNext) return;
@@ -677,17 +677,17 @@ public class EndPanelCtrl : UIManage {
         {
             BaseConfigs.GetInstance().currentLevel++;
         }
-        SceneManager.LoadScene("MainScene");
+        SceneManager.LoadScene(BaseConfigs.SCENE_PANELNAME_MAIN);
     }
 
     private void Btn_exitSuccessClick()
     {
-        AudioManage.GetInstance().PlaySound("Prefab/Sound/ClickBtn", string.Empty);
+        AudioManage.GetInstance().PlaySound(AudioManage.SOUND_CLICKBTN, string.Empty);
         // Sets isShowPage and closes the banner before going back to MainScene. The home and both
         // exit buttons all use this path.
         BaseConfigs.GetInstance().isShowPage = true;
         SdksManager.instance.CloseBanner();
-        SceneManager.LoadScene("MainScene");
+        SceneManager.LoadScene(BaseConfigs.SCENE_PANELNAME_MAIN);
     }
 
     //------Resucc-------
@@ -739,7 +739,7 @@ public class EndPanelCtrl : UIManage {
     {
         btn_resucc_double.gameObject.SetActive(false);
         btn_resucc_claim.gameObject.SetActive(false);
-        AudioManage.GetInstance().PlaySound("Prefab/Sound/ClickBtn", string.Empty);
+        AudioManage.GetInstance().PlaySound(AudioManage.SOUND_CLICKBTN, string.Empty);
         int addNum = (BaseConfigs.GetInstance().currentJinBiNum + (int)(BaseConfigs.GetInstance().currentJinBiNum * (ReadXml.GetInstance().m_roleShop[LoadSaveXML.GetInstance().playerConfigsData.role].skill_goldCoin_num * .01f))) * _multiple;
         LoadSaveXML.GetInstance().GetItemsPropData(BaseConfigs.PROP_COINS).number += addNum;
 
@@ -770,12 +770,12 @@ public class EndPanelCtrl : UIManage {
 
         UIScaleToAnimation(re_success, new Vector3(.01f, .01f, .01f), new Vector3(1f, 1f, 1f), .3f);
 
-        AudioManage.GetInstance().PlaySound("Prefab/Sound/Congratulation", string.Empty);
+        AudioManage.GetInstance().PlaySound(AudioManage.SOUND_CONGRATULATION, string.Empty);
     }
 
     private void Btn_resucc_againClick()
     {
-        AudioManage.GetInstance().PlaySound("Prefab/Sound/ClickBtn", string.Empty);
+        AudioManage.GetInstance().PlaySound(AudioManage.SOUND_CLICKBTN, string.Empty);
         // A retry of the reward level needs a finished rewarded video. InvokeAgain runs by name
         // .05 s after the callback.
         BaseConfigs.GetInstance().videoCallback = new BaseConfigs.VideoDelegate(() =>
@@ -797,10 +797,10 @@ public class EndPanelCtrl : UIManage {
     private void InvokeAgain()
     {
         SdksManager.instance.UpdateUMengEvent(BaseConfigs.YM_JiangLi_PlayAgain);
-        AudioManage.GetInstance().PlaySound("Prefab/Sound/ClickBtn", string.Empty);
+        AudioManage.GetInstance().PlaySound(AudioManage.SOUND_CLICKBTN, string.Empty);
         BaseConfigs.GetInstance().isLevelModel = true;
-        BaseConfigs.GetInstance().SCENE_PANELNAME_TO = "GameScene";
-        SceneManager.LoadScene("ProgressScene");
+        BaseConfigs.GetInstance().SCENE_PANELNAME_TO = BaseConfigs.SCENE_PANELNAME_GAME;
+        SceneManager.LoadScene(BaseConfigs.SCENE_PANELNAME_PROGRESS);
     }
 
     /// <summary>
@@ -809,9 +809,9 @@ public class EndPanelCtrl : UIManage {
     /// </summary>
     private void Btn_resucc_nextClick()
     {
-        AudioManage.GetInstance().PlaySound("Prefab/Sound/ClickBtn", string.Empty);
+        AudioManage.GetInstance().PlaySound(AudioManage.SOUND_CLICKBTN, string.Empty);
         BaseConfigs.GetInstance().isReturnShowNewLevel = true;
         BaseConfigs.GetInstance().currentLevel++;
-        SceneManager.LoadScene("MainScene");
+        SceneManager.LoadScene(BaseConfigs.SCENE_PANELNAME_MAIN);
     }
 }

@@ -47,7 +47,7 @@ public class GameUICtrl : UIManage {
         // Reset before the coin label is filled below, so each level's HUD starts at 0.
         BaseConfigs.GetInstance().currentJinBiNum = 0;
 
-        AudioManage.GetInstance().PlaySound("Prefab/Sound/bgm",string.Empty);
+        AudioManage.GetInstance().PlaySound(AudioManage.SOUND_BGM,string.Empty);
 
         // Stored on the singleton so other scripts can reach these panels; the magnifier and gift
         // handlers check adsLoadPanel for null before using it.
@@ -307,8 +307,8 @@ public class GameUICtrl : UIManage {
     /// 点击暂停按钮
     /// </summary>
     void Btn_pauseClick() {
-        AudioManage.GetInstance().PlaySound( "Prefab/Sound/ClickBtn", string.Empty);
-        ShowPanel("PausePanel");
+        AudioManage.GetInstance().PlaySound( AudioManage.SOUND_CLICKBTN, string.Empty);
+        ShowPanel(BaseConfigs.UI_PANELNAME_PAUSEPANEL);
     }
     #endregion
 

@@ -68,7 +68,7 @@ public class GetPanelCtrl : UIManage
         {
             isCanClick = false;
             UIScaleToAnimation(bg, Vector3.one, new Vector3(0.01f, 0.01f, 0.01f), 0.3f, "ExitCallBack", this.gameObject);
-            MonoSingleton<AudioManage>.GetInstance().PlaySound("Prefab/Sound/ClickBtn");
+            MonoSingleton<AudioManage>.GetInstance().PlaySound(AudioManage.SOUND_CLICKBTN);
         }
     }
     private void LateUpdate()

@@ -124,7 +124,7 @@ public class LevelGivePanelCtrl : UIManage {
     /// 获取按钮点击事件
     /// </summary>
     private void Btn_getClick() {
-        AudioManage.GetInstance().PlaySound( "Prefab/Sound/ClickBtn", string.Empty);
+        AudioManage.GetInstance().PlaySound( AudioManage.SOUND_CLICKBTN, string.Empty);
 
         // Only the free driver trial applies at once. Every other path stores its reward in
         // videoCallback and requests a video, so that reward is granted only if the callback is
@@ -217,20 +217,20 @@ public class LevelGivePanelCtrl : UIManage {
     /// </summary>
     private void InvokeShowGet() {
         // GetPanel is a sibling under the same parent.
-        transform.parent.Find("GetPanel").gameObject.SetActive(true);
+        transform.parent.Find(BaseConfigs.UI_PANELNAME_GET).gameObject.SetActive(true);
         switch (ReadXml.GetInstance().m_levelGive[m_levelGive_key].reward_type) {
 
             case 2:
                 // The amount shown is fixed text, 1000 for entry id 5 and 2000 for any other coin
                 // entry, not coins_number.
                 if (ReadXml.GetInstance().m_levelGive[m_levelGive_key].id == 5) {
-                    transform.parent.Find("GetPanel").GetComponent<GetPanelCtrl>().InitState("Image/UI/1000coin", "1000", string.Empty);
+                    transform.parent.Find(BaseConfigs.UI_PANELNAME_GET).GetComponent<GetPanelCtrl>().InitState("Image/UI/1000coin", "1000", string.Empty);
                 } else {
-                    transform.parent.Find("GetPanel").GetComponent<GetPanelCtrl>().InitState("Image/UI/1000coin", "2000", string.Empty);
+                    transform.parent.Find(BaseConfigs.UI_PANELNAME_GET).GetComponent<GetPanelCtrl>().InitState("Image/UI/1000coin", "2000", string.Empty);
                 }
                 break;
             case 3:
-                transform.parent.Find("GetPanel").GetComponent<GetPanelCtrl>().InitState("Image/UI/Shield", "3", string.Empty);
+                transform.parent.Find(BaseConfigs.UI_PANELNAME_GET).GetComponent<GetPanelCtrl>().InitState("Image/UI/Shield", "3", string.Empty);
                 // The shield reward also calls UseHuDun on the player's PlayerCtrl.
                 player.GetComponent<PlayerCtrl>().UseHuDun();
                 break;
@@ -308,7 +308,7 @@ public class LevelGivePanelCtrl : UIManage {
     /// 退出按钮点击事件
     /// </summary>
     private void Btn_exitClick() {
-        AudioManage.GetInstance().PlaySound("Prefab/Sound/ClickBtn", string.Empty);
+        AudioManage.GetInstance().PlaySound(AudioManage.SOUND_CLICKBTN, string.Empty);
 
         // Closing grants nothing and leaves the claim count as it was, so the gift can show again
         // on the next load of this level.

@@ -506,7 +506,7 @@ public class LevelModelPanelCtrl : UIManage
     /// </summary>
     private void Btn_levelClick(int _key)
     {
-        MonoSingleton<AudioManage>.GetInstance().PlaySound("Prefab/Sound/ClickBtn", string.Empty);
+        MonoSingleton<AudioManage>.GetInstance().PlaySound(AudioManage.SOUND_CLICKBTN, string.Empty);
         LevelBtnKey btnKey = pool_btn_level.transform.Find(_key.ToString()).GetComponent<LevelBtnKey>();
         Singleton<BaseConfigs>.GetInstance().isRewardLevel = btnKey.isRewardLevel;
         Singleton<BaseConfigs>.GetInstance().currentLevel = _key;
@@ -514,7 +514,7 @@ public class LevelModelPanelCtrl : UIManage
         {
             Singleton<BaseConfigs>.GetInstance().rewardLevelString = Singleton<BaseConfigs>.GetInstance().m_rewardAddMapIndexKey[Singleton<BaseConfigs>.GetInstance().currentLevel].ToString();
         }
-        transform.Find("LevelStartPanel").gameObject.SetActive(true);
+        transform.Find(BaseConfigs.UI_PANELNAME_LEVELSTART).gameObject.SetActive(true);
     }
 
 

@@ -143,7 +143,7 @@ public class LevelStartPanelCtrl : UIManage
 
     private void Btn_adsHuDunClick() //护盾道具观看视频按钮点击
     {
-        MonoSingleton<AudioManage>.GetInstance().PlaySound("Prefab/Sound/ClickBtn", "");
+        MonoSingleton<AudioManage>.GetInstance().PlaySound(AudioManage.SOUND_CLICKBTN, "");
 
         SdksManager.instance.CloseBanner();
         // The grant is stored in the shared videoCallback and runs only when that callback is
@@ -181,7 +181,7 @@ public class LevelStartPanelCtrl : UIManage
 
     private void Btn_startGameClick() //开始游戏按钮点击
     {
-        MonoSingleton<AudioManage>.GetInstance().PlaySound("Prefab/Sound/ClickBtn", "");
+        MonoSingleton<AudioManage>.GetInstance().PlaySound(AudioManage.SOUND_CLICKBTN, "");
         BaseConfigs.GetInstance().isLevelModel = true;
 
         SdksManager.instance.CloseBanner();
@@ -189,8 +189,8 @@ public class LevelStartPanelCtrl : UIManage
         // GameScene as the destination name and then loads ProgressScene.
         if (LoadSaveXML.GetInstance().GetItemsPropData(BaseConfigs.PROP_ENERGY).number > 0)
         {
-            BaseConfigs.GetInstance().SCENE_PANELNAME_TO = "GameScene";
-            SceneManager.LoadScene("ProgressScene");
+            BaseConfigs.GetInstance().SCENE_PANELNAME_TO = BaseConfigs.SCENE_PANELNAME_GAME;
+            SceneManager.LoadScene(BaseConfigs.SCENE_PANELNAME_PROGRESS);
         }
         else
         {
@@ -198,13 +198,13 @@ public class LevelStartPanelCtrl : UIManage
             // scene isRetrunMainBuyPower is set and the main scene is loaded.
             if (BaseConfigs.GetInstance().isMainScene)
             {
-                BaseConfigs.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").gameObject.SetActive(true);
-                BaseConfigs.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").GetComponent<TipPanelCtrl>().InitState(BaseConfigs.PROP_ENERGY);
+                BaseConfigs.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel(BaseConfigs.UI_PANELNAME_TIP).gameObject.SetActive(true);
+                BaseConfigs.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel(BaseConfigs.UI_PANELNAME_TIP).GetComponent<TipPanelCtrl>().InitState(BaseConfigs.PROP_ENERGY);
             }
             else
             {
                 BaseConfigs.GetInstance().isRetrunMainBuyPower = true;
-                SceneManager.LoadScene("MainScene");
+                SceneManager.LoadScene(BaseConfigs.SCENE_PANELNAME_MAIN);
             }
         }
     }
@@ -221,20 +221,20 @@ public class LevelStartPanelCtrl : UIManage
         SdksManager.instance.CloseBanner();
         if (LoadSaveXML.GetInstance().GetItemsPropData(BaseConfigs.PROP_ENERGY).number > 0)
         {
-            BaseConfigs.GetInstance().SCENE_PANELNAME_TO = "GameScene";
-            SceneManager.LoadScene("ProgressScene");
+            BaseConfigs.GetInstance().SCENE_PANELNAME_TO = BaseConfigs.SCENE_PANELNAME_GAME;
+            SceneManager.LoadScene(BaseConfigs.SCENE_PANELNAME_PROGRESS);
         }
         else
         {
             if (BaseConfigs.GetInstance().isMainScene)
             {
-                BaseConfigs.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").gameObject.SetActive(true);
-                BaseConfigs.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").GetComponent<TipPanelCtrl>().InitState(BaseConfigs.PROP_ENERGY);
+                BaseConfigs.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel(BaseConfigs.UI_PANELNAME_TIP).gameObject.SetActive(true);
+                BaseConfigs.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel(BaseConfigs.UI_PANELNAME_TIP).GetComponent<TipPanelCtrl>().InitState(BaseConfigs.PROP_ENERGY);
             }
             else
             {
                 BaseConfigs.GetInstance().isRetrunMainBuyPower = true;
-                SceneManager.LoadScene("MainScene");
+                SceneManager.LoadScene(BaseConfigs.SCENE_PANELNAME_MAIN);
             }
         }
     }
@@ -242,7 +242,7 @@ public class LevelStartPanelCtrl : UIManage
     private void Btn_exitClick() //退出按钮点击
     {
 
-        MonoSingleton<AudioManage>.GetInstance().PlaySound("Prefab/Sound/ClickBtn", "");
+        MonoSingleton<AudioManage>.GetInstance().PlaySound(AudioManage.SOUND_CLICKBTN, "");
         SdksManager.instance.CloseBanner();
         // In the main scene the view scales out to 0.01 and ExitLevelStarCallBack then hides the
         // panel; elsewhere the main scene is loaded directly.
@@ -256,7 +256,7 @@ public class LevelStartPanelCtrl : UIManage
             else
             {
                 isCanExitLevelStar = false;
-                SceneManager.LoadScene("MainScene");
+                SceneManager.LoadScene(BaseConfigs.SCENE_PANELNAME_MAIN);
             }
         }
     }

@@ -42,7 +42,7 @@ public class LoadMapCtrl : MonoBehaviour {
     /// </summary>
     private void Awake ()
     {
-        MonoSingleton<AudioManage>.GetInstance().PlaySound("Prefab/Sound/bgm");
+        MonoSingleton<AudioManage>.GetInstance().PlaySound(AudioManage.SOUND_BGM);
         // Random.Range with ints excludes the upper bound, so the suffix is 1–3 and the level is
         // 100001, 100002 or 100003, and each of these must exist in m_loadMap.
         level = int.Parse("10000" + Random.Range(1,4));

@@ -116,7 +116,7 @@ public class LoadUICtrl : MonoBehaviourBase
 
     private void Btn_startClick()
     {
-        SceneManager.LoadScene("MainScene");
+        SceneManager.LoadScene(BaseConfigs.SCENE_PANELNAME_MAIN);
     }
 
 }

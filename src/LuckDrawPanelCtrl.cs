@@ -70,7 +70,7 @@ public class LuckDrawPanelCtrl : UIManage
         btn_startLuckDraw.onClick.AddListener(Btn_startLuckDrawClick);
         btn_exit = transform.Find("Btn_exit").GetComponent<Button>();
         btn_exit.onClick.AddListener(Btn_exitClick);
-        congratulationsPanel = transform.parent.Find("CongratulationsPanel").gameObject;
+        congratulationsPanel = transform.parent.Find(BaseConfigs.UI_PANELNAME_CONGRATULATIONS).gameObject;
         LoadLuckDraw();
     }
 
@@ -200,7 +200,7 @@ public class LuckDrawPanelCtrl : UIManage
         if (playTimes > 0)
         {
             playTimes -= 0.1f;
-            MonoSingleton<AudioManage>.GetInstance().PlaySound("Prefab/Sound/Sound_money", "");
+            MonoSingleton<AudioManage>.GetInstance().PlaySound(AudioManage.SOUND_MONEY, "");
         }
         else
         {
@@ -211,7 +211,7 @@ public class LuckDrawPanelCtrl : UIManage
 
     private void RotateCallBack()
     {
-        MonoSingleton<AudioManage>.GetInstance().PlaySound("Prefab/Sound/EatStar","");
+        MonoSingleton<AudioManage>.GetInstance().PlaySound(AudioManage.SOUND_EATSTAR,"");
         // Items' children are in creation order, so the child index equals the slot index.
         items.transform.GetChild(_randomIndex).Find("zhongJiangBg").gameObject.SetActive(true);
         Invoke("GetReward", 1f);

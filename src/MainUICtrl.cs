@@ -61,7 +61,7 @@ public class MainUICtrl : UIManage {
         // above, keeps state from the previous scene from carrying into the menu.
         MonoSingleton<Pool>.GetInstance().dic.Clear();
         //播放背景音乐
-        MonoSingleton<AudioManage>.GetInstance().PlaySound("Prefab/Sound/bgm");
+        MonoSingleton<AudioManage>.GetInstance().PlaySound(AudioManage.SOUND_BGM);
         // The next lines publish this object as mainUI_gameObject. OpenBoxPanelCtrl fetches this
         // component through it to call GetPanel and ChangeMoneyDis, so it must be set before any
         // gift popup is used.
@@ -144,9 +144,9 @@ public class MainUICtrl : UIManage {
         if (Singleton<BaseConfigs>.GetInstance().isRetrunMainBuyPower)
         {
             Singleton<BaseConfigs>.GetInstance().isRetrunMainBuyPower = false;
-            GetPanel("TipPanel").gameObject.SetActive(true);
+            GetPanel(BaseConfigs.UI_PANELNAME_TIP).gameObject.SetActive(true);
             // InitState receives 2001, the same item id whose count ChangePowerDis shows.
-            GetPanel("TipPanel").GetComponent<TipPanelCtrl>().InitState(BaseConfigs.PROP_ENERGY);
+            GetPanel(BaseConfigs.UI_PANELNAME_TIP).GetComponent<TipPanelCtrl>().InitState(BaseConfigs.PROP_ENERGY);
         }
 
         //如果在结束界面进入不了某一个关卡时，则进入到这里
@@ -309,7 +309,7 @@ public class MainUICtrl : UIManage {
     /// </summary>
     private void ShowShopView()
     {
-        MonoSingleton<AudioManage>.GetInstance().PlaySound("Prefab/Sound/ClickBtn");
+        MonoSingleton<AudioManage>.GetInstance().PlaySound(AudioManage.SOUND_CLICKBTN);
         if (shopPanel.activeInHierarchy == true) return;
         shopPanel.SetActive(true);
         levelModelPanel.SetActive(false);
@@ -335,7 +335,7 @@ public class MainUICtrl : UIManage {
     /// </summary>
     void Btn_levelModelClick()
     {
-        MonoSingleton<AudioManage>.GetInstance().PlaySound("Prefab/Sound/ClickBtn");
+        MonoSingleton<AudioManage>.GetInstance().PlaySound(AudioManage.SOUND_CLICKBTN);
         // Because of this early return, the call from Awake styles the tab buttons only when
         // LevelModelPanel starts inactive in the scene.
         if (levelModelPanel.activeInHierarchy == true) return;
@@ -361,7 +361,7 @@ public class MainUICtrl : UIManage {
     /// </summary>
     void Btn_optionClick()
     {
-        MonoSingleton<AudioManage>.GetInstance().PlaySound("Prefab/Sound/ClickBtn");
+        MonoSingleton<AudioManage>.GetInstance().PlaySound(AudioManage.SOUND_CLICKBTN);
         if (optionPanel.activeInHierarchy == true) return;
         shopPanel.SetActive(false);
         levelModelPanel.SetActive(false);
@@ -395,13 +395,13 @@ public class MainUICtrl : UIManage {
     /// </summary>
     void Btn_openGiftClick()
     {
-        MonoSingleton<AudioManage>.GetInstance().PlaySound("Prefab/Sound/ClickBtn");
+        MonoSingleton<AudioManage>.GetInstance().PlaySound(AudioManage.SOUND_CLICKBTN);
 
         // LevelStartPanel, a child of the level panel, is hidden first if it is showing, then the
         // gift box popup opens.
-        if (levelModelPanel.transform.Find("LevelStartPanel").gameObject.activeInHierarchy)
+        if (levelModelPanel.transform.Find(BaseConfigs.UI_PANELNAME_LEVELSTART).gameObject.activeInHierarchy)
         {
-            levelModelPanel.transform.Find("LevelStartPanel").gameObject.SetActive(false);
+            levelModelPanel.transform.Find(BaseConfigs.UI_PANELNAME_LEVELSTART).gameObject.SetActive(false);
         }
         openBoxPanel.SetActive(true);
     }

@@ -84,7 +84,7 @@ public class Obs_huoPao : MonoBehaviour {
     }
     private void Operation()
     {
-        MonoSingleton<AudioManage>.GetInstance().PlaySound("Prefab/Sound/HuoPao", "AudioSourceList");  //开炮音效        
+        MonoSingleton<AudioManage>.GetInstance().PlaySound(AudioManage.HUOPAO, AudioManage.GAMESCENE_PARENTTRAS);  //开炮音效        
         CreatItem();
         ShootAni();
         transform.Find("FlashBomb").GetComponentInChildren<ParticleSystem>().Play();  //开炮特效

@@ -104,7 +104,7 @@ public class Obs_huoPaoBullet : MonoBehaviour {
                     Singleton<BaseConfigs>.GetInstance().mapArray[high][wide] = BaseConfigs.MAPTYPE_NONE;
                     Singleton<BaseConfigs>.GetInstance().mapObjects[high][wide] = null;
                 }
-                MonoSingleton<EffectManage>.GetInstance().CreatEffect("TallExplosionFire", transform.position);   //爆炸
+                MonoSingleton<EffectManage>.GetInstance().CreatEffect(EffectManage.HUOPAO_BULLET_BOOM, transform.position);   //爆炸
                 MonoSingleton<Pool>.GetInstance().Recovery(gameObject);
                 break;
         }

@@ -172,7 +172,7 @@ public class OpenBoxPanelCtrl : UIManage
     /// </summary>
     void Btn_openClick()
     {
-        MonoSingleton<AudioManage>.GetInstance().PlaySound("Prefab/Sound/ClickBtn");
+        MonoSingleton<AudioManage>.GetInstance().PlaySound(AudioManage.SOUND_CLICKBTN);
         // On a free open, the flag is cleared and the timer reset before the draw panel opens,
         // then this popup hides itself.
         if (MonoSingleton<TimeManage>.GetInstance().isCanOpenGift)
@@ -227,8 +227,8 @@ public class OpenBoxPanelCtrl : UIManage
             {
                 // With too few coins the popup stays open, and TipPanel is shown with 2003, the
                 // item whose count fell short.
-                Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").gameObject.SetActive(true);
-                Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").GetComponent<TipPanelCtrl>().InitState(BaseConfigs.PROP_COINS);
+                Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel(BaseConfigs.UI_PANELNAME_TIP).gameObject.SetActive(true);
+                Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel(BaseConfigs.UI_PANELNAME_TIP).GetComponent<TipPanelCtrl>().InitState(BaseConfigs.PROP_COINS);
             }
         }
     }
@@ -247,7 +247,7 @@ public class OpenBoxPanelCtrl : UIManage
     /// </summary>
     void Btn_exitClick()
     {
-        MonoSingleton<AudioManage>.GetInstance().PlaySound("Prefab/Sound/ClickBtn");
+        MonoSingleton<AudioManage>.GetInstance().PlaySound(AudioManage.SOUND_CLICKBTN);
         // Shrinks BG to 0.01 over 0.3 s and passes the name ExitCallBack together with this
         // gameObject, so that method name and this string must change together.
         UIScaleToAnimation(bg, Vector3.one, new Vector3(0.01f, 0.01f, 0.01f), 0.3f, "ExitCallBack", gameObject);

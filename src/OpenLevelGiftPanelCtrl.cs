@@ -36,7 +36,7 @@ public class OpenLevelGiftPanelCtrl : UIManage {
     private void Btn_openClick()
     {
         //音效
-        MonoSingleton<AudioManage>.GetInstance().PlaySound("Prefab/Sound/ClickBtn", string.Empty);
+        MonoSingleton<AudioManage>.GetInstance().PlaySound(AudioManage.SOUND_CLICKBTN, string.Empty);
         //观看视频完成后回调
         Singleton<BaseConfigs>.GetInstance().videoCallback = delegate {
             // Invoke finds the method by name, so renaming CreateDrawPanel breaks this without a
@@ -75,7 +75,7 @@ public class OpenLevelGiftPanelCtrl : UIManage {
     /// </summary>
     private void Btn_exitClick()
     {
-        MonoSingleton<AudioManage>.GetInstance().PlaySound("Prefab/Sound/ClickBtn", string.Empty);
+        MonoSingleton<AudioManage>.GetInstance().PlaySound(AudioManage.SOUND_CLICKBTN, string.Empty);
         // The pause is lifted at once, before the 0.3 s shrink ends and ExitCallBack runs on this
         // object.
         UIScaleToAnimation(bg, Vector3.one, new Vector3(0.01f, 0.01f, 0.01f), 0.3f, "ExitCallBack", gameObject);
@@ -89,7 +89,7 @@ public class OpenLevelGiftPanelCtrl : UIManage {
     {
         if (Singleton<BaseConfigs>.GetInstance().isShowSuccess)
         {
-            transform.parent.Find("EndPanel").GetComponent<EndPanelCtrl>().InitShowSuccess();
+            transform.parent.Find(BaseConfigs.UI_PANELNAME_ENDPANEL).GetComponent<EndPanelCtrl>().InitShowSuccess();
         }
         gameObject.SetActive(false);
     }

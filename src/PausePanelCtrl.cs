@@ -134,7 +134,7 @@ public class PausePanelCtrl : UIManage {
     /// </summary>
     private void Btn_exitClick()
     {
-        MonoSingleton<AudioManage>.GetInstance().PlaySound("Prefab/Sound/ClickBtn", string.Empty);
+        MonoSingleton<AudioManage>.GetInstance().PlaySound(AudioManage.SOUND_CLICKBTN, string.Empty);
         gameObject.SetActive(false);
         //恢复本地动画
         iTween.Resume();
@@ -147,7 +147,7 @@ public class PausePanelCtrl : UIManage {
     /// </summary>
     private void Btn_returnGameClick()
     {
-        MonoSingleton<AudioManage>.GetInstance().PlaySound("Prefab/Sound/ClickBtn", string.Empty);
+        MonoSingleton<AudioManage>.GetInstance().PlaySound(AudioManage.SOUND_CLICKBTN, string.Empty);
         // Animations and logic resume straight away, with no countdown.
         gameObject.SetActive(false);
         
@@ -164,8 +164,8 @@ public class PausePanelCtrl : UIManage {
         gameObject.SetActive(false);
         // Here the unpause waits: animations and logic resume only when CountDownPanel invokes the
         // passed callback.
-        transform.parent.GetComponent<GameUICtrl>().ShowPanel("CountDownPanel");
-        transform.parent.GetComponent<GameUICtrl>().GetPanel("CountDownPanel").GetComponent<CountDownCtrl>().ShowCountDown(delegate{
+        transform.parent.GetComponent<GameUICtrl>().ShowPanel(BaseConfigs.UI_PANELNAME_COUNTDOWN);
+        transform.parent.GetComponent<GameUICtrl>().GetPanel(BaseConfigs.UI_PANELNAME_COUNTDOWN).GetComponent<CountDownCtrl>().ShowCountDown(delegate{
             //恢复本地动画
             iTween.Resume();
             //场景逻辑恢复
@@ -178,10 +178,10 @@ public class PausePanelCtrl : UIManage {
     /// </summary>
     private void Btn_returnMainClick()
     {
-        MonoSingleton<AudioManage>.GetInstance().PlaySound("Prefab/Sound/ClickBtn", string.Empty);
+        MonoSingleton<AudioManage>.GetInstance().PlaySound(AudioManage.SOUND_CLICKBTN, string.Empty);
         // The banner is closed before the scene change, and loading MainScene non-additively
         // unloads this panel with the rest of the scene.
         SdksManager.instance.CloseBanner();
-        UnityEngine.SceneManagement.SceneManager.LoadScene("MainScene");
+        UnityEngine.SceneManagement.SceneManager.LoadScene(BaseConfigs.SCENE_PANELNAME_MAIN);
     }
 }

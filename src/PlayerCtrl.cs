@@ -272,7 +272,7 @@ public class PlayerCtrl : MonoBehaviourBase
         // Turns the shield on, then polls the flag each frame; when DetectionDie or StopHuDun
         // clears isHuDun, the loop ends and the shield icon and effect are hidden.
         Singleton<BaseConfigs>.GetInstance().isHuDun = true;
-        MonoSingleton<AudioManage>.GetInstance().PlaySound("Prefab/Sound/UseShield");
+        MonoSingleton<AudioManage>.GetInstance().PlaySound(AudioManage.SOUND_USESHIELD);
         huDunEffect.gameObject.SetActive(true);
         huDunEffect.Play();
 
@@ -308,8 +308,8 @@ public class PlayerCtrl : MonoBehaviourBase
         {
             if (Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(BaseConfigs.PROP_SHIELD).number > 0)
             {
-                MonoSingleton<AudioManage>.GetInstance().PlaySound("Prefab/Sound/ClickBtn");
-                MonoSingleton<AudioManage>.GetInstance().PlaySound("Prefab/Sound/UseShield");
+                MonoSingleton<AudioManage>.GetInstance().PlaySound(AudioManage.SOUND_CLICKBTN);
+                MonoSingleton<AudioManage>.GetInstance().PlaySound(AudioManage.SOUND_USESHIELD);
                 StartCoroutine(WaitUseHuDunAnimation());
                 huDunEffect.gameObject.SetActive(true);
                 huDunEffect.Play();
@@ -870,7 +870,7 @@ public class PlayerCtrl : MonoBehaviourBase
             case BaseConfigs.MAPTYPE_TANSHE_RU:
                 isCanMove = false;
                 isMoveing = true;
-                MonoSingleton<AudioManage>.GetInstance().PlaySound("Prefab/Sound/Hit5015");
+                MonoSingleton<AudioManage>.GetInstance().PlaySound(AudioManage.SOUND_HIT5015);
                 UpdateMapHW();//更新地图
                 StartCoroutine(Move());
                 // After UpdateMapHW, [high][wide] is the bouncer just entered, and its animation
@@ -909,7 +909,7 @@ public class PlayerCtrl : MonoBehaviourBase
                 StartCoroutine(Move());
                 Singleton<BaseConfigs>.GetInstance().isSuccess = true;
                 Singleton<BaseConfigs>.GetInstance().isPlayerDie = true;
-                _gameUICtrl.ShowPanel("EndPanel");
+                _gameUICtrl.ShowPanel(BaseConfigs.UI_PANELNAME_ENDPANEL);
                 break;
             default://传送门
                 // Only the twenty portal codes 53010101 to 53010120 step in, setting isChuanSong
@@ -1344,21 +1344,21 @@ public class PlayerCtrl : MonoBehaviourBase
         switch (other.gameObject.name)
         {
             case BaseConfigs.PHYSICSTYPE_POINT:
-                MonoSingleton<AudioManage>.GetInstance().PlaySound("Prefab/Sound/Sound_money", "AudioSourceList");
-                MonoSingleton<EffectManage>.GetInstance().CreatEffect("MagicNovaYellow_point", other.transform.position);
+                MonoSingleton<AudioManage>.GetInstance().PlaySound(AudioManage.SOUND_MONEY, AudioManage.GAMESCENE_PARENTTRAS);
+                MonoSingleton<EffectManage>.GetInstance().CreatEffect(EffectManage.EAT_POINT, other.transform.position);
                 Singleton<BaseConfigs>.GetInstance().currentPointNum += 1;
                 Destroy(other.gameObject);
                 break;
             case BaseConfigs.PHYSICSTYPE_STAR:
-                MonoSingleton<AudioManage>.GetInstance().PlaySound("Prefab/Sound/EatStar", "AudioSourceList");
-                MonoSingleton<EffectManage>.GetInstance().CreatEffect("MagicNovaYellow", other.transform.position);
+                MonoSingleton<AudioManage>.GetInstance().PlaySound(AudioManage.SOUND_EATSTAR, AudioManage.GAMESCENE_PARENTTRAS);
+                MonoSingleton<EffectManage>.GetInstance().CreatEffect(EffectManage.EAT_JINBI, other.transform.position);
                 Singleton<BaseConfigs>.GetInstance().currentStarNum++;
                 _gameUICtrl.SetStar(Singleton<BaseConfigs>.GetInstance().currentStarNum);
                 Destroy(other.gameObject);
                 break;
             case BaseConfigs.PHYSICSTYPE_JINBI:
-                MonoSingleton<AudioManage>.GetInstance().PlaySound("Prefab/Sound/Sound_money", "AudioSourceList");
-                MonoSingleton<EffectManage>.GetInstance().CreatEffect("MagicNovaYellow", other.transform.position);
+                MonoSingleton<AudioManage>.GetInstance().PlaySound(AudioManage.SOUND_MONEY, AudioManage.GAMESCENE_PARENTTRAS);
+                MonoSingleton<EffectManage>.GetInstance().CreatEffect(EffectManage.EAT_JINBI, other.transform.position);
                 Singleton<BaseConfigs>.GetInstance().currentJinBiNum++;
                 _gameUICtrl.SetText_jinBiNum(Singleton<BaseConfigs>.GetInstance().currentJinBiNum.ToString());
                 Destroy(other.gameObject);
@@ -1367,8 +1367,8 @@ public class PlayerCtrl : MonoBehaviourBase
                 DetectionDie();
                 break;
             case BaseConfigs.PHYSICSTYPE_GIFT://碰到礼物
-                MonoSingleton<AudioManage>.GetInstance().PlaySound("Prefab/Sound/EatStar", "AudioSourceList");
-                MonoSingleton<EffectManage>.GetInstance().CreatEffect("MagicNovaYellow", other.transform.position);
+                MonoSingleton<AudioManage>.GetInstance().PlaySound(AudioManage.SOUND_EATSTAR, AudioManage.GAMESCENE_PARENTTRAS);
+                MonoSingleton<EffectManage>.GetInstance().CreatEffect(EffectManage.EAT_JINBI, other.transform.position);
                 _gameUICtrl.ShowBtnGift();
                 Destroy(other.gameObject);
                 break;
@@ -1400,7 +1400,7 @@ public class PlayerCtrl : MonoBehaviourBase
             transform.Find("item").localEulerAngles = new Vector3(0, 0, 0);
             // Clearing the flag also ends the WaitForStartHuDun loop, which hides the shield icon.
             Singleton<BaseConfigs>.GetInstance().isHuDun = false;//先关闭下护盾
-            MonoSingleton<AudioManage>.GetInstance().PlaySound("Prefab/Sound/DieSound", "AudioSourceList");//撞击声音
+            MonoSingleton<AudioManage>.GetInstance().PlaySound(AudioManage.SOUND_PDIE, AudioManage.GAMESCENE_PARENTTRAS);//撞击声音
 
             Singleton<BaseConfigs>.GetInstance().isPlayerDie = true;//传递控制
             transform.Find("Pow").gameObject.SetActive(true);
@@ -1416,7 +1416,7 @@ public class PlayerCtrl : MonoBehaviourBase
                 Handheld.Vibrate();
             }
             transform.Find("item").localEulerAngles = new Vector3(0, 0, 0);
-            MonoSingleton<AudioManage>.GetInstance().PlaySound("Prefab/Sound/DieSound", "AudioSourceList");//撞击声音
+            MonoSingleton<AudioManage>.GetInstance().PlaySound(AudioManage.SOUND_PDIE, AudioManage.GAMESCENE_PARENTTRAS);//撞击声音
             Singleton<BaseConfigs>.GetInstance().isPlayerDie = true;//傳遞控制
             transform.Find("KaPow").gameObject.SetActive(true);
             transform.Find("KaPow").GetComponentInChildren<ParticleSystem>().Play();
@@ -1438,7 +1438,7 @@ public class PlayerCtrl : MonoBehaviourBase
     private void InvokeShowUI()
     {
         transform.Find("KaPow").gameObject.SetActive(false);
-        _gameUICtrl.ShowPanel("EndPanel");
+        _gameUICtrl.ShowPanel(BaseConfigs.UI_PANELNAME_ENDPANEL);
     }
     /// <summary>
     /// 是否可以撞击

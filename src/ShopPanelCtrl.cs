@@ -124,7 +124,7 @@ public class ShopPanelCtrl : UIManage
     {
         // Shows the kart list and hides the power-up list with two 0.2 second slides.
         // Btn_powerClick is the exact mirror of this method.
-        MonoSingleton<AudioManage>.GetInstance().PlaySound("Prefab/Sound/ClickBtn");
+        MonoSingleton<AudioManage>.GetInstance().PlaySound(AudioManage.SOUND_CLICKBTN);
         roleScroll.SetActive(true);
         // Both tabs are locked at the start of the slide. Only the power tab is re-enabled, and
         // only in the completion callback below, so the kart tab stays non-interactable while it
@@ -157,7 +157,7 @@ public class ShopPanelCtrl : UIManage
         // Same steps as Btn_roleClick with the roles swapped: the power-up list enters from the
         // right, and the kart list leaves to the left before it is deactivated and its tab
         // unlocked.
-        MonoSingleton<AudioManage>.GetInstance().PlaySound("Prefab/Sound/ClickBtn");
+        MonoSingleton<AudioManage>.GetInstance().PlaySound(AudioManage.SOUND_CLICKBTN);
         powerUpsScroll.SetActive(true);
         btn_role.interactable = false;
         btn_power.interactable = false;
@@ -452,7 +452,7 @@ public class ShopPanelCtrl : UIManage
     {
         // Owned karts are only selected. Unowned karts are unlocked according to unlock_type, and
         // any other type does nothing.
-        MonoSingleton<AudioManage>.GetInstance().PlaySound("Prefab/Sound/ClickBtn");
+        MonoSingleton<AudioManage>.GetInstance().PlaySound(AudioManage.SOUND_CLICKBTN);
         if (Singleton<LoadSaveXML>.GetInstance().GetRoleIsHaveData(_key).isHave == 1)
         {
             // Only PlayerConfigs is saved here, because owning and paying have not changed.
@@ -484,8 +484,8 @@ public class ShopPanelCtrl : UIManage
                         // On a shortfall, the shop switches to the power-up tab and opens the main
                         // UI's TipPanel, initialised with 2003.
                         Btn_powerClick();
-                        Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").gameObject.SetActive(true);
-                        Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").GetComponent<TipPanelCtrl>().InitState(BaseConfigs.PROP_COINS);
+                        Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel(BaseConfigs.UI_PANELNAME_TIP).gameObject.SetActive(true);
+                        Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel(BaseConfigs.UI_PANELNAME_TIP).GetComponent<TipPanelCtrl>().InitState(BaseConfigs.PROP_COINS);
                     }
                     break;
                 case 2:
@@ -502,8 +502,8 @@ public class ShopPanelCtrl : UIManage
                         // A chip shortfall takes the same route as a coin shortfall: power-up tab,
                         // then TipPanel with 2003.
                         Btn_powerClick();
-                        Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").gameObject.SetActive(true);
-                        Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").GetComponent<TipPanelCtrl>().InitState(BaseConfigs.PROP_COINS);
+                        Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel(BaseConfigs.UI_PANELNAME_TIP).gameObject.SetActive(true);
+                        Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel(BaseConfigs.UI_PANELNAME_TIP).GetComponent<TipPanelCtrl>().InitState(BaseConfigs.PROP_COINS);
                     }
                     break;
             }
@@ -528,8 +528,8 @@ public class ShopPanelCtrl : UIManage
         Singleton<LoadSaveXML>.GetInstance().RoleIsHaveDataXml(LoadSaveXML.OperationXMLType.SAVE);
         Singleton<LoadSaveXML>.GetInstance().ItemsPropDataXml(LoadSaveXML.OperationXMLType.SAVE);
         // Shows the reward popup with the kart icon loaded by key and the kart's name.
-        Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("GetPanel").gameObject.SetActive(true);
-        Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("GetPanel").gameObject.GetComponent<GetPanelCtrl>().InitState("Image/UI/ShopKarts/" + _key, Singleton<ReadXml>.GetInstance().m_roleShop[_key].name, string.Empty);
+        Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel(BaseConfigs.UI_PANELNAME_GET).gameObject.SetActive(true);
+        Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel(BaseConfigs.UI_PANELNAME_GET).gameObject.GetComponent<GetPanelCtrl>().InitState("Image/UI/ShopKarts/" + _key, Singleton<ReadXml>.GetInstance().m_roleShop[_key].name, string.Empty);
     }
     /// <summary>
     /// 加载商品数据
@@ -807,7 +807,7 @@ public class ShopPanelCtrl : UIManage
     /// <param name="_buyBtn">购买按钮</param>
     void Btn_adsBuyClick(int _key, Button _buyBtn)
     {
-        MonoSingleton<AudioManage>.GetInstance().PlaySound("Prefab/Sound/ClickBtn");
+        MonoSingleton<AudioManage>.GetInstance().PlaySound(AudioManage.SOUND_CLICKBTN);
         // Items whose saved isOnceBuy is 1 get no action from an ad click.
         if (Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(_key).isOnceBuy == 1)
         {
@@ -841,7 +841,7 @@ public class ShopPanelCtrl : UIManage
     /// <param name="_buyBtn">购买按钮</param>
     void Btn_moneyBuyClick(int _key, Button _buyBtn)
     {
-        MonoSingleton<AudioManage>.GetInstance().PlaySound("Prefab/Sound/ClickBtn");
+        MonoSingleton<AudioManage>.GetInstance().PlaySound(AudioManage.SOUND_CLICKBTN);
         // When isOnceBuy is 1, the callback only acts on a returned id of 2004. It marks item 2004
         // as owned and adds one.
         if (Singleton<LoadSaveXML>.GetInstance().GetItemsPropData(_key).isOnceBuy == 1)
@@ -894,7 +894,7 @@ public class ShopPanelCtrl : UIManage
     void Btn_coinsBuyClick(int _key, Button _buyBtn)
     {
         Debug.Log("Coins Buy " + _key);
-        MonoSingleton<AudioManage>.GetInstance().PlaySound("Prefab/Sound/ClickBtn");
+        MonoSingleton<AudioManage>.GetInstance().PlaySound(AudioManage.SOUND_CLICKBTN);
         // Key 2001 is bought to full. With max 5, a count of 2, a coins_price of 100 and a balance
         // of 300, the balance becomes 200 and the count becomes 5. Energy state is then
         // reinitialised.
@@ -913,8 +913,8 @@ public class ShopPanelCtrl : UIManage
                 }
                 else
                 {
-                    Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").gameObject.SetActive(true);
-                    Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").GetComponent<TipPanelCtrl>().InitState(BaseConfigs.PROP_COINS);
+                    Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel(BaseConfigs.UI_PANELNAME_TIP).gameObject.SetActive(true);
+                    Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel(BaseConfigs.UI_PANELNAME_TIP).GetComponent<TipPanelCtrl>().InitState(BaseConfigs.PROP_COINS);
                 }
             }
         }
@@ -938,8 +938,8 @@ public class ShopPanelCtrl : UIManage
                     }
                     else
                     {
-                        Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").gameObject.SetActive(true);
-                        Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("TipPanel").GetComponent<TipPanelCtrl>().InitState(BaseConfigs.PROP_COINS);
+                        Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel(BaseConfigs.UI_PANELNAME_TIP).gameObject.SetActive(true);
+                        Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel(BaseConfigs.UI_PANELNAME_TIP).GetComponent<TipPanelCtrl>().InitState(BaseConfigs.PROP_COINS);
                     }
                 }
             }
@@ -995,8 +995,8 @@ public class ShopPanelCtrl : UIManage
         // 2004.
         Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().ChangeMoneyDis();
         Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().ChangePowerDis();
-        Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("GetPanel").gameObject.SetActive(true);
-        Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel("GetPanel").gameObject.GetComponent<GetPanelCtrl>().InitState("Image/UI/" + Singleton<ReadXml>.GetInstance().m_powerUpsShop[_key].icon, _numStr, string.Empty);
+        Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel(BaseConfigs.UI_PANELNAME_GET).gameObject.SetActive(true);
+        Singleton<BaseConfigs>.GetInstance().mainUI_gameObject.GetComponent<MainUICtrl>().GetPanel(BaseConfigs.UI_PANELNAME_GET).gameObject.GetComponent<GetPanelCtrl>().InitState("Image/UI/" + Singleton<ReadXml>.GetInstance().m_powerUpsShop[_key].icon, _numStr, string.Empty);
     }
     /// <summary>
     /// 判断两个之间是否相隔
