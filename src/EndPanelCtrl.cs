@@ -547,12 +547,11 @@ public class EndPanelCtrl : UIManage {
         // fixed at 50 and the bar fills to currentPointNum / levelAllPointNum.
         if (currentLevelReward == 0)
         {
-            int gNum = 0;
+            int gearReward = 50;
             ima_cGearsIcon.sprite = (Sprite)Resources.Load("Image/UI/jinBi", typeof(Sprite));
-            gNum = 50;
             ima_cGearsIcon.enabled = true;
-            float fnum = BaseConfigs.GetInstance().currentPointNum / BaseConfigs.GetInstance().levelAllPointNum;
-            StartCoroutine(WaitForShowCGerasAnimation(fnum, gNum));
+            float gearFill = BaseConfigs.GetInstance().currentPointNum / BaseConfigs.GetInstance().levelAllPointNum;
+            StartCoroutine(WaitForShowCGerasAnimation(gearFill, gearReward));
 
         }
         else
@@ -563,27 +562,27 @@ public class EndPanelCtrl : UIManage {
 
     /// <summary>
     /// Fills at 1 / .9 per second, so a full bar takes about .9 s and a half bar about .45 s. The
-    /// last frame can go past the target, so the fill is set back to exactly _fnum afterwards. The
-    /// reward is paid only when the ratio is exactly 1. Otherwise isGetReward stays 0, and the bar
-    /// shows again on the next win.
+    /// last frame can go past the target, so the fill is set back to exactly _gearFill afterwards.
+    /// The reward is paid only when the ratio is exactly 1. Otherwise isGetReward stays 0, and the
+    /// bar shows again on the next win.
     /// </summary>
-    private IEnumerator WaitForShowCGerasAnimation(float _fnum, int _gNum)
+    private IEnumerator WaitForShowCGerasAnimation(float _gearFill, int _gearReward)
     {
         float t = 0f;
-        while (t < _fnum)
+        while (t < _gearFill)
         {
             t += Time.deltaTime / .9f;
             ima_cGearsProgress.fillAmount = t;
             yield return null;
         }
-        ima_cGearsProgress.fillAmount = _fnum;
-        if (_fnum == 1f)
+        ima_cGearsProgress.fillAmount = _gearFill;
+        if (_gearFill == 1f)
         {
             ima_cGearsProgress.gameObject.SetActive(false);
             UIMoveTo(ima_cGearsIcon.gameObject, ima_cGearsIcon.transform.localPosition, new Vector3(-60f, 0f, 0f), .2f, () =>
             {
                 tex_addDis.gameObject.SetActive(true);
-                tex_addDis.text = "+" + _gNum.ToString();
+                tex_addDis.text = "+" + _gearReward.ToString();
                 // The text is scaled with a negative x from 1.4 down to 1, so it keeps the
                 // mirrored x scale used for this label.
                 UIIEScaleTo(tex_addDis.gameObject, new Vector3(-1.4f, 1.4f, 1.4f), new Vector3(-1f, 1f, 1f), .2f);
@@ -597,8 +596,8 @@ public class EndPanelCtrl : UIManage {
                         LoadSaveXML.GetInstance().GetLevelStarData(BaseConfigs.GetInstance().m_mapIndexKey[BaseConfigs.GetInstance().currentLevel]).isGetReward = 1;
                         LoadSaveXML.GetInstance().LevelStarDataXml(LoadSaveXML.OperationXMLType.SAVE);
 
-                        _gNum = _gNum * _multiple;
-                        tex_addDis.text = "+" + _gNum.ToString();
+                        _gearReward = _gearReward * _multiple;
+                        tex_addDis.text = "+" + _gearReward.ToString();
                         UIIEScaleTo(tex_addDis.gameObject, new Vector3(-1.4f, 1.4f, 1.4f), new Vector3(-1f, 1f, 1f), .2f);
 
                         ShowBtn();
@@ -606,11 +605,11 @@ public class EndPanelCtrl : UIManage {
                         BaseConfigs.GetInstance().congratulations_getRewardCallBack = null;
                     });
                     transform.parent.Find(BaseConfigs.UI_PANELNAME_CONGRATULATIONS).gameObject.SetActive(true);
-                    transform.parent.Find(BaseConfigs.UI_PANELNAME_CONGRATULATIONS).GetComponent<CongratulationsPanelCtrl>().InitState("UI/jinBi", _gNum.ToString());
+                    transform.parent.Find(BaseConfigs.UI_PANELNAME_CONGRATULATIONS).GetComponent<CongratulationsPanelCtrl>().InitState("UI/jinBi", _gearReward.ToString());
                 }
                 else
                 {
-                    LoadSaveXML.GetInstance().GetItemsPropData(BaseConfigs.PROP_COINS).number += _gNum;
+                    LoadSaveXML.GetInstance().GetItemsPropData(BaseConfigs.PROP_COINS).number += _gearReward;
                     LoadSaveXML.GetInstance().ItemsPropDataXml(LoadSaveXML.OperationXMLType.SAVE);
 
                     LoadSaveXML.GetInstance().GetLevelStarData(BaseConfigs.GetInstance().m_mapIndexKey[BaseConfigs.GetInstance().currentLevel]).isGetReward = 1;
@@ -724,8 +723,7 @@ public class EndPanelCtrl : UIManage {
     private void InvokeGetResucc()
     {
         SdksManager.instance.UpdateUMengEvent(BaseConfigs.YM_JiangLi_ShuangBeiCoins);
-        // Doubles the reward after a finished video and sends analytics event "1002"... rather,
-        // event "1001".
+        // Doubles the reward after a finished video.
         Get_resucc_Reward(2);
     }
 

@@ -182,23 +182,23 @@ public class LoadSaveXML : Singleton<LoadSaveXML>
     public void PlayerConfigsXml(OperationXMLType type)
     {
         string xmlName = "PlayerConfigs.dat";
-        string _temp_data = GetDataPath() + "/" + xmlName;
+        string _filePath = GetDataPath() + "/" + xmlName;
 
         if (type == OperationXMLType.SAVE)
         {
-            string _thisData = LoadXML(_temp_data);
+            string _thisData = LoadXML(_filePath);
             SavePlayerConfigs(_thisData);
         }
-        else if (HasFile(_temp_data))
+        else if (HasFile(_filePath))
         {
-            string _thisData = LoadXML(_temp_data);
+            string _thisData = LoadXML(_filePath);
             InitPlayerConfigs(_thisData);
             DetectionLoadComplete();
         }
         else
         {
-            Load(_temp_data, xmlName);
-            string _thisData = LoadXML(_temp_data);
+            Load(_filePath, xmlName);
+            string _thisData = LoadXML(_filePath);
             InitPlayerConfigs(_thisData);
         }
     }
@@ -328,12 +328,12 @@ public class LoadSaveXML : Singleton<LoadSaveXML>
         doc.AppendChild(root);
         XmlNode _root = doc.SelectSingleNode("Gen");
 
-        foreach (int temp in Singleton<ReadXml>.GetInstance().m_LevelMapDataInfo.Keys)
+        foreach (int levelKey in Singleton<ReadXml>.GetInstance().m_LevelMapDataInfo.Keys)
         {
             XmlElement Level = doc.CreateElement("Level");
 
             XmlElement id = doc.CreateElement("id");
-            id.InnerText = Singleton<ReadXml>.GetInstance().m_LevelMapDataInfo[temp].id.ToString();
+            id.InnerText = Singleton<ReadXml>.GetInstance().m_LevelMapDataInfo[levelKey].id.ToString();
             Level.AppendChild(id);
 
             XmlElement isPass = doc.CreateElement("isPass");
@@ -364,16 +364,16 @@ public class LoadSaveXML : Singleton<LoadSaveXML>
     public void LevelStarDataXml(OperationXMLType _type)
     {
         string name = "LevelStarData.dat";
-        string _temp_data = GetDataPath() + "/" + name;
+        string _filePath = GetDataPath() + "/" + name;
 
         if (_type == OperationXMLType.SAVE)
         {
-            string _thisData = LoadXML(_temp_data);
+            string _thisData = LoadXML(_filePath);
             SaveLevelStarData(_thisData);
         }
-        else if (HasFile(_temp_data))
+        else if (HasFile(_filePath))
         {
-            string _thisData = LoadXML(_temp_data);
+            string _thisData = LoadXML(_filePath);
             InitLevelStarData(_thisData);
             DetectionLoadComplete();
         }
@@ -381,7 +381,7 @@ public class LoadSaveXML : Singleton<LoadSaveXML>
         {
             CreatLevelStarDataXml(name);
             DetectionLoadComplete();
-            string _thisData = LoadXML(_temp_data);
+            string _thisData = LoadXML(_filePath);
             InitLevelStarData(_thisData);
         }
     }
@@ -480,21 +480,21 @@ public class LoadSaveXML : Singleton<LoadSaveXML>
         doc.AppendChild(root);
         XmlNode _root = doc.SelectSingleNode("Gen");
 
-        int num = 0;
-        foreach (int temp in Singleton<ReadXml>.GetInstance().m_LevelMapDataInfo.Keys)
+        int rewardMapIndex = 0;
+        foreach (int levelKey in Singleton<ReadXml>.GetInstance().m_LevelMapDataInfo.Keys)
         {
-            if (temp % 5 == 0)
+            if (levelKey % 5 == 0)
             {
-                Debug.Log(temp);
-                num++;
-                if (num > Singleton<ReadXml>.GetInstance().m_rewardMap.Keys.Count)
+                Debug.Log(levelKey);
+                rewardMapIndex++;
+                if (rewardMapIndex > Singleton<ReadXml>.GetInstance().m_rewardMap.Keys.Count)
                 {
-                    num = 1;
+                    rewardMapIndex = 1;
                 }
                 XmlElement Level = doc.CreateElement("Level");
 
                 XmlElement id = doc.CreateElement("id");
-                id.InnerText = (temp + 1).ToString();
+                id.InnerText = (levelKey + 1).ToString();
                 Level.AppendChild(id);
 
                 XmlElement isPass = doc.CreateElement("isPass");
@@ -506,7 +506,7 @@ public class LoadSaveXML : Singleton<LoadSaveXML>
                 Level.AppendChild(isAgainGetReward);
 
                 XmlElement rewardMapId = doc.CreateElement("rewardMapId");
-                rewardMapId.InnerText = Singleton<ReadXml>.GetInstance().m_rewardMap[num].id.ToString();
+                rewardMapId.InnerText = Singleton<ReadXml>.GetInstance().m_rewardMap[rewardMapIndex].id.ToString();
                 Level.AppendChild(rewardMapId);
 
                 _root.AppendChild(Level);
@@ -526,16 +526,16 @@ public class LoadSaveXML : Singleton<LoadSaveXML>
     public void RewardMapDataXml(OperationXMLType _type)
     {
         string name = "RewardMapNewData.dat";
-        string _temp_data = GetDataPath() + "/" + name;
+        string _filePath = GetDataPath() + "/" + name;
 
         if (_type == OperationXMLType.SAVE)
         {
-            string _thisData = LoadXML(_temp_data);
+            string _thisData = LoadXML(_filePath);
             SaveRewardMapData(_thisData);
         }
-        else if (HasFile(_temp_data))
+        else if (HasFile(_filePath))
         {
-            string _thisData = LoadXML(_temp_data);
+            string _thisData = LoadXML(_filePath);
             InitRewardMapData(_thisData);
             DetectionLoadComplete();
         }
@@ -543,7 +543,7 @@ public class LoadSaveXML : Singleton<LoadSaveXML>
         {
             CreatRewardMapDataXml(name);
             DetectionLoadComplete();
-            string _thisData = LoadXML(_temp_data);
+            string _thisData = LoadXML(_filePath);
             InitRewardMapData(_thisData);
         }
     }
@@ -642,17 +642,17 @@ public class LoadSaveXML : Singleton<LoadSaveXML>
         doc.AppendChild(root);
         XmlNode _root = doc.SelectSingleNode("Gen");
 
-        foreach (int temp in Singleton<ReadXml>.GetInstance().m_roleShop.Keys)
+        foreach (int roleId in Singleton<ReadXml>.GetInstance().m_roleShop.Keys)
         {
             XmlElement Groups = doc.CreateElement("Role");
 
             XmlElement id = doc.CreateElement("id");
-            id.InnerText = temp.ToString();
+            id.InnerText = roleId.ToString();
             Groups.AppendChild(id);
 
             XmlElement isHave = doc.CreateElement("isHave");
             //1001是默认开启的
-            if (temp == 1001)
+            if (roleId == 1001)
             {
                 isHave.InnerText = "1";
             }
@@ -682,16 +682,16 @@ public class LoadSaveXML : Singleton<LoadSaveXML>
     public void RoleIsHaveDataXml(OperationXMLType _type)
     {
         string name = "RoleIsHaveData.dat";
-        string _temp_data = GetDataPath() + "/" + name;
+        string _filePath = GetDataPath() + "/" + name;
 
         if (_type == OperationXMLType.SAVE)
         {
-            string _thisData = LoadXML(_temp_data);
+            string _thisData = LoadXML(_filePath);
             SaveRoleIsHaveData(_thisData);
         }
-        else if (HasFile(_temp_data))
+        else if (HasFile(_filePath))
         {
-            string _thisData = LoadXML(_temp_data);
+            string _thisData = LoadXML(_filePath);
             InitRoleIsHaveData(_thisData);
             DetectionLoadComplete();
         }
@@ -699,7 +699,7 @@ public class LoadSaveXML : Singleton<LoadSaveXML>
         {
             CreatRoleIsHaveDataXml(name);
             DetectionLoadComplete();
-            string _thisData = LoadXML(_temp_data);
+            string _thisData = LoadXML(_filePath);
             InitRoleIsHaveData(_thisData);
         }
     }
@@ -786,16 +786,16 @@ public class LoadSaveXML : Singleton<LoadSaveXML>
         doc.AppendChild(root);
         XmlNode _root = doc.SelectSingleNode("Gen");
 
-        foreach (int temp in Singleton<ReadXml>.GetInstance().m_powerUpsShop.Keys)
+        foreach (int propId in Singleton<ReadXml>.GetInstance().m_powerUpsShop.Keys)
         {
             XmlElement Item = doc.CreateElement("Item");
 
             XmlElement id = doc.CreateElement("id");
-            id.InnerText = temp.ToString();
+            id.InnerText = propId.ToString();
             Item.AppendChild(id);
 
             XmlElement number = doc.CreateElement("number");
-            switch (temp)
+            switch (propId)
             {
                 case BaseConfigs.PROP_ENERGY:
                     number.InnerText = "10";
@@ -814,7 +814,7 @@ public class LoadSaveXML : Singleton<LoadSaveXML>
 
             XmlElement isOnceBuy = doc.CreateElement("isOnceBuy");
             //2004默认标记为单次购买
-            if (temp == BaseConfigs.PROP_REMOVEADS)
+            if (propId == BaseConfigs.PROP_REMOVEADS)
             {
                 isOnceBuy.InnerText = "1";
             }
@@ -844,16 +844,16 @@ public class LoadSaveXML : Singleton<LoadSaveXML>
     public void ItemsPropDataXml(OperationXMLType _type)
     {
         string name = "ItemsPropData.dat";
-        string _temp_data = GetDataPath() + "/" + name;
+        string _filePath = GetDataPath() + "/" + name;
 
         if (_type == OperationXMLType.SAVE)
         {
-            string _thisData = LoadXML(_temp_data);
+            string _thisData = LoadXML(_filePath);
             SaveItemsPropData(_thisData);
         }
-        else if (HasFile(_temp_data))
+        else if (HasFile(_filePath))
         {
-            string _thisData = LoadXML(_temp_data);
+            string _thisData = LoadXML(_filePath);
             InitItemsPropData(_thisData);
             DetectionLoadComplete();
         }
@@ -861,7 +861,7 @@ public class LoadSaveXML : Singleton<LoadSaveXML>
         {
             CreatItemsPropDataXml(name);
             DetectionLoadComplete();
-            string _thisData = LoadXML(_temp_data);
+            string _thisData = LoadXML(_filePath);
             InitItemsPropData(_thisData);
         }
     }
@@ -954,12 +954,12 @@ public class LoadSaveXML : Singleton<LoadSaveXML>
         doc.AppendChild(root);
         XmlNode _root = doc.SelectSingleNode("Gen");
 
-        foreach (int temp in Singleton<ReadXml>.GetInstance().m_levelGive.Keys)
+        foreach (int levelGiveKey in Singleton<ReadXml>.GetInstance().m_levelGive.Keys)
         {
             XmlElement Item = doc.CreateElement("Item");
 
             XmlElement id = doc.CreateElement("id");
-            id.InnerText = temp.ToString();
+            id.InnerText = levelGiveKey.ToString();
             Item.AppendChild(id);
 
             XmlElement times = doc.CreateElement("times");
@@ -982,16 +982,16 @@ public class LoadSaveXML : Singleton<LoadSaveXML>
     public void LevelGiveDataXml(OperationXMLType _type)
     {
         string name = "LevelGiveNewData.dat";
-        string _temp_data = GetDataPath() + "/" + name;
+        string _filePath = GetDataPath() + "/" + name;
 
         if (_type == OperationXMLType.SAVE)
         {
-            string _thisData = LoadXML(_temp_data);
+            string _thisData = LoadXML(_filePath);
             SaveLevelGiveData(_thisData);
         }
-        else if (HasFile(_temp_data))
+        else if (HasFile(_filePath))
         {
-            string _thisData = LoadXML(_temp_data);
+            string _thisData = LoadXML(_filePath);
             InitLevelGiveData(_thisData);
             DetectionLoadComplete();
         }
@@ -999,7 +999,7 @@ public class LoadSaveXML : Singleton<LoadSaveXML>
         {
             CreatLevelGiveDataXml(name);
             DetectionLoadComplete();
-            string _thisData = LoadXML(_temp_data);
+            string _thisData = LoadXML(_filePath);
             InitLevelGiveData(_thisData);
         }
     }

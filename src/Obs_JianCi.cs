@@ -48,11 +48,11 @@ public class Obs_JianCi : MonoBehaviour
     private IEnumerator WaitForAttack()
     {
         yield return new WaitForSeconds(0.5f);
-        int tempType = Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex];
+        int cellType = Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex];
         // Thrusts only into empty ground, the player's cell or type 5012; otherwise the spike goes
         // back to the pool at once and the trap may fire that way again. Example: at row 4, column
         // 3 pointing up, the target is x 3, y y_change_num - 4 + 0.746.
-        if (tempType == BaseConfigs.MAPTYPE_NONE || tempType == BaseConfigs.MAPTYPE_PLAYER || tempType == BaseConfigs.MAPTYPE_JIASU)
+        if (cellType == BaseConfigs.MAPTYPE_NONE || cellType == BaseConfigs.MAPTYPE_PLAYER || cellType == BaseConfigs.MAPTYPE_JIASU)
         {
             MoveConfigs(moveTime, new Vector3(wide + wideChangeIndex * 0.746f, Singleton<BaseConfigs>.GetInstance().y_change_num - high
                 + -highChangeIndex * 0.746f), "InvokeToBack");

@@ -77,14 +77,14 @@ public class Obs_follow : MonoBehaviour
             // Signed distance from the block to the target index. Example: high 2 and _mapIndex 6
             // give 4 with sign 1, so the loop runs i = 1..4 and checks rows 3 to 6, the target
             // cell included; high 6 and _mapIndex 2 visit rows 5 down to 2.
-            int tempValue = -(high - _mapIndex);
-            int signFun = Mathf.Abs(tempValue) / tempValue;     //符号位
-            for (int i = 1; i < Mathf.Abs(tempValue + signFun); i++)
+            int distance = -(high - _mapIndex);
+            int signFun = Mathf.Abs(distance) / distance;     //符号位
+            for (int i = 1; i < Mathf.Abs(distance + signFun); i++)
             {
                 // Any cell that is not empty ground (5000) or the player (1000) rejects the whole
                 // line and empties the list.
-                int tempType = Singleton<BaseConfigs>.GetInstance().mapArray[high + i * signFun][wide];
-                if (tempType == BaseConfigs.MAPTYPE_NONE || tempType == BaseConfigs.MAPTYPE_PLAYER)
+                int cellType = Singleton<BaseConfigs>.GetInstance().mapArray[high + i * signFun][wide];
+                if (cellType == BaseConfigs.MAPTYPE_NONE || cellType == BaseConfigs.MAPTYPE_PLAYER)
                 {
                     isCanFollow = true;
                     moveIndexList.Add(new int[2] { high + i * signFun, wide });
@@ -100,12 +100,12 @@ public class Obs_follow : MonoBehaviour
         else
         {
             // Same check along the row, stepping through columns instead of rows.
-            int tempValue = -(wide - _mapIndex);
-            int signFun = Mathf.Abs(tempValue) / tempValue;     //符号位
-            for (int i = 1; i < Mathf.Abs(tempValue + signFun); i++)
+            int distance = -(wide - _mapIndex);
+            int signFun = Mathf.Abs(distance) / distance;     //符号位
+            for (int i = 1; i < Mathf.Abs(distance + signFun); i++)
             {
-                int tempType = Singleton<BaseConfigs>.GetInstance().mapArray[high][wide + i * signFun];
-                if (tempType == BaseConfigs.MAPTYPE_NONE || tempType == BaseConfigs.MAPTYPE_PLAYER)
+                int cellType = Singleton<BaseConfigs>.GetInstance().mapArray[high][wide + i * signFun];
+                if (cellType == BaseConfigs.MAPTYPE_NONE || cellType == BaseConfigs.MAPTYPE_PLAYER)
                 {
                     isCanFollow = true;
                     moveIndexList.Add(new int[2] { high, wide + i * signFun });
@@ -143,9 +143,9 @@ public class Obs_follow : MonoBehaviour
         // The cell is read again at move time because the map may have changed since
         // StartOperation; a type other than the three handled here starts no tween, and the block
         // stops.
-        int tempType = Singleton<BaseConfigs>.GetInstance().mapArray[moveIndexList[followIndex][0]][moveIndexList[followIndex][1]];
+        int cellType = Singleton<BaseConfigs>.GetInstance().mapArray[moveIndexList[followIndex][0]][moveIndexList[followIndex][1]];
 
-        switch (tempType)
+        switch (cellType)
         {
             case BaseConfigs.MAPTYPE_NONE:  //空地
                 // World x is the column and world y is y_change_num minus the row, so higher rows

@@ -63,8 +63,8 @@ public class Obs_guaiWu : MonoBehaviour
     private void Operation()
     {
         // Looks one cell ahead in the current direction.
-        int tempType = Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex];
-        switch(tempType)
+        int cellType = Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex];
+        switch(cellType)
         {
             case BaseConfigs.MAPTYPE_NONE:  //空地
                 MoveChange();

@@ -58,8 +58,8 @@ public class Obs_huoPaoBullet : MonoBehaviour {
     {
         // The bullet starts on the cannon's own cell, which holds parentMapType, so the first step
         // leaves that cell untouched.
-        int tempType = Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex];
-        switch (tempType)
+        int cellType = Singleton<BaseConfigs>.GetInstance().mapArray[high + highChangeIndex][wide + wideChangeIndex];
+        switch (cellType)
         {
             case BaseConfigs.MAPTYPE_NONE:  //空地
                 // StartCoroutine runs MoveTo up to its first yield right away, so MoveTo reads its

@@ -1,4 +1,4 @@
-// One short test per job of the game (../shared/JOBS.md), driven through the host's commands.
+// One short test per job of the game, driven through the host's commands.
 using System.Linq;
 using UnityEngine;
 using Xunit;
