@@ -103,7 +103,7 @@ public class LoadMapCtrl : MonoBehaviour {
                     break;
                 // Id 0 cells become 5001 tiles, and the id is rewritten so the second pass and the
                 // decoration checks treat them like any other 5001 cell.
-                case 0:
+                case BaseConfigs.MAPTYPE_NONE_NOTALLOWED:
                     Singleton<BaseConfigs>.GetInstance().mapObjects[i][j] = CreatItem(i, j, "SceneObj/5001" );
                     Singleton<BaseConfigs>.GetInstance().mapArray[i][j] = BaseConfigs.MAPTYPE_WALL;
 				    break;

@@ -135,7 +135,7 @@ public class MapCtrl : MonoBehaviour {
                 }
                 else {
                     // Every border cell gets code 0, so the switch below turns it into a wall.
-                    Singleton<BaseConfigs>.GetInstance().mapArray[x][y] = 0;
+                    Singleton<BaseConfigs>.GetInstance().mapArray[x][y] = BaseConfigs.MAPTYPE_NONE_NOTALLOWED;
                 }
 
                 //创建 物体
@@ -143,7 +143,7 @@ public class MapCtrl : MonoBehaviour {
                     // Code 0 is rewritten to 5001 once its wall exists, so the second pass treats
                     // border and code-0 cells as indestructible walls, initialises their Obs_wall
                     // and may decorate them.
-                    case 0: //墙体
+                    case BaseConfigs.MAPTYPE_NONE_NOTALLOWED: //墙体
                         Singleton<BaseConfigs>.GetInstance().mapObjects[x][y] = CreatItem(x, y, "SceneObj/5001");
                         Singleton<BaseConfigs>.GetInstance().mapArray[x][y] = BaseConfigs.MAPTYPE_WALL;  //加沙粒随机墙后 检测
                         break;
