@@ -44,7 +44,7 @@ public class MainUICtrl : UIManage {
     /// Whole minutes and leftover seconds of TimeManage.adsEnergySecond, recomputed every
     /// LateUpdate by ShowEnergyProgressTex.
     /// </summary>
-    private int sen;
+    private int sec;
 
     /// <summary>
     /// Unity runs Awake before Start, so Start can rely on mask_obj being recorded here. Every
@@ -254,9 +254,9 @@ public class MainUICtrl : UIManage {
     /// </summary>
     void ShowEnergyProgressTex()
     {
-        // Example: adsEnergySecond 125 gives min 2 and sen 5, so the text reads "2:05".
+        // Example: adsEnergySecond 125 gives min 2 and sec 5, so the text reads "2:05".
         min = MonoSingleton<TimeManage>.GetInstance().adsEnergySecond / 60;
-        sen = MonoSingleton<TimeManage>.GetInstance().adsEnergySecond - min * 60;
+        sec = MonoSingleton<TimeManage>.GetInstance().adsEnergySecond - min * 60;
         //如果电量不再恢复，则取消倒计时并满进度条显示
         if(MonoSingleton<TimeManage>.GetInstance().isCanUpdateEnergy == false)
         {
@@ -265,7 +265,7 @@ public class MainUICtrl : UIManage {
             t_energyCountDown.text = "MAX";
             ima_energyProgress.fillAmount = 1;
         }else{
-            t_energyCountDown.text = min + ":" + sen.ToString("00");
+            t_energyCountDown.text = min + ":" + sec.ToString("00");
             // The bar fills as adsEnergySecond counts down from 600 to 0, e.g. 125 gives (600 -
             // 125) / 600 ≈ 0.79. The 600f divisor forces float division; with an int divisor the
             // result would truncate to 0.

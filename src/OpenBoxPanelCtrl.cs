@@ -39,7 +39,7 @@ public class OpenBoxPanelCtrl : UIManage
     /// </summary>
     private int hour;
     private int min;
-    private int sen;
+    private int sec;
 
     /// <summary>
     /// One-shot latch that lets ShowCountDown call UpdateOpenBtn only once after the countdown
@@ -140,16 +140,16 @@ public class OpenBoxPanelCtrl : UIManage
 
     void ShowCountDown()
     {
-        // Example: adsGiftSecond 3725 gives hour 1, min (3725 - 3600) / 60 = 2 and sen 5, shown as
+        // Example: adsGiftSecond 3725 gives hour 1, min (3725 - 3600) / 60 = 2 and sec 5, shown as
         // "1:2:5" with no zero padding.
         hour = MonoSingleton<TimeManage>.GetInstance().adsGiftSecond / 3600;
         min = (MonoSingleton<TimeManage>.GetInstance().adsGiftSecond - hour * 3600) / 60;
-        sen = MonoSingleton<TimeManage>.GetInstance().adsGiftSecond - hour * 3600 - min * 60;
+        sec = MonoSingleton<TimeManage>.GetInstance().adsGiftSecond - hour * 3600 - min * 60;
         // At zero or below, the text is pinned to 0:0:0. Through the latch the button is then
         // redrawn once, which picks up isCanOpenGift if TimeManage has set it.
         if (MonoSingleton<TimeManage>.GetInstance().adsGiftSecond > 0)
         {
-            t_countDown.text = hour + ":" + min + ":" + sen;
+            t_countDown.text = hour + ":" + min + ":" + sec;
         }
         else
         {
